@@ -8,7 +8,7 @@ namespace SyvaVel.Model.PropertyBag
     /// Groups the per-queue settings; each accessor is a small subclass that fixes one property
     /// name and shares the one bag passed to the constructor.
     /// </summary>
-    public class TORNERIAQueuePropertyBag
+    public class SPDQueuePropertyBag
     {
         /// <summary>
         /// Each nested class only sets mPropName; reading and writing come from the typed base, so
@@ -212,7 +212,7 @@ namespace SyvaVel.Model.PropertyBag
         /// All accessors share this one bag; constructing them performs no reads, so a missing key
         /// only shows up at the first Get or Set.
         /// </summary>
-        public TORNERIAQueuePropertyBag(ISPDPrinterPropertyBag bag)
+        public SPDQueuePropertyBag(ISPDPrinterPropertyBag bag)
         {
             Log.TRACE(GetType().Name, MethodInfo.GetCurrentMethod().Name, "START");
 
@@ -236,7 +236,7 @@ namespace SyvaVel.Model.PropertyBag
         /// Kept private so every instance is built with a bag; the accessors would otherwise stay
         /// null.
         /// </summary>
-        private TORNERIAQueuePropertyBag()
+        private SPDQueuePropertyBag()
         {
 
         }

@@ -5,7 +5,7 @@ namespace SyvaVel.Model.PropertyBag
     /// <summary>
     /// Holds the per-driver settings; here only the version is exposed.
     /// </summary>
-    public class TORNERIADriverPropertyBag
+    public class SPDDriverPropertyBag
     {
         #region Properties
         private class DriverVersionProperty : StringPropertyBag
@@ -36,7 +36,7 @@ namespace SyvaVel.Model.PropertyBag
         public StringPropertyBag DriverVersion { get; }
         #endregion
 
-        public TORNERIADriverPropertyBag(ISPDPrinterPropertyBag bag)
+        public SPDDriverPropertyBag(ISPDPrinterPropertyBag bag)
         {
             Log.TRACE(GetType().Name, MethodInfo.GetCurrentMethod().Name, "START");
 
@@ -45,7 +45,7 @@ namespace SyvaVel.Model.PropertyBag
             Log.TRACE(GetType().Name, MethodInfo.GetCurrentMethod().Name, "END");
         }
 
-        private TORNERIADriverPropertyBag()
+        private SPDDriverPropertyBag()
         {
 
         }

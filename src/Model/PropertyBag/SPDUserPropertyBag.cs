@@ -9,7 +9,7 @@ namespace SyvaVel.Model.PropertyBag
     /// <summary>
     /// Holds the per-user settings and also keeps the raw bag for initialising defaults.
     /// </summary>
-    public class TORNERIAUserPropertyBag
+    public class SPDUserPropertyBag
     {
         #region Properties
         private class LanguagePathProperty : StringPropertyBag
@@ -30,7 +30,7 @@ namespace SyvaVel.Model.PropertyBag
         public StringPropertyBag LanguagePath { get; set; }
         #endregion
 
-        public TORNERIAUserPropertyBag(ISPDPrinterPropertyBag bag)
+        public SPDUserPropertyBag(ISPDPrinterPropertyBag bag)
         {
             Log.TRACE(GetType().Name, MethodInfo.GetCurrentMethod().Name, "START");
 
