@@ -1,7 +1,5 @@
 namespace SyvaVel
 {
-    using TORNERIACommon.Log;
-    using TORNERIACommon.PaperType;
     using System.Windows;
 
     public partial class CommonWindow : Window

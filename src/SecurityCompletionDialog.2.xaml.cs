@@ -19,12 +19,6 @@ namespace SyvaVel
     /// </summary>
     public partial class SecurityCompletionDialog : Window
     {
-        SecurityCompletionDialogViewModel mViewModel;
-        SPDPrintTicket mPrintTicket;
-        SPDContext mContext;
-        String mFilePath;
-        bool mIsCloseReasonOK = false;      
-
         public void Init(string printerName, string langDllPath)
         {
             try

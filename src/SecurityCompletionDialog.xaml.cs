@@ -1,7 +1,4 @@
-using SyvaVel.Controls;
-using SyvaVel.Logic;
 using SyvaVel.Model;
-using SyvaVel.Print;
 using SyvaVel.ViewModel;
 using System.Windows;
 using SPDUILib;

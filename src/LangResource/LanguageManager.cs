@@ -16,6 +16,14 @@ namespace SyvaVel.LangResource
     /// </summary>
     public class LanguageManager
     {
+        /// <summary>
+        /// String ids of the language DLL that the model reads by name.
+        /// </summary>
+        public enum StringIndexCode
+        {
+            UNKOWN_USER = 711
+        }
+
         IntPtr mHandle;
 
         int mLCID;

@@ -5,6 +5,7 @@ using System.Runtime.InteropServices;
 using System.Collections.ObjectModel;
 using System.Reflection;
 using System.Linq;
+using SyvaVel.LangResource;
 
 namespace SyvaVel.Model {
     /// <summary>

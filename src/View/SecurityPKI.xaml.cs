@@ -193,14 +193,14 @@ namespace SyvaVel.View
                 }
 
 
-                foreach(var addit in mViewModel.AdditionalRecipients)
+                foreach(var additional in mViewModel.AdditionalRecipients)
                 {
-                    tmpAdditionals.Add(addit);
+                    tmpAdditionals.Add(additional);
                 }
 
-                foreach (var addit in mViewModel.SelectedAdditionalRecipients)
+                foreach (var additional in mViewModel.SelectedAdditionalRecipients)
                 {
-                    tmpSelectedAdditionals.Add(addit);
+                    tmpSelectedAdditionals.Add(additional);
                 }
 
                 UInt32 successCount = 0;
@@ -270,9 +270,9 @@ namespace SyvaVel.View
                 }
 
 
-                foreach (var addit in mViewModel.AdditionalRecipients)
+                foreach (var additional in mViewModel.AdditionalRecipients)
                 {
-                    tmpAdditionals.Add(addit);
+                    tmpAdditionals.Add(additional);
                 }
 
                 foreach (var recp in mViewModel.SelectedRecipients)
