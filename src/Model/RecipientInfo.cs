@@ -21,7 +21,7 @@ namespace SyvaVel.Model
         public string OwnerString { get; set; }
         public uint Permission { get; set; }
         public short Status { get; set; }
-        public BitmapImage StatusImage { get; set; }
+        public object StatusImage { get; set; }
         public DateTime Expires { get; set; }
         public string ExpiresDisplay { get; set; }
     }
