@@ -35,16 +35,15 @@ namespace SyvaVel.View
             mViewModel = new ImageCompressionViewModel(context);
             this.DataContext = mViewModel;          
 
-            // Serves as the fallback should the ticket's Get leave the out value untouched, though
-            // the out contract lets Get overwrite it.
+            // Serves as the fallback should the ticket's Get leave the value untouched.
             int initValue = (int)DefaultValue.ColorCompressionQuality;
-            context.ticket.Get(SUtils.GetSettingIdentifier("IMAGECOMPRESSION_COLOR_COMPRESSION_QUALITY"), out initValue);
+            context.ticket.Get(SUtils.GetSettingIdentifier("IMAGECOMPRESSION_COLOR_COMPRESSION_QUALITY"), ref initValue);
             mBeforeColorCompressionQuality = initValue.ToString();
 
             // Reuses the same variable, so it must be reset to the downsampling default before the
             // second lookup.
             initValue = (int)DefaultValue.DownsamplingDPI;
-            context.ticket.Get(SUtils.GetSettingIdentifier("IMAGECOMPRESSION_DOWNSAMPLING_RESOLUTION"), out initValue);
+            context.ticket.Get(SUtils.GetSettingIdentifier("IMAGECOMPRESSION_DOWNSAMPLING_RESOLUTION"), ref initValue);
             mBeforeDownsamplingDPI = initValue.ToString();
 
             Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "END");

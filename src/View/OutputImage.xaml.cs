@@ -55,7 +55,7 @@ namespace SyvaVel.View
             DataContext = mViewModel;
 
             //  印刷属性更新に伴う、画面更新
-            context.ticket.Get((SPDUILib.PrintTicket.SettingIdentifier)SyvaVel.Model.TicketDefinitions.FLD_BEFORE_IMAGING_RANGE, out mBeforeImagingRange);
+            context.ticket.Get((SPDUILib.PrintTicket.SettingIdentifier)SyvaVel.Model.TicketDefinitions.FLD_BEFORE_IMAGING_RANGE, ref mBeforeImagingRange);
 
             SyvaVel.Model.Log.TRACE(GetType().Name, System.Reflection.MethodInfo.GetCurrentMethod().Name, "END");
         }

@@ -72,15 +72,15 @@ namespace SyvaVel.View
             int beforeData = 0;
             // The ticket stores the size in thousandths, so 210000 becomes "210.0" after division
             // by 1000 and one-decimal formatting.
-            context.ticket.Get((SPDUILib.PrintTicket.SettingIdentifier)SyvaVel.Model.TicketDefinitions.FLD_BEFORE_PAGE_SIZE_WIDTH, out beforeData);
+            context.ticket.Get((SPDUILib.PrintTicket.SettingIdentifier)SyvaVel.Model.TicketDefinitions.FLD_BEFORE_PAGE_SIZE_WIDTH, ref beforeData);
             mBeforePageSizeWidth = ((double)beforeData / 1000.0).ToString("F1");
-            context.ticket.Get((SPDUILib.PrintTicket.SettingIdentifier)SyvaVel.Model.TicketDefinitions.FLD_BEFORE_PAGE_SIZE_HEIGHT, out beforeData);
+            context.ticket.Get((SPDUILib.PrintTicket.SettingIdentifier)SyvaVel.Model.TicketDefinitions.FLD_BEFORE_PAGE_SIZE_HEIGHT, ref beforeData);
             mBeforePageSizeHeight = ((double)beforeData / 1000.0).ToString("F1");
             // The margin is stored in tenths, so 125 becomes "12.5".
-            context.ticket.Get((SPDUILib.PrintTicket.SettingIdentifier)SyvaVel.Model.TicketDefinitions.FLD_MARGIN, out beforeData);
+            context.ticket.Get((SPDUILib.PrintTicket.SettingIdentifier)SyvaVel.Model.TicketDefinitions.FLD_MARGIN, ref beforeData);
             mBeforeMargin = ((double)beforeData / 10.0).ToString("F1");
             // The scale is an integer, so it is stored as its plain decimal text.
-            context.ticket.Get((SPDUILib.PrintTicket.SettingIdentifier)SyvaVel.Model.TicketDefinitions.FLD_SCALE, out beforeData);
+            context.ticket.Get((SPDUILib.PrintTicket.SettingIdentifier)SyvaVel.Model.TicketDefinitions.FLD_SCALE, ref beforeData);
             mBeforeScale = beforeData.ToString();
 
             SyvaVel.Model.Log.TRACE(GetType().Name, System.Reflection.MethodInfo.GetCurrentMethod().Name, "END");

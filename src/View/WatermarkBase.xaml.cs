@@ -57,25 +57,25 @@ namespace SyvaVel.View
             mViewModel = new WatermarkBaseViewModel(context);
             this.DataContext = this.mViewModel;
 
-            // Get fills value through an out parameter, so the same variable is reused for each
+            // Get fills value through a ref parameter, so the same variable is reused for each
             // setting that follows.
             int value = 0;
-            context.ticket.Get(SettingIdentifier.WATERMARK_TEXT_OFFSET_WIDTH, out value);
+            context.ticket.Get(SettingIdentifier.WATERMARK_TEXT_OFFSET_WIDTH, ref value);
             // Ticket offsets are stored as integers in thousandths, shown with one decimal: 12500
             // becomes "12.5".
             mBeforeHorizontalOffset = ((double)value / (double)1000).ToString("F1");
 
-            context.ticket.Get(SettingIdentifier.WATERMARK_TEXT_OFFSET_HEIGHT, out value);
+            context.ticket.Get(SettingIdentifier.WATERMARK_TEXT_OFFSET_HEIGHT, ref value);
             mBeforeVerticalOffset = ((double)value / (double)1000).ToString("F1");
 
-            context.ticket.Get(SettingIdentifier.WATERMARK_TEXT_SIZE_WIDTH, out value);
+            context.ticket.Get(SettingIdentifier.WATERMARK_TEXT_SIZE_WIDTH, ref value);
             // Sizes are stored in tenths rather than thousandths: 125 becomes "12.5".
             mBeforeWatermarkWidth = ((double)value / (double)10).ToString("F1");
 
-            context.ticket.Get(SettingIdentifier.WATERMARK_TEXT_SIZE_HEIGHT, out value);
+            context.ticket.Get(SettingIdentifier.WATERMARK_TEXT_SIZE_HEIGHT, ref value);
             mBeforeWatermarkHeight = ((double)value / (double)10).ToString("F1");
 
-            context.ticket.Get(SettingIdentifier.WATERMARK_TEXT_ROTATION, out value);
+            context.ticket.Get(SettingIdentifier.WATERMARK_TEXT_ROTATION, ref value);
             // The angle is a whole number, with no scaling and no decimal part.
             mBeforeWatermarkAngle = ((int)value).ToString();
 

@@ -48,13 +48,13 @@ namespace SyvaVel.View
             mViewModel = new WatermarkPDFViewModel(context);
             this.DataContext = this.mViewModel;
 
-            int value;
-            context.ticket.Get(SettingIdentifier.WATERMARK_PDF_SCALE, out value);
+            int value = 0;
+            context.ticket.Get(SettingIdentifier.WATERMARK_PDF_SCALE, ref value);
             // Scale and page number are whole numbers read without scaling, matching the unsigned
             // integer check on their boxes.
             mBeforePDFWmScale = ((int)value).ToString();
 
-            context.ticket.Get(SettingIdentifier.WATERMARK_PDF_PAGE_NUMBER, out value);
+            context.ticket.Get(SettingIdentifier.WATERMARK_PDF_PAGE_NUMBER, ref value);
             mBeforePDFPageNum = ((int)value).ToString();
 
             Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "END");

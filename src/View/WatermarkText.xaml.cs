@@ -51,7 +51,7 @@ namespace SyvaVel.View
 
             // Stays 0 if the ticket has no value for this setting, so the baseline becomes "0.0".
             int fontsize = 0;
-            context.ticket.Get(SettingIdentifier.kWatermarkTextFontSize, out fontsize);
+            context.ticket.Get(SettingIdentifier.kWatermarkTextFontSize, ref fontsize);
             // The ticket holds the size in tenths, so a stored 105 becomes "10.5". This seeds the
             // last accepted text that the size box falls back to on invalid input.
             mBeforeWmFontSize = ((double)fontsize / 10).ToString("F1");

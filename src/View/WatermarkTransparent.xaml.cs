@@ -47,7 +47,7 @@ namespace SyvaVel.View
             int contentAngle = 0;
             // The baseline is read from the kWatermarkTransparentChecked setting. If the ticket
             // has no value, contentAngle stays 0 and the baseline becomes "0".
-            context.ticket.Get(SettingIdentifier.kWatermarkTransparentChecked, out contentAngle);
+            context.ticket.Get(SettingIdentifier.kWatermarkTransparentChecked, ref contentAngle);
             mBeforeCA = contentAngle.ToString();
 
             Log.TRACE(GetType().Name, MethodBase.GetCurrentMethod().Name, "END");

@@ -59,7 +59,7 @@ namespace SyvaVel.ViewModel
 
             // This must come from the ticket, not a default, or the first standard change would
             // pick the wrong output intent rule.
-            mContext.ticket.Get(SettingIdentifier.STANDARD, out beforeStandardType);
+            mContext.ticket.Get(SettingIdentifier.STANDARD, ref beforeStandardType);
 
             Log.TRACE(GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "END");
         }
@@ -71,7 +71,7 @@ namespace SyvaVel.ViewModel
         private void UpdatePrintTicket()
         {
             long conflictedFlag = 0;
-            mContext.ticket.ValidateConflict(out conflictedFlag);
+            mContext.ticket.ValidateConflict(ref conflictedFlag);
             OnEventChangedPrintTicketReceiver(conflictedFlag);
 
             mConflictListView.SetConflictFlag(conflictedFlag);
@@ -88,7 +88,7 @@ namespace SyvaVel.ViewModel
             Log.TRACE(GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "START");
 
             long conflictedFlag = 0;
-            mContext.ticket.ValidateConflict(out conflictedFlag);
+            mContext.ticket.ValidateConflict(ref conflictedFlag);
             mConflictListView.SetConflictFlag(conflictedFlag);
             mConflictListView.PropertyUpdate();
 
@@ -145,7 +145,7 @@ namespace SyvaVel.ViewModel
             get
             {
                 int standard = 0;
-                long ret = mContext.ticket.Get(SettingIdentifier.STANDARD, out standard);
+                long ret = mContext.ticket.Get(SettingIdentifier.STANDARD, ref standard);
                 if (ret != MessageReceive.SUCCESS)
                 {
                     Log.ERROR(GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "PrintTicket Get Error,{0}", ret.ToString());
@@ -166,7 +166,7 @@ namespace SyvaVel.ViewModel
             get
             {
                 int standard = 0;
-                long ret = mContext.ticket.Get(SettingIdentifier.STANDARD, out standard);
+                long ret = mContext.ticket.Get(SettingIdentifier.STANDARD, ref standard);
                 if (ret != MessageReceive.SUCCESS)
                 {
                     Log.ERROR(GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "PrintTicket Get Error,{0}", ret.ToString());
@@ -243,7 +243,7 @@ namespace SyvaVel.ViewModel
                 if (!mIsUpdateList)
                 {
                     int selectedValue = 0;
-                    long ret = mContext.ticket.Get(SettingIdentifier.STANDARD, out selectedValue);
+                    long ret = mContext.ticket.Get(SettingIdentifier.STANDARD, ref selectedValue);
                     if (ret != MessageReceive.SUCCESS)
                     {
                         Log.ERROR(GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "PrintTicket Get Error,{0}", ret.ToString());
@@ -294,20 +294,20 @@ namespace SyvaVel.ViewModel
                         switch (mStandardTypeList[value].Value)
                         {
                             case 0:
-                                mContext.ticket.Set(SettingIdentifier.OUTPUT_INTENT, 0, out flag, CheckTarget.UPDATE);
+                                mContext.ticket.Set(SettingIdentifier.OUTPUT_INTENT, 0, ref flag, CheckTarget.UPDATE);
                                 break;
                             case 1:
                             case 2:
                             case 3:
                                 if (beforeStandardType == 0)
                                 {
-                                    mContext.ticket.Set(SettingIdentifier.OUTPUT_INTENT, 0, out flag, CheckTarget.UPDATE);
+                                    mContext.ticket.Set(SettingIdentifier.OUTPUT_INTENT, 0, ref flag, CheckTarget.UPDATE);
                                 }
                                 else
                                 {
                                     //既にPDF/X準拠で指定されている場合には 記録しない
                                     if (beforeStandardType != 1 && beforeStandardType != 2 && beforeStandardType != 3)
-                                        mContext.ticket.Set(SettingIdentifier.OUTPUT_INTENT, 0, out flag, CheckTarget.UPDATE);
+                                        mContext.ticket.Set(SettingIdentifier.OUTPUT_INTENT, 0, ref flag, CheckTarget.UPDATE);
                                 }
                                 break;
                             case 4:
@@ -316,12 +316,12 @@ namespace SyvaVel.ViewModel
                             case 7:
                                 if (beforeStandardType == 0)
                                 {
-                                    mContext.ticket.Set(SettingIdentifier.OUTPUT_INTENT, 4, out flag, CheckTarget.UPDATE);
+                                    mContext.ticket.Set(SettingIdentifier.OUTPUT_INTENT, 4, ref flag, CheckTarget.UPDATE);
                                 }
                                 else if (beforeStandardType == 1 || beforeStandardType == 2 || beforeStandardType == 3)
                                 {
                                     //既にPDF/X準拠で指定されている場合には記録する
-                                    mContext.ticket.Set(SettingIdentifier.OUTPUT_INTENT, 4, out flag, CheckTarget.UPDATE);
+                                    mContext.ticket.Set(SettingIdentifier.OUTPUT_INTENT, 4, ref flag, CheckTarget.UPDATE);
                                 }
                                 break;
                         }
@@ -409,7 +409,7 @@ namespace SyvaVel.ViewModel
                 if (!mIsUpdateList)
                 {
                     int selectedValue = 0;
-                    long ret = mContext.ticket.Get(SettingIdentifier.POLICY_FOR_PDFX_COMPLIANCE, out selectedValue);
+                    long ret = mContext.ticket.Get(SettingIdentifier.POLICY_FOR_PDFX_COMPLIANCE, ref selectedValue);
                     if (ret != MessageReceive.SUCCESS)
                     {
                         Log.ERROR(GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "PrintTicket Get Error,{0}", ret.ToString());
@@ -441,7 +441,7 @@ namespace SyvaVel.ViewModel
                 if (!mIsUpdateList)
                 {
                     long flag = 0;
-                    long ret = mContext.ticket.Set(SettingIdentifier.POLICY_FOR_PDFX_COMPLIANCE, mNotComplientHandlingList[value].Value, out flag, CheckTarget.UPDATE);
+                    long ret = mContext.ticket.Set(SettingIdentifier.POLICY_FOR_PDFX_COMPLIANCE, mNotComplientHandlingList[value].Value, ref flag, CheckTarget.UPDATE);
                     if (ret != MessageReceive.SUCCESS)
                     {
                         Log.ERROR(GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "PrintTicket Set Error,{0},{1}", mNotComplientHandlingList[value].Value.ToString(), ret.ToString());
@@ -474,7 +474,7 @@ namespace SyvaVel.ViewModel
                 // every entry.
                 List<ResourceMap> outputIntentList = new List<ResourceMap>(ParamDefDefeterMap.OutputIntent);
                 int nowStandard = 0;
-                long ret = mContext.ticket.Get(SettingIdentifier.STANDARD, out nowStandard);
+                long ret = mContext.ticket.Get(SettingIdentifier.STANDARD, ref nowStandard);
                 if (ret != MessageReceive.SUCCESS)
                 {
                     Log.ERROR(GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "PrintTicket Get Error,{0}", ret.ToString());
@@ -546,7 +546,7 @@ namespace SyvaVel.ViewModel
                 if (!mIsUpdateList)
                 {
                     int selectedValue = 0;
-                    long ret = mContext.ticket.Get(SettingIdentifier.OUTPUT_INTENT, out selectedValue);
+                    long ret = mContext.ticket.Get(SettingIdentifier.OUTPUT_INTENT, ref selectedValue);
                     if (ret != MessageReceive.SUCCESS)
                     {
                         Log.ERROR(GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "PrintTicket Get Error,{0}", ret.ToString());
@@ -578,7 +578,7 @@ namespace SyvaVel.ViewModel
                 if (!mIsUpdateList)
                 {
                     long flag = 0;
-                    long ret = mContext.ticket.Set(SettingIdentifier.OUTPUT_INTENT, mOutputIntentList[value].Value, out flag, CheckTarget.UPDATE);
+                    long ret = mContext.ticket.Set(SettingIdentifier.OUTPUT_INTENT, mOutputIntentList[value].Value, ref flag, CheckTarget.UPDATE);
                     if (ret != MessageReceive.SUCCESS)
                     {
                         Log.ERROR(GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "PrintTicket Set Error,{0},{1}", mOutputIntentList[value].Value.ToString(), ret.ToString());
@@ -587,7 +587,7 @@ namespace SyvaVel.ViewModel
                     // The ICC file name is written alongside the intent value, even when the first
                     // Set failed. A failure here is logged but not shown to the user.
                     string iccFileName = ParamDefDefeterMap.IccProfileMap[mOutputIntentList[value].Value];
-                    ret = mContext.ticket.Set(SettingIdentifier.IccFileName, iccFileName, out flag, CheckTarget.UPDATE);
+                    ret = mContext.ticket.Set(SettingIdentifier.IccFileName, iccFileName, ref flag, CheckTarget.UPDATE);
                     if (ret != MessageReceive.SUCCESS)
                     {
                         Log.ERROR(GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "PrintTicket Set Error,{0},{1}", iccFileName, ret.ToString());
