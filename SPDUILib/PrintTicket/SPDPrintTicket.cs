@@ -394,7 +394,7 @@ namespace SPDUILib.PrintTicket
         /// </summary>
         private long Apply(SettingIdentifier id, string value, CheckTarget target, bool write, ref long conflicted)
         {
-            Log.TRACE(GetType().Name, MethodBase.GetCurrentMethod().Name, "START {0},{1},{2}", id, value, target);
+            Log.TRACE(GetType().Name, MethodBase.GetCurrentMethod().Name, "START {0},{1}", id, target);
             long rc = RC_FAILURE;
             try
             {
