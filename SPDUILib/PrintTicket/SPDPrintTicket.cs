@@ -31,7 +31,7 @@ namespace SPDUILib.PrintTicket
         /// <summary>
         /// The library's own keywords, written with the prefix "spd".
         /// </summary>
-        private static readonly XNamespace mSpd = "urn:SPDUILib:PrintTicket:Keywords";
+        private static readonly XNamespace mSpd = "urn:syvavel:printing:settings";
 
         private const long RC_NOERROR = 0;
         /// <summary>No ticket loaded, not a Print Schema document, or an exception.</summary>
