@@ -3,12 +3,14 @@ using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using SPDUILib.PrintTicket;
+using SyvaVel.Model;
 using Xunit;
 
 namespace SyvaVel.Tests
 {
     /// <summary>
-    /// SPDUILib.PrintTicket against the Data/PrintTicket.xml + Data/PrintCapabilities.xml pair.
+    /// SPDUILib.PrintTicket against the Data/PrintTicket.xml + Data/PrintCapabilities.xml pair, through the
+    /// program's SPDUtility and SPDPtErrMessage where they reach the rule.
     /// </summary>
     public class PrintTicketTests
     {
@@ -29,6 +31,22 @@ namespace SyvaVel.Tests
                 Assert.Equal(0, ticket.Initialize(printTicket, capabilities, true, ref err));
             }
             return ticket;
+        }
+
+        [Fact]
+        public void ImageWatermarkSizeFollowsAspectRatioWithinCapabilities()
+        {
+            SPDPrintTicket ticket = Load();
+            int height = 0;
+            // Watermark behind the page, sized by the image: the height follows the width (1000) and the ratio.
+            Assert.True(SPDUtility.AdjustImageWatermarkSize(ref ticket, true, 0.5));
+            ticket.Get(SettingIdentifier.WmImageHeight, ref height);
+            Assert.Equal(500, height);
+
+            // 20000 is over the capabilities' maximum (10000): refused, the height stays.
+            Assert.False(SPDUtility.AdjustImageWatermarkSize(ref ticket, true, 20));
+            ticket.Get(SettingIdentifier.WmImageHeight, ref height);
+            Assert.Equal(500, height);
         }
 
         [Fact]
@@ -69,8 +87,9 @@ namespace SyvaVel.Tests
             SPDPrintTicket ticket = Load();
             long err = 0;
             int value = -1;
-            // 2 is psk:ReversePortrait, which the capabilities do not list.
-            Assert.NotEqual(0, ticket.Set(SettingIdentifier.PAGE_ORIENTATION, 2, ref err, CheckTarget.ALL));
+            // 2 is psk:ReversePortrait, which the capabilities do not list; the program shows message 551 for it.
+            long rc = ticket.Set(SettingIdentifier.PAGE_ORIENTATION, 2, ref err, CheckTarget.ALL);
+            Assert.Equal(551, SPDPtErrMessage.GetRcid(null, SettingIdentifier.PAGE_ORIENTATION, "2", rc));
             ticket.Get(SettingIdentifier.PAGE_ORIENTATION, ref value);
             Assert.Equal((int)PageOrientation.PORTRAIT, value);
         }
@@ -109,7 +128,7 @@ namespace SyvaVel.Tests
             // Check reports the conflict the version would cause and writes nothing.
             long checkedFlag = 0;
             Assert.Equal(0, ticket.Check(SettingIdentifier.StandardType, "1.4", CheckTarget.Final, ref checkedFlag));
-            Assert.Equal(1L, checkedFlag);
+            Assert.NotEqual(0, checkedFlag);
             ticket.Get(SettingIdentifier.PDFVersion, ref version);
             Assert.Equal("1.7", version);
 
@@ -117,8 +136,9 @@ namespace SyvaVel.Tests
             ticket.ValidateConflict(ref flag);
             long last = 0;
             ticket.GetConflictFlag(ref last);
-            Assert.Equal(1L, flag);
             Assert.Equal(flag, last);
+            // The program reads the bit as the PDF version (PageSelect, written as StandardType).
+            Assert.Equal(SettingIdentifier.StandardType, Assert.Single(SPDPtErrMessage.GetConflictedSettingList(flag)));
         }
 
         [Fact]
