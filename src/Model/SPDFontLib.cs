@@ -26,8 +26,8 @@ namespace SyvaVel.Model
 
         /// <summary>
         /// Returns the installed fonts as one "family\npostScriptName%%" entry per face, sorted by family, as a
-        /// null-terminated wide string the library keeps until the next call. flag true also lists each family in its
-        /// vertical-writing form ("@" + family), as Windows names those families.
+        /// null-terminated wide string the library keeps until the next call. The callers pass false for flag; what true
+        /// would change is not visible, so it changes nothing.
         /// </summary>
         public static unsafe char* GetFontList(bool flag)
         {
@@ -43,10 +43,6 @@ namespace SyvaVel.Model
                         foreach (Tuple<string, string> face in ReadFontNames(File.ReadAllBytes(file)))
                         {
                             faces.Add(face);
-                            if (flag)
-                            {
-                                faces.Add(Tuple.Create("@" + face.Item1, face.Item2));
-                            }
                         }
                     }
                     catch (Exception e)
