@@ -363,6 +363,8 @@ namespace SyvaVel
             catch (System.Exception ex)
             {
                 Log.FATAL(GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "Exception:{0}", ex.ToString());
+                Environment.ExitCode = (int)ExtensionExitCode.INTERNAL_ERROR;
+                Shutdown();
             }
         }
 
@@ -407,6 +409,8 @@ namespace SyvaVel
             catch (System.Exception ex)
             {
                 Log.FATAL(GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "Exception:{0}", ex.ToString());
+                Environment.ExitCode = (int)ExtensionExitCode.INTERNAL_ERROR;
+                Shutdown();
             }
         }
         
@@ -416,6 +420,10 @@ namespace SyvaVel
         private void LaunchVersionWindow()
         {
             Log.TRACE(GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "START");
+
+            // No printer queue here: only the program's own version is known.
+            MessageBox.Show(System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString());
+            Shutdown();
 
             Log.TRACE(GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "END");
         }

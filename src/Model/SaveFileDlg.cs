@@ -67,6 +67,8 @@ namespace SyvaVel.Model
 
                     mLangMgr.LoadLanguage(@".\", Define.ENGLISH_LCID);
                 }
+                // The language result only chooses the fallback; the dialog's outcome starts from success.
+                _result = SPDStatusCode.SUCCESS;
 
                 // 確認ダイアログ表示パラメータ格納用
                 dlgParam = new SAVEDLGPARAM();
