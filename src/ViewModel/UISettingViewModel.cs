@@ -561,5 +561,25 @@ namespace SyvaVel.ViewModel
                 return value;
             }
         }
+
+        /// <summary>
+        /// The advanced-page switch: starts from the queue's AdvancedUI bit 0x8000 and raises
+        /// OnEventIsDisplayAdvanceView when it changes.
+        /// </summary>
+        public bool IsDisplayAdvance
+        {
+            get
+            {
+                Log.DEBUG(GetType().Name, MethodBase.GetCurrentMethod().Name, "{0}", mIsDisplayAdvance.ToString());
+                return mIsDisplayAdvance;
+            }
+            set
+            {
+                Log.DEBUG(GetType().Name, MethodBase.GetCurrentMethod().Name, "{0}", value.ToString());
+                mIsDisplayAdvance = value;
+                OnPropertyChanged("IsDisplayAdvance");
+                OnEventIsDisplayAdvanceViewReceiver(value);
+            }
+        }
     }
 }
