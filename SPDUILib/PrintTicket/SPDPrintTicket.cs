@@ -14,7 +14,7 @@ namespace SPDUILib.PrintTicket
     /// - a setting is a psf:ParameterInit named after its SettingIdentifier member in the library's own
     ///   namespace (prefix "spd"), holding one psf:Value of type xsd:integer or xsd:string;
     /// - the document security values are ScoredProperties of Feature spd:DocumentSecurity, Option
-    ///   spd:Password (UserPasswordString, SL) or spd:PKI (Recipients);
+    ///   spd:Password (UserPasswordString, SL) or spd:PKI (Recipients); the option (or spd:None) is ENCRYPTION;
     /// - the paper is the Print Schema psk:PageMediaSize (sizes in microns), the orientation psk:PageOrientation.
     /// The capabilities decide what is allowed: a psf:ParameterDef gives data type, default, minimum and
     /// maximum, a psf:Feature lists its options (the first one is the default).
@@ -54,6 +54,12 @@ namespace SPDUILib.PrintTicket
         /// psk:PageOrientation options by the value of SettingIdentifier.PAGE_ORIENTATION (PageOrientation).
         /// </summary>
         private static readonly string[] mOrientations = { "Portrait", "Landscape", "ReversePortrait", "ReverseLandscape" };
+
+        /// <summary>
+        /// spd:DocumentSecurity options by the value of SettingIdentifier.ENCRYPTION, the security type
+        /// (0 none, 1 password, 2 PKI: PKIRecipientsPassword).
+        /// </summary>
+        private static readonly string[] mSecurityTypes = { "None", "Password", "PKI" };
 
         /// <summary>
         /// Highest encryption level each PDF version allows: the level SPDUtility.GetEncryptLevelByPDFVersion
@@ -109,6 +115,7 @@ namespace SPDUILib.PrintTicket
             SettingIdentifier.SI_DOCINFO_KEYWORD, SettingIdentifier.SI_DOCINFO_SUBJECT, SettingIdentifier.SI_DOCINFO_TITLE,
             SettingIdentifier.SPD_SETTING_PRINTSETTING_SELECTLINE, SettingIdentifier.TIMESTAMPLICENSEFILE,
             SettingIdentifier.TIMESTAMPLICENSEPASSWORD, SettingIdentifier.TIMESTAMPLOGPATH, SettingIdentifier.TIMESTAMPSERVER,
+            SettingIdentifier.OWNER_PASSWORD,
         };
 
         /// <summary>
@@ -452,6 +459,15 @@ namespace SPDUILib.PrintTicket
                     return ReadScored(SelectedOption(mPageMediaSize), mPsk + "MediaSizeWidth", out text);
                 case SettingIdentifier.USER_PAGE_MEDIA_SIZE_HEIGHT:
                     return ReadScored(SelectedOption(mPageMediaSize), mPsk + "MediaSizeHeight", out text);
+                case SettingIdentifier.ENCRYPTION:
+                    option = SelectedOption(mDocumentSecurity);
+                    index = option == null ? -1 : Array.IndexOf(mSecurityTypes, NameOf(option).LocalName);
+                    if (index < 0)
+                    {
+                        return RC_NOT_HELD;
+                    }
+                    text = index.ToString(CultureInfo.InvariantCulture);
+                    return RC_NOERROR;
                 case SettingIdentifier.DOCUMENT_SECURITY_PASSWORD:
                     return ReadScored(SecurityOption("Password"), mSpd + "UserPasswordString", out text);
                 case SettingIdentifier.DOCUMENT_SECURITY_LEVEL:
@@ -508,6 +524,17 @@ namespace SPDUILib.PrintTicket
                     return id == SettingIdentifier.USER_PAGE_MEDIA_SIZE_WIDTH
                         ? WriteMediaSize(NameOf(option), number, height)
                         : WriteMediaSize(NameOf(option), width, number);
+                case SettingIdentifier.ENCRYPTION:
+                    if (!isNumber)
+                    {
+                        return RC_WRONG_TYPE;
+                    }
+                    if (number < 0 || number >= mSecurityTypes.Length || CapabilitiesOption(mDocumentSecurity, mSpd + mSecurityTypes[number]) == null)
+                    {
+                        return RC_NOT_OFFERED;
+                    }
+                    TicketOption(mDocumentSecurity, mSpd + mSecurityTypes[number]);
+                    return RC_NOERROR;
                 case SettingIdentifier.DOCUMENT_SECURITY_PASSWORD:
                     return WriteSecurity("Password", "UserPasswordString", text, true);
                 case SettingIdentifier.DOCUMENT_SECURITY_LEVEL:

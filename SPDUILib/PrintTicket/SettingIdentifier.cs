@@ -37,7 +37,6 @@ namespace SPDUILib.PrintTicket
         DUPLEX,
         EMBED_FONT,
         ENCRYPTION,
-        ENCRYPTION_LEVEL,
         FRONTPAGEDIRECTION,
         NUP_ORIENTATION,
         NUP_PAGEORDER_HORIZONTAL,
@@ -274,6 +273,11 @@ namespace SPDUILib.PrintTicket
         DOCUMENT_SECURITY_RECIPIENTS,
         #endregion
 
+        #region src/ViewModel/SecurityBaseViewModel.cs
+        /// <summary>What the encryption covers (ParamDefDefeterMap.EncryptContent); no other name holds it.</summary>
+        EncryptContent,
+        #endregion
+
         #region src/View/WatermarkPDF.xaml.cs
         WATERMARK_PDF_PAGE_NUMBER,
         WATERMARK_PDF_SCALE,
@@ -317,6 +321,8 @@ namespace SPDUILib.PrintTicket
         PageSelect = PDFVersion,
         /// <summary>PDF/X standard: written as PdfStandard, read as STANDARD.</summary>
         STANDARD = PdfStandard,
+        /// <summary>Encryption level: the security page's name (ManageSettingItems); SPDUtility bounds it by the PDF version as EncryptLevel.</summary>
+        ENCRYPTION_LEVEL = EncryptLevel,
         #endregion
     }
 }

@@ -493,6 +493,46 @@ namespace SyvaVel.Model
             }
         }
 
+        /// <summary>
+        /// A password as the ticket holds it: EncryptString with saltLength (the ticket's SL), sized by a first call.
+        /// </summary>
+        /// <returns>The encrypted text; "" for an empty password or on failure.</returns>
+        public static string EncryptPassword(string password, int saltLength)
+        {
+            int size = 0;
+            if (password.Length == 0 || !EncryptString(password, password.Length, null, ref size, saltLength))
+            {
+                return "";
+            }
+            StringBuilder outputStr = new StringBuilder(size + 1);
+            if (!EncryptString(password, password.Length, outputStr, ref size, saltLength))
+            {
+                Log.ERROR("SPDUtility", MethodBase.GetCurrentMethod().Name, "Error EncryptString");
+                return "";
+            }
+            return outputStr.ToString();
+        }
+
+        /// <summary>
+        /// The password back from the ticket's text (EncryptPassword with the same saltLength).
+        /// </summary>
+        /// <returns>The password; "" for an empty text or on failure.</returns>
+        public static string DecryptPassword(string text, int saltLength)
+        {
+            int size = 0;
+            if (text.Length == 0 || !DecryptString(text, text.Length, null, ref size, saltLength))
+            {
+                return "";
+            }
+            StringBuilder outputStr = new StringBuilder(size + 1);
+            if (!DecryptString(text, text.Length, outputStr, ref size, saltLength))
+            {
+                Log.ERROR("SPDUtility", MethodBase.GetCurrentMethod().Name, "Error DecryptString");
+                return "";
+            }
+            return outputStr.ToString();
+        }
+
 
         /// <summary>
         /// 画像のウォーターマーク 画像サイズが変わらない場合は用紙サイズに合わせる
@@ -1100,7 +1140,7 @@ namespace SyvaVel.Model
         ///<summary>
         /// プロパティ＞詳細設定＞PDFセキュリティ＞[暗号化レベル]のデフォルト値をPDFバージョンによって変更する
         ///</summary>
-        private static int GetEncryptLevelByPDFVersion(int pdfVersion)
+        public static int GetEncryptLevelByPDFVersion(int pdfVersion)
         {
             Log.TRACE("SPDUtility", MethodBase.GetCurrentMethod().Name, "START");
             int encryPdfVer = 2;

@@ -16,7 +16,7 @@ namespace SyvaVel.Tests
     /// the recipient it issued (key in Data/pki-recipient.pfx) in My, an untrusted self-signed certificate in
     /// AddressBook. Each test adds them and removes them again.
     /// </summary>
-    public class PKIManagerTests : IDisposable
+    public partial class PKIManagerTests : IDisposable
     {
         private const uint Permission = (uint)(SKYP.SKYP_MFPTOKENP_PRINT_BW | SKYP.SKYP_MFPTOKENP_SCAN_LOCAL);
 

@@ -21,7 +21,7 @@ namespace SyvaVel.Tests
             return File.OpenRead(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "Data", name));
         }
 
-        private static SPDPrintTicket Load()
+        internal static SPDPrintTicket Load()
         {
             SPDPrintTicket ticket = new SPDPrintTicket();
             long err = 0;
