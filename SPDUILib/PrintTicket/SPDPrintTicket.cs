@@ -109,6 +109,8 @@ namespace SPDUILib.PrintTicket
             SettingIdentifier.SI_DOCINFO_KEYWORD, SettingIdentifier.SI_DOCINFO_SUBJECT, SettingIdentifier.SI_DOCINFO_TITLE,
             SettingIdentifier.SPD_SETTING_PRINTSETTING_SELECTLINE, SettingIdentifier.TIMESTAMPLICENSEFILE,
             SettingIdentifier.TIMESTAMPLICENSEPASSWORD, SettingIdentifier.TIMESTAMPLOGPATH, SettingIdentifier.TIMESTAMPSERVER,
+            // advanced page
+            SettingIdentifier.PostProcessing, SettingIdentifier.TempOutputPath,
         };
 
         /// <summary>

@@ -296,6 +296,13 @@ namespace SPDUILib.PrintTicket
         OUTPUTORDERREVERSE,
         #endregion
 
+        #region Settings of the quality and advanced pages (ImageCompressionViewModel, AdvanceViewModel)
+        COMPRESSIONMONOIMAGE,
+        Resolution,
+        PostProcessing,
+        Silent,
+        #endregion
+
         #region Other names of the settings above: read under one name, written under the other
         /// <summary>Read by the text watermark view; the view model writes IDTicketOutputTextWmSize.</summary>
         kWatermarkTextFontSize = IDTicketOutputTextWmSize,

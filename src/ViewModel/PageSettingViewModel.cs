@@ -1115,8 +1115,7 @@ namespace SyvaVel.ViewModel
                 }
 
                 this.OnPropertyChanged("MarginContent");
-                // Margin and scale changes revalidate the ticket but do not refresh the layout
-                // preview, unlike the size and orientation setters.
+                mLayoutPreviewView.PropertyUpdate();
                 UpdatePrintTicket();
             }
         }
@@ -1227,6 +1226,7 @@ namespace SyvaVel.ViewModel
                     }
                 }
                 this.OnPropertyChanged("ScaleContent");
+                mLayoutPreviewView.PropertyUpdate();
                 UpdatePrintTicket();
             }
         }
