@@ -116,6 +116,8 @@ namespace SPDUILib.PrintTicket
             SettingIdentifier.SPD_SETTING_PRINTSETTING_SELECTLINE, SettingIdentifier.TIMESTAMPLICENSEFILE,
             SettingIdentifier.TIMESTAMPLICENSEPASSWORD, SettingIdentifier.TIMESTAMPLOGPATH, SettingIdentifier.TIMESTAMPSERVER,
             SettingIdentifier.OWNER_PASSWORD,
+            // advanced page
+            SettingIdentifier.PostProcessing, SettingIdentifier.TempOutputPath,
         };
 
         /// <summary>
