@@ -109,6 +109,7 @@ namespace SPDUILib.PrintTicket
             SettingIdentifier.SI_DOCINFO_KEYWORD, SettingIdentifier.SI_DOCINFO_SUBJECT, SettingIdentifier.SI_DOCINFO_TITLE,
             SettingIdentifier.SPD_SETTING_PRINTSETTING_SELECTLINE, SettingIdentifier.TIMESTAMPLICENSEFILE,
             SettingIdentifier.TIMESTAMPLICENSEPASSWORD, SettingIdentifier.TIMESTAMPLOGPATH, SettingIdentifier.TIMESTAMPSERVER,
+            SettingIdentifier.WATERMARK_IMAGE_PATH, SettingIdentifier.WATERMARK_PDF_PASSWORD, SettingIdentifier.WATERMARK_PDF_PATH,
         };
 
         /// <summary>

@@ -279,6 +279,12 @@ namespace SPDUILib.PrintTicket
         WATERMARK_PDF_SCALE,
         #endregion
 
+        #region src/ViewModel/WatermarkPDFViewModel.cs
+        WATERMARK_PDF_CODE,
+        WATERMARK_PDF_PASSWORD,
+        WATERMARK_PDF_PATH,
+        #endregion
+
         #region src/MainWindow.xaml.cs
         Gd_PreferredLanguage,
         #endregion
