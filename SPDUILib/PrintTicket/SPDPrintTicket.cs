@@ -118,6 +118,7 @@ namespace SPDUILib.PrintTicket
             SettingIdentifier.OWNER_PASSWORD,
             // advanced page
             SettingIdentifier.PostProcessing, SettingIdentifier.TempOutputPath,
+            SettingIdentifier.WATERMARK_IMAGE_PATH, SettingIdentifier.WATERMARK_PDF_PASSWORD, SettingIdentifier.WATERMARK_PDF_PATH,
         };
 
         /// <summary>
