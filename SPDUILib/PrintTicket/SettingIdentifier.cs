@@ -205,7 +205,6 @@ namespace SPDUILib.PrintTicket
         IDTicketOutputTextWmFontname,
         IDTicketOutputTextWmFontStyle,
         IDTicketOutputTextWmSize,
-        IDTicketOutputTextWmSwitch,
         IDTicketOutputTextWmText,
         IDTicketOutputWatermarkItalicAngle,
         IDTicketOutputWatermarkLineJoin,
@@ -316,6 +315,8 @@ namespace SPDUILib.PrintTicket
         #region Other names of the settings above: read under one name, written under the other
         /// <summary>Read by the text watermark view; the view model writes IDTicketOutputTextWmSize.</summary>
         kWatermarkTextFontSize = IDTicketOutputTextWmSize,
+        /// <summary>Read by the text watermark's check: the text watermark is on when the watermark type is text.</summary>
+        IDTicketOutputTextWmSwitch = WATERMARK_TYPE,
         /// <summary>Read by the transparency view; the view model writes L_WATERMARK_TRANSPARENT.</summary>
         kWatermarkTransparentChecked = L_WATERMARK_TRANSPARENT,
         /// <summary>The time stamp view's names; the view model writes the TIMESTAMP* settings.</summary>

@@ -71,7 +71,7 @@ namespace SPDUILib.PrintTicket
     }
 
     /// <summary>
-    /// Values of SettingIdentifier.IDTicketOutputTextWmSwitch.
+    /// Values of SettingIdentifier.IDTicketOutputTextWmSwitch, another name of WATERMARK_TYPE: On is the text type.
     /// </summary>
     public enum WmSwitch
     {

@@ -117,6 +117,8 @@ namespace SyvaVel.Model
             SettingIdentifier.USE_ADOBE_READER,
             SettingIdentifier.ADOBE_READER_EXE,
             SettingIdentifier.OVERWRITE_MODE ,
+            // the PDF version's conflict bit (SPDPtErrMessage.GetConflictedSettingList)
+            SettingIdentifier.PageSelect,
             SettingIdentifier.THREADS
         };
 

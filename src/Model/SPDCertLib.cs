@@ -462,8 +462,8 @@ namespace SyvaVel.Model
         /// <summary>
         /// Turns size bytes of SKYRECIPIENT_UI records into the print ticket's recipient string:
         /// "issuer,serial,owner,permission" per recipient, joined by ';' (issuer DER and serial bytes in Base64, owner
-        /// and permission in decimal). buffer receives the address of the narrow string (kept until the next call),
-        /// count the number of recipients.
+        /// and permission in decimal); a record without issuer or serial is left out. buffer receives the address of
+        /// the narrow string (kept until the next call), count the number of recipients written.
         /// </summary>
         public static unsafe int SPDCreatePrintTicketRecipients(IntPtr recipientArray, int size, ref int count, IntPtr buffer)
         {
@@ -482,12 +482,17 @@ namespace SyvaVel.Model
                     return (int)RESULT.RESULT_NG;
                 }
 
-                int recipientCount = size / sizeof(SKYRECIPIENT_UI);
+                int recipientCount = 0;
                 SKYRECIPIENT_UI* recipients = (SKYRECIPIENT_UI*)recipientArray;
                 StringBuilder text = new StringBuilder();
-                for (int i = 0; i < recipientCount; i++)
+                for (int i = 0; i < size / sizeof(SKYRECIPIENT_UI); i++)
                 {
-                    if (i > 0)
+                    // A recipient whose certificate is no longer in the stores has no issuer or serial: not written.
+                    if (recipients[i].issuerSize == 0 || recipients[i].serialNumberSize == 0)
+                    {
+                        continue;
+                    }
+                    if (recipientCount++ > 0)
                     {
                         text.Append(';');
                     }

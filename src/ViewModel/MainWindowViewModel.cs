@@ -119,6 +119,8 @@ namespace SyvaVel.ViewModel
             UISettingView.OnEventExport += IsNoProblemValue;
             UISettingView.OnEventIsDisplayAdvanceView += OnEventIsDisplayAdvanceViewReceiver;
             mIsDisplayAdvance = (mContext.queuePropBag.AdvancedUI.Get() & 0x8000) != 0;
+            // Every page shows the ticket once they are joined (the font lists fill here).
+            UpdateAllPages();
 
             Log.TRACE(GetType().Name, MethodBase.GetCurrentMethod().Name, "END");
         }
@@ -171,7 +173,7 @@ namespace SyvaVel.ViewModel
         }
 
         /// <summary>
-        /// Refreshes every page (language changed).
+        /// Refreshes every page (window opened, language changed).
         /// </summary>
         private void UpdateAllPages()
         {

@@ -43,6 +43,11 @@ namespace SyvaVel.ViewModel
             get { return SPDPermissionUtility.GetPrintPermissionIndex(Permission); }
             set
             {
+                // -1 comes from the view when the refreshed list has no selection yet.
+                if (value < 0)
+                {
+                    return;
+                }
                 Permission = SPDPermissionUtility.SetPrintPermissionIndex(value, Permission);
                 OnPropertyChanged();
             }
@@ -63,6 +68,11 @@ namespace SyvaVel.ViewModel
             get { return SPDPermissionUtility.GetEditPermissionIndex(Permission); }
             set
             {
+                // -1 comes from the view when the refreshed list has no selection yet.
+                if (value < 0)
+                {
+                    return;
+                }
                 Permission = SPDPermissionUtility.SetEditPermissionIndex(value, Permission);
                 OnPropertyChanged();
             }

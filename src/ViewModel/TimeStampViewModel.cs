@@ -24,6 +24,26 @@ namespace SyvaVel.ViewModel
     /// </summary>
     internal class TimeStampViewModel : ViewModelBase
     {
+        /// <summary>
+        /// Abbreviations substituted for the month token when building the sample text shown beside
+        /// each date format.
+        /// </summary>
+        private static class SPDMONTH_TIMESTAMP
+        {
+            public static string JANUARY = "Jan";
+            public static string FEBRUARY = "Feb";
+            public static string MARCH = "Mar";
+            public static string APRIL = "Apr";
+            public static string MAY = "May";
+            public static string JUNE = "Jun";
+            public static string JULY = "Jul";
+            public static string AUGUST = "Aug";
+            public static string SEPTEMBER = "Sep";
+            public static string OCTOBER = "Oct";
+            public static string NOVEMBER = "Nov";
+            public static string DECEMBER = "Dec";
+        }
+
         private SPDContext mContext;
         private ConflictList mConflictListView;
         /// <summary>
@@ -2420,24 +2440,5 @@ namespace SyvaVel.ViewModel
             Log.TRACE(GetType().Name, MethodBase.GetCurrentMethod().Name, "END");
         }
 
-        /// <summary>
-        /// Abbreviations substituted for the month token when building the sample text shown beside
-        /// each date format.
-        /// </summary>
-        private static class SPDMONTH_TIMESTAMP
-        {
-            public static string JANUARY = "Jan";
-            public static string FEBRUARY = "Feb";
-            public static string MARCH = "Mar";
-            public static string APRIL = "Apr";
-            public static string MAY = "May";
-            public static string JUNE = "Jun";
-            public static string JULY = "Jul";
-            public static string AUGUST = "Aug";
-            public static string SEPTEMBER = "Sep";
-            public static string OCTOBER = "Oct";
-            public static string NOVEMBER = "Nov";
-            public static string DECEMBER = "Dec";
-        }
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Reflection;
-using System.Text;
 using System.Windows.Input;
 using SPDUILib.PrintTicket;
 using SyvaVel.Model;
@@ -202,13 +201,12 @@ namespace SyvaVel.ViewModel
                 Log.DEBUG(GetType().Name, MethodBase.GetCurrentMethod().Name, "Pass Length:{0}", value.Length.ToString());
                 long conflictedFlag = 0;
                 int saltLength = SPDUtility.GetRandamNum(0, 8);
-                int bufLength = 0;
-                StringBuilder outString = new StringBuilder(256);
-                if (value != "" && !SPDUtility.EncryptString(value, value.Length, outString, ref bufLength, saltLength))
+                string cipher = SPDUtility.EncryptPassword(value, saltLength);
+                if (value != "" && cipher == "")
                 {
                     Log.ERROR(GetType().Name, MethodBase.GetCurrentMethod().Name, "EncryptString Error");
                 }
-                long result = mContext.ticket.Set(SettingIdentifier.WATERMARK_PDF_PASSWORD, outString.ToString(), ref conflictedFlag, CheckTarget.DEFAULT);
+                long result = mContext.ticket.Set(SettingIdentifier.WATERMARK_PDF_PASSWORD, cipher, ref conflictedFlag, CheckTarget.DEFAULT);
                 if (result == 0)
                 {
                     // The salt length is written only with the ciphertext it belongs to.
@@ -234,14 +232,13 @@ namespace SyvaVel.ViewModel
             int saltLength = 0;
             mContext.ticket.Get(SettingIdentifier.WATERMARK_PDF_PASSWORD, ref cipher);
             mContext.ticket.Get(SettingIdentifier.WATERMARK_PDF_CODE, ref saltLength);
-            int bufLength = 0;
-            StringBuilder password = new StringBuilder(256);
-            if (cipher != "" && !SPDUtility.DecryptString(cipher, cipher.Length, password, ref bufLength, saltLength))
+            string password = SPDUtility.DecryptPassword(cipher, saltLength);
+            if (cipher != "" && password == "")
             {
                 Log.ERROR(GetType().Name, MethodBase.GetCurrentMethod().Name, "DecryptString Error");
             }
             Log.TRACE(GetType().Name, MethodBase.GetCurrentMethod().Name, "END");
-            return password.ToString();
+            return password;
         }
         #endregion
 

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Security.Cryptography.Pkcs;
 using System.Security.Cryptography.X509Certificates;
+using SyvaVel.LangResource;
 using SyvaVel.Model;
 using Xunit;
 using RecipientInfo = SyvaVel.Model.RecipientInfo;
@@ -54,6 +55,24 @@ namespace SyvaVel.Tests
             Assert.Equal(Permission, back.Permission);
             Assert.Equal(1, back.OwnerFlag);
             Assert.Equal(0, back.Status);
+        }
+
+        [Fact]
+        public void RecipientWhoseCertificateIsGoneIsLeftOutAndTheOthersAreKept()
+        {
+            // As the PKI page holds it: with the window's context, whose language names the unknown user.
+            PKIManager pki = new PKIManager(new SPDContext { langMgr = new LanguageManager() });
+            RecipientInfo mine = pki.GetSystemRecipients(CertStore.MY).Single(r => r.SerialNo == mRecipient.SerialNumber);
+            mine.Permission = Permission;
+            // A second entry in the ticket's form whose certificate no listed store holds (as one removed since).
+            string gone = Convert.ToBase64String(mUntrusted.IssuerName.RawData) + "," + Convert.ToBase64String(mUntrusted.GetSerialNumber()) + ",0," + Permission;
+            ObservableCollection<RecipientInfo> opened = pki.DecodePrintTicketRecipients(
+                pki.GetStorePrintTicketRecipientsData(new ObservableCollection<RecipientInfo> { mine }) + ";" + gone);
+            Assert.Equal(2, opened.Count);
+
+            // OK writes the opened list back; the next open still has the recipient whose certificate is there.
+            RecipientInfo kept = Assert.Single(pki.DecodePrintTicketRecipients(pki.GetStorePrintTicketRecipientsData(opened)));
+            Assert.Equal(mRecipient.SerialNumber, kept.SerialNo);
         }
 
         [Fact]

@@ -3,6 +3,7 @@ using System.Text;
 using SPDUILib.PrintTicket;
 using SyvaVel.LangResource;
 using SyvaVel.Model;
+using SyvaVel.ViewModel;
 using Xunit;
 
 namespace SyvaVel.Tests
@@ -84,6 +85,26 @@ namespace SyvaVel.Tests
             length = 0;
             SPDUtility.DecryptString(stored, stored.Length, decrypted, ref length, salt == 0 ? 3 : 0);
             Assert.NotEqual(password, decrypted.ToString());
+        }
+
+        [Fact]
+        public void PdfVersionAgainstEncryptionLevelShowsOneRowOnTheBasePagesConflictList()
+        {
+            SPDContext context = Context();
+            long err = 0;
+            long flag = 0;
+            // The list BaseSettingViewModel gives its conflict view, fed with the ticket's flag as the page does.
+            ConflictListViewModel list = new ConflictListViewModel(context, ManageSettingItems.GetLocalManageList(LOCAL_NAVIGATION.BASESETTING));
+            Assert.Equal(0, context.ticket.Set(SettingIdentifier.PDFVersion, "1.4", ref err));
+            Assert.Equal(0, context.ticket.Set(SettingIdentifier.EncryptLevel, 2, ref err));
+            context.ticket.ValidateConflict(ref flag);
+            list.SetConflictFlag(flag);
+            Assert.Equal(SettingIdentifier.PageSelect, Assert.Single(list.ConflictList).item);
+
+            Assert.Equal(0, context.ticket.Set(SettingIdentifier.EncryptLevel, 0, ref err));
+            context.ticket.ValidateConflict(ref flag);
+            list.SetConflictFlag(flag);
+            Assert.Empty(list.ConflictList);
         }
 
         [Fact]

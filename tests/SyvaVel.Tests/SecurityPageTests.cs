@@ -106,6 +106,12 @@ namespace SyvaVel.Tests
             SecurityPasswordPermissionViewModel again = new SecurityPasswordPermissionViewModel(context);
             Assert.Equal((int)EditDefinition.FormFields, again.EditPermissionSelectedID);
             Assert.True(again.AccessibilityPermissionContent.Value);
+
+            // A refreshed list pushes -1 into both choices: the bits stay.
+            again.PrintPermissionSelectedID = -1;
+            again.EditPermissionSelectedID = -1;
+            Assert.Equal((int)PrintDefinition.LowResolutionPrint, again.PrintPermissionSelectedID);
+            Assert.Equal((int)EditDefinition.FormFields, again.EditPermissionSelectedID);
         }
     }
 
