@@ -53,12 +53,27 @@ namespace PrinterExtensionComAPI.Host
         }
 
         /// <summary>
+        /// The queue's name: the first line of QueueName.txt.
+        /// </summary>
+        public string ReadQueueName()
+        {
+            return File.ReadAllLines(Path.Combine(mPath, QueueNameFile), Encoding.UTF8)[0].Trim();
+        }
+
+        /// <summary>
+        /// The queue property bag, written back to QueueProperties.txt on every Set.
+        /// </summary>
+        public PrinterPropertyBag LoadQueueProperties()
+        {
+            return PrinterPropertyBag.Load(Path.Combine(mPath, QueuePropertiesFile));
+        }
+
+        /// <summary>
         /// Reads the queue, its bags, ticket and capabilities, and makes the event for them.
         /// </summary>
         public SyvaVelEventArgs CreateEvent(Guid reasonId)
         {
-            string queueName = File.ReadAllLines(Path.Combine(mPath, QueueNameFile), Encoding.UTF8)[0].Trim();
-            PrinterQueue queue = new PrinterQueue(queueName, PrinterPropertyBag.Load(Path.Combine(mPath, QueuePropertiesFile)));
+            PrinterQueue queue = new PrinterQueue(ReadQueueName(), LoadQueueProperties());
             PrintSchemaTicket ticket = PrintSchemaTicket.Load(Path.Combine(mPath, PrintTicketFile), Path.Combine(mPath, PrintCapabilitiesFile));
 
             return new SyvaVelEventArgs(
