@@ -73,6 +73,8 @@ namespace SyvaVel
                         SyvaVelEventArgs eArgs
                         )
         {
+            System.IO.Stream printTicketStream = null;
+            System.IO.Stream capabilitiesStream = null;
             try
             {
                 Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "START");
@@ -81,8 +83,8 @@ namespace SyvaVel
                 mEventArgs = eArgs;
 
                 // Get PrintTicket and Capabilities and initPrintTicket.
-                System.IO.Stream printTicketStream = mEventArgs.PrintSchemaTicket.GetReadStream();
-                System.IO.Stream capabilitiesStream = mEventArgs.PrintSchemaTicket.GetCapabilities().GetReadStream();
+                printTicketStream = mEventArgs.PrintSchemaTicket.GetReadStream();
+                capabilitiesStream = mEventArgs.PrintSchemaTicket.GetCapabilities().GetReadStream();
 
                 // Create Queue Property
 
@@ -108,14 +110,15 @@ namespace SyvaVel
                 mContext = new SPDContext();
                 mContext.printerName = mEventArgs.Queue.Name;
 
-                var printserver = new PrintServer();
+                using (var printserver = new PrintServer())
                 // If the queue cannot be opened this throws, and the catch below returns false.
-                PrintQueue printQueue = new PrintQueue(printserver, mContext.printerName);
-
-                mContext.driverName = "";
-                if (printQueue != null)
+                using (PrintQueue printQueue = new PrintQueue(printserver, mContext.printerName))
                 {
-                    mContext.driverName = printQueue.QueueDriver.Name;
+                    mContext.driverName = "";
+                    if (printQueue != null)
+                    {
+                        mContext.driverName = printQueue.QueueDriver.Name;
+                    }
                 }
                 mContext.ticket = mPrintTicket;
                 mContext.langMgr = new LangResource.LanguageManager();
@@ -152,6 +155,12 @@ namespace SyvaVel
                 // Any exception during setup leaves exit code 101 and reports failure.
                 System.Environment.ExitCode = 101;
                 return false;
+            }
+            finally
+            {
+                // Initialize has read both streams; they are closed on every path.
+                printTicketStream?.Dispose();
+                capabilitiesStream?.Dispose();
             }
         }
         
@@ -239,9 +248,10 @@ namespace SyvaVel
         /// <param name="e"></param>
         private void ValidateCompleted(object sender, SPDPrintSchemaAsyncOperationEventArgs e)
         {
-            // Only this exact result starts the commit. Any other result neither commits nor
-            // closes, so the dialog stays open and closing it later cancels the request.
-            if (e.HResultOperation == 262145)
+            // 0x40001 (S_PT_NO_CONFLICT) and 0x40002 (S_PT_CONFLICT_RESOLVED) start the commit. Any
+            // other result neither commits nor closes, so the dialog stays open and closing it
+            // later cancels the request.
+            if (e.HResultOperation == 262145 || e.HResultOperation == 262146)
             {
                 // Declare the 'commit' method to run on UI thread
                 this.Dispatcher.Invoke(new Action(() => { CommitAsyncOperate(e.PrintTicket); }));
@@ -269,6 +279,13 @@ namespace SyvaVel
         /// <param name="e"></param>
         private void CommitCompleted(object sender, SPDPrintSchemaAsyncOperationEventArgs e)
         {
+            // A failed commit saved nothing: the request stays open, and so does the dialog.
+            if (e.HResultOperation < 0)
+            {
+                Log.ERROR(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "Commit Error,{0}", e.HResultOperation);
+                return;
+            }
+
             // Declare the 'complete' method to run on UI thread
             this.Dispatcher.Invoke(new Action(() => mEventArgs.Request.Complete()));
 

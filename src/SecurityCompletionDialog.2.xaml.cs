@@ -39,12 +39,14 @@ namespace SyvaVel
 
                 mPrintTicket = new SPDPrintTicket();
 
-                // Any non-zero result is a failure; Init then returns before the language manager
-                // and view model are set up.
+                // Any non-zero result is a failure; Init then ends as its catch does, before the
+                // language manager and view model are set up.
                 if (mPrintTicket.Initialize(file, capabilities, true, ref pdwerr) != 0)
                 {
                     Log.ERROR(GetType().Name, MethodBase.GetCurrentMethod().Name, "Failuer Initialize PrintTicket");
                     file.Close();
+                    Environment.ExitCode = (int)ExtensionExitCode.INTERNAL_ERROR;
+                    Close();
                     return;
                 }
 
