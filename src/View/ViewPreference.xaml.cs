@@ -53,7 +53,7 @@ namespace SyvaVel.View
             mBeforeNumCopies = iTmp.ToString();
 
             // 文字列なのでそのまま
-            context.ticket.Get(SettingIdentifier.id_DisplayFacePage, ref mBeforePrintPageRange);
+            context.ticket.Get(SettingIdentifier.SPD_SETTING_PRINTSETTING_SELECTLINE, ref mBeforePrintPageRange);
 
             Log.TRACE(GetType().Name, MethodBase.GetCurrentMethod().Name, "END");
         }

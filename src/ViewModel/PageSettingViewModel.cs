@@ -520,10 +520,11 @@ namespace SyvaVel.ViewModel
                     }
                     selectedIndex++;
                 }
-                // When nothing matches, the ISOA4 entry is chosen. The loop keeps the last ISOA4
-                // entry if there are several.
+                // When nothing matches, the ISOA4 entry is chosen, or the first entry when the list
+                // has none. The loop keeps the last ISOA4 entry if there are several.
                 if (selectedIndex >= this.mPageMediaSizeList.Count)
                 {
+                    selectedIndex = 0;
                     for (int i = 0; i < this.mPageMediaSizeList.Count; i++)
                     {
                         if (this.mPageMediaSizeList[i].PageMediaSizeName == "ISOA4")

@@ -413,7 +413,7 @@ namespace SyvaVel.ViewModel
                 long elemNum = 0;
                 // If Import throws, the stream is closed in the catch block; on the normal path it
                 // is closed right after Import.
-                st = new FileStream(openFileDialog.FileName, FileMode.Open);
+                st = new FileStream(openFileDialog.FileName, FileMode.Open, FileAccess.Read);
                 retCode = mContext.ticket.Import(st, mContext.printCapabilities, ref elemNum);
                 st.Close();
                 if (retCode == 0)

@@ -1133,8 +1133,9 @@ namespace SyvaVel.ViewModel
                 {
                     this.EnforceContent = false;
                     this.mEnforceEnabled = false;
-                    OnPropertyChanged("EnforceEnabled");
                 }
+                // Re-checked both ways, so checking scaling again enables the box again.
+                OnPropertyChanged("EnforceEnabled");
                 OnPropertyChanged("PrintScalingContent");
                 UpdatePrintTicket();
            }

@@ -95,10 +95,10 @@ namespace SyvaVel.ViewModel
                 mTextWmFontList.Add(new FontComboBoxViewContent() { FontName = fontName });
             }
 
-            // While mIsUpdateList is set, the getter returns the stored index, so adding the new
+            // While mIsUpdateList is set, the getter returns the stored index, so adding the old
             // count moves the selection past the old entries it pointed at; it lands on the same
             // logical slot once those are removed below.
-            TextWmFontSelectedID += fontNames.Count();
+            TextWmFontSelectedID += tmpList;
             // The old entries are removed only after the new ones are added, so the bound list is
             // never empty and the combo box always has a valid item to show.
             for (int i=0; i<tmpList;i++)
