@@ -277,8 +277,10 @@ namespace SyvaVel.LangResource
                     //DLL이　Invalid.
                     return false;
                 }
-                // Records path and LCID only; the library itself is not loaded here, so LoadString
-                // keeps using whatever handle is current.
+                // Records path and LCID only; the library itself is not loaded here. The library
+                // loaded before is released, so that LoadLanguage loads this one even when its LCID
+                // is already current.
+                ReleaseResourceDLL();
                 mFullPath = path;
                 SetLCID(path);
 
@@ -373,7 +375,8 @@ namespace SyvaVel.LangResource
                 // The old handle is freed before the new load, so at most one library is held.
                 ReleaseResourceDLL();
 
-                mHandle = Win32Api.LoadLibrary(fullPath);
+                // A relative path is loaded from the extension folder, where it was validated.
+                mHandle = Win32Api.LoadLibrary(ChangeRelativePathToAbsolutePath(fullPath));
 
                 if (mHandle.Equals(IntPtr.Zero))
                 {

@@ -551,8 +551,16 @@ namespace SyvaVel.Model {
                 }
                 Marshal.FreeCoTaskMem(pSkyRecipientUIArray);
 
+                // A failed call wrote no string address into the output slot.
+                if (r != (int)RESULT.RESULT_OK) {
+                    Marshal.FreeCoTaskMem(buf);
+                    return null;
+                }
+
                 // get
                 sbyte* wcharPtr = (sbyte*)GetIntPtrPointer(buf);        // string of byte
+                // Only the slot is freed: the string it points at belongs to the library.
+                Marshal.FreeCoTaskMem(buf);
 
                 // convert to string
                 recipientListString = new string(wcharPtr);

@@ -651,7 +651,7 @@ namespace SyvaVel.Model
             IntPtr foregroundHandle = Win32Api.GetForegroundWindow(); //forgroundWindowのハンドル
 
             int PID;
-            IntPtr TimeoutValue = IntPtr.Zero;
+            IntPtr TimeoutValue = Marshal.AllocHGlobal(sizeof(int));
             int foregroundThreadHandle = Win32Api.GetWindowThreadProcessId(foregroundHandle, out PID);
             int windowThreadHandle = Win32Api.GetWindowThreadProcessId(dialogHandle, out PID);
             Win32Api.AttachThreadInput(windowThreadHandle, foregroundThreadHandle, true);
@@ -659,7 +659,8 @@ namespace SyvaVel.Model
             Win32Api.SystemParametersInfo(Win32Api.SPI_SETFOREGROUNDLOCKTIMEOUT, 0, (IntPtr)0, Win32Api.SPIF_SENDCHANGE);
             // SetForegroundWindow 実行
             rtn = Win32Api.SetForegroundWindow(dialogHandle);
-            Win32Api.SystemParametersInfo(Win32Api.SPI_SETFOREGROUNDLOCKTIMEOUT, 0, TimeoutValue, Win32Api.SPIF_SENDCHANGE);
+            Win32Api.SystemParametersInfo(Win32Api.SPI_SETFOREGROUNDLOCKTIMEOUT, 0, (IntPtr)Marshal.ReadInt32(TimeoutValue), Win32Api.SPIF_SENDCHANGE);
+            Marshal.FreeHGlobal(TimeoutValue);
             Win32Api.AttachThreadInput(windowThreadHandle, foregroundThreadHandle, false);
             Log.TRACE("SPDUtility", MethodBase.GetCurrentMethod().Name, "END");
             return rtn;

@@ -154,6 +154,7 @@ namespace SyvaVel.Model
                     Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "ShowDialogResult,Cancel");
 
                     Marshal.FreeCoTaskMem(ptr);
+                    memStream.Dispose();
                     osMapFile.Dispose();
 
                     return _result;
@@ -168,6 +169,7 @@ namespace SyvaVel.Model
                 if (_result != SPDStatusCode.SUCCESS)
                 {
                     Marshal.FreeCoTaskMem(ptr);
+                    memStream.Dispose();
                     osMapFile.Dispose();
 
                     return _result;
@@ -178,6 +180,7 @@ namespace SyvaVel.Model
                     Marshal.FreeCoTaskMem(ptr);
                 }
 
+                memStream.Dispose();
                 osMapFile.Dispose();
 
                 Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "END");
