@@ -213,13 +213,14 @@ namespace SyvaVel
         /// </summary>
         private void SetPrintTicketValue(String FeatureName, String optionName, String propertyName, String value)
         {            
+            FileStream file = null;
             try
             {
                 Log.TRACE(GetType().Name, MethodBase.GetCurrentMethod().Name, "START");
 
                 XElement pt = null;
 
-                FileStream file = new FileStream(mFilePath, FileMode.Open);
+                file = new FileStream(mFilePath, FileMode.Open);
                 Stream mem = new MemoryStream();
                 file.CopyTo(mem);
                 // Rewind the copy so XElement.Load starts at its first byte.
@@ -272,6 +273,10 @@ namespace SyvaVel
                 // SavePrintTicket.
                 Environment.ExitCode = 102;
                 Log.FATAL(GetType().Name, MethodBase.GetCurrentMethod().Name, "Exception:{0}", ex.ToString());
+                if (file != null)
+                {
+                    file.Close();
+                }
             }           
         }
 

@@ -62,7 +62,11 @@ namespace SyvaVel.Model
             {
                 IntPtr hPrn;
                 UInt32 needed = 0, returned = 0;
-                Win32Api.OpenPrinter(printerName, out hPrn, IntPtr.Zero);
+                if (!Win32Api.OpenPrinter(printerName, out hPrn, IntPtr.Zero))
+                {
+                    Log.ERROR("SPDUtility", MethodBase.GetCurrentMethod().Name, "OpenPrinter failed");
+                    return null;
+                }
 
                 Win32Api.EnumForms(hPrn, 1, IntPtr.Zero, 0, ref needed, ref returned);
                 IntPtr pFormInfo = Marshal.AllocHGlobal((int)needed);
@@ -268,6 +272,7 @@ namespace SyvaVel.Model
             try
             {
                 Log.TRACE("SPDUtility", MethodBase.GetCurrentMethod().Name, "START");
+                bool retrieved = false;
 
                 using (PowerShell powerShell = PowerShell.Create())
                 {
@@ -275,11 +280,12 @@ namespace SyvaVel.Model
                     foreach (PSObject psObj in powerShell.Invoke())
                     {
                         retValue = ((PSPropertyInfo)psObj.Properties["Value"]).Value;
+                        retrieved = true;
                         break;
                     }
                 }
                 Log.TRACE("SPDUtility", MethodBase.GetCurrentMethod().Name, "END");
-                return true;
+                return retrieved;
             }
             catch (Exception e)
             {

@@ -631,7 +631,7 @@ namespace SyvaVel.ViewModel
 
         /// <summary>
         /// Any file name the dialog returns goes through TimeStampLicenseContent, so it gets the
-        /// same permission check as typed input. The dialog is not disposed here.
+        /// same permission check as typed input.
         /// </summary>
         private void OnTimeStampLicenseBrowseButton()
         {
@@ -648,6 +648,7 @@ namespace SyvaVel.ViewModel
                     "FilePath,{0}",
                     fd.FileName);
             }
+            fd.Dispose();
             Log.TRACE(GetType().Name, MethodBase.GetCurrentMethod().Name, "END");
         }
 

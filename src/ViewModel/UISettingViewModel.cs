@@ -206,9 +206,8 @@ namespace SyvaVel.ViewModel
 
                 ObservableCollection<DisplayLanguageViewContent> newList = new ObservableCollection<DisplayLanguageViewContent>();
 
-                // Unlike the constructor, this loop has no null check on the returned language
-                // list.
-                foreach (int lcid in mContext.langMgr.GetLanguageList(mContext.langMgr.ResourceDllDirectoryPath))
+                // As in the constructor, no language list (null) gives no entries.
+                foreach (int lcid in mContext.langMgr.GetLanguageList(mContext.langMgr.ResourceDllDirectoryPath) ?? new List<int>())
                 {
                     newList.Add(new DisplayLanguageViewContent()
                     {
@@ -538,6 +537,10 @@ namespace SyvaVel.ViewModel
             {
                 Log.FATAL(GetType().Name, MethodBase.GetCurrentMethod().Name, "Exception,{0}", ex.ToString());
                 SPDUtility.ShowErrorMessage(mContext, mContext.langMgr.LoadString(572));
+                if (fileStream != null)
+                {
+                    fileStream.Close();
+                }
                 exportStream.Close();
                 return;
             }
