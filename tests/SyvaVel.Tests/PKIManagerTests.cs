@@ -13,7 +13,7 @@ using RecipientInfo = SyvaVel.Model.RecipientInfo;
 namespace SyvaVel.Tests
 {
     /// <summary>
-    /// PKI recipients job (src/Model/PKIManager.cs over SPDCertLib) on the current user's stores: a test CA in Root,
+    /// PKI recipients (src/Model/PKIManager.cs over SPDCertLib) on the current user's stores: a test CA in Root,
     /// the recipient it issued (key in Data/pki-recipient.pfx) in My, an untrusted self-signed certificate in
     /// AddressBook. Each test adds them and removes them again.
     /// </summary>

@@ -12,7 +12,7 @@ using Xunit;
 namespace SyvaVel.Tests
 {
     /// <summary>
-    /// Print-time security (/s, J26-J27s). The ticket file rewrite lives in the dialog (a Window, which Mono cannot
+    /// Print-time security (/s). The ticket file rewrite lives in the dialog (a Window, which Mono cannot
     /// load), so this goes through the print-ticket side: a ticket the security pages wrote, read as the dialog reads
     /// it, through the dialog's built-in capabilities.
     /// </summary>

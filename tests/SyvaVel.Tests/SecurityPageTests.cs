@@ -10,7 +10,7 @@ using RecipientInfo = SyvaVel.Model.RecipientInfo;
 namespace SyvaVel.Tests
 {
     /// <summary>
-    /// Security pages (J14-J17, J26) over the Data ticket pair: the forms the pages write and the print-time
+    /// Security pages over the Data ticket pair: the forms the pages write and the print-time
     /// password page reads, the encryption level rule and the permission bits.
     /// </summary>
     public class SecurityPageTests
