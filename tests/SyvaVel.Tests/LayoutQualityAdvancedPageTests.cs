@@ -100,7 +100,7 @@ namespace SyvaVel.Tests
                 Assert.Equal(0, Saved(ticket).Get(id, ref value));
                 Assert.Equal(listed, value);
             }
-            Assert.Equal(0x80000101L, ticket.Set(id, outOfRange, ref err));
+            Assert.Equal((long)PrintTicketReturnValue.PAGE_MEDIA_SIZE_SIZE_ERROR_MAX, ticket.Set(id, outOfRange, ref err));
             ticket.Get(id, ref value);
             Assert.Equal(values.Last(), value);
         }

@@ -69,8 +69,8 @@ namespace SyvaVel.Tests
         }
 
         [Theory]
-        [InlineData(101, 0x80000101L)]
-        [InlineData(-1, 0x80000102L)]
+        [InlineData(101, (long)PrintTicketReturnValue.PAGE_MEDIA_SIZE_SIZE_ERROR_MAX)]
+        [InlineData(-1, (long)PrintTicketReturnValue.PAGE_MEDIA_SIZE_SIZE_ERROR_MIN)]
         public void OutOfRangeIsRefusedAndValueKept(int set, long code)
         {
             SPDPrintTicket ticket = Load();
