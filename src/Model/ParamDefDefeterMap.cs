@@ -13,7 +13,7 @@ namespace SyvaVel.Model
 		/// <summary>
 		/// The values run 0 to 5 with no gaps, so a value equals the entry's index in this list.
 		/// </summary>
-		public static System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap> PDFVersion = new System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap>
+		public static List<ResourceMap> PDFVersion = new List<ResourceMap>
 		{
 			Macro.NEW_ResourceMap(130, 0),
 			Macro.NEW_ResourceMap(131, 1),
@@ -27,7 +27,7 @@ namespace SyvaVel.Model
 		/// The first entry uses resource 144 for value 0, while 141 to 143 map to 1 to 3. Keep this
 		/// pairing when changing either side.
 		/// </summary>
-		public static System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap> OutputPath = new System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap>
+		public static List<ResourceMap> OutputPath = new List<ResourceMap>
 		{
 			Macro.NEW_ResourceMap(144, 0),
 			Macro.NEW_ResourceMap(141, 1),
@@ -39,7 +39,7 @@ namespace SyvaVel.Model
 		/// Value 3 is placed before value 2 here, so the position of an entry is not its value.
 		/// Reordering these lines changes what is shown, not the stored values.
 		/// </summary>
-		public static System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap> OverWriteType = new System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap>
+		public static List<ResourceMap> OverWriteType = new List<ResourceMap>
 		{
 			Macro.NEW_ResourceMap(146, 0),
 			Macro.NEW_ResourceMap(147, 1),
@@ -47,7 +47,7 @@ namespace SyvaVel.Model
 			Macro.NEW_ResourceMap(148, 2)
 		};
 
-		public static System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap> AddNameDate = new System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap>
+		public static List<ResourceMap> AddNameDate = new List<ResourceMap>
 		{
 			Macro.NEW_ResourceMap(152, 0),
 			Macro.NEW_ResourceMap(153, 1),
@@ -55,20 +55,20 @@ namespace SyvaVel.Model
 			Macro.NEW_ResourceMap(155, 3)
 		};
 
-		public static System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap> ColorType = new System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap>
+		public static List<ResourceMap> ColorType = new List<ResourceMap>
 		{
 			Macro.NEW_ResourceMap(137, 0),
 			Macro.NEW_ResourceMap(138, 1)
 		};
 
-		public static System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap> PDFObjectCompressionType = new System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap>
+		public static List<ResourceMap> PDFObjectCompressionType = new List<ResourceMap>
 		{
 			Macro.NEW_ResourceMap(250, 0),
 			Macro.NEW_ResourceMap(251, 1),
 			Macro.NEW_ResourceMap(252, 2)
 		};
 
-		public static System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap> DownsamplingMethod = new System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap>
+		public static List<ResourceMap> DownsamplingMethod = new List<ResourceMap>
 		{
 			Macro.NEW_ResourceMap(243, 0),
 			Macro.NEW_ResourceMap(244, 1),
@@ -76,7 +76,7 @@ namespace SyvaVel.Model
 			Macro.NEW_ResourceMap(246, 3)
 		};
 
-		public static System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap> ColorCompressionMethod = new System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap>
+		public static List<ResourceMap> ColorCompressionMethod = new List<ResourceMap>
 		{
 			Macro.NEW_ResourceMap(229, 0),
 			Macro.NEW_ResourceMap(230, 1),
@@ -85,7 +85,7 @@ namespace SyvaVel.Model
 			Macro.NEW_ResourceMap(233, 4)
 		};
 
-		public static System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap> MonoCompressionMethod = new System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap>
+		public static List<ResourceMap> MonoCompressionMethod = new List<ResourceMap>
 		{
 			Macro.NEW_ResourceMap(236, 0),
 			Macro.NEW_ResourceMap(237, 1),
@@ -100,7 +100,7 @@ namespace SyvaVel.Model
 		/// and only the value identifies each one. The values skip from 2 to 10, so any range check
 		/// must allow 1, 2 and 10 to 15.
 		/// </summary>
-		public static System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap> Predictor = new System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap>
+		public static List<ResourceMap> Predictor = new List<ResourceMap>
 		{
 			Macro.NEW_ResourceMap(2000, 1),
 			Macro.NEW_ResourceMap(2000, 2),
@@ -112,7 +112,7 @@ namespace SyvaVel.Model
 			Macro.NEW_ResourceMap(2000, 15)
 		};
 
-		public static System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap> EmbeddedFontsType = new System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap>
+		public static List<ResourceMap> EmbeddedFontsType = new List<ResourceMap>
 		{
 			Macro.NEW_ResourceMap(256, 0),
 			Macro.NEW_ResourceMap(257, 1),
@@ -124,13 +124,13 @@ namespace SyvaVel.Model
 		/// Resource 263 maps to 0 and 262 maps to 1. The id order is reversed on purpose relative
 		/// to the values, so do not "sort" it.
 		/// </summary>
-		public static System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap> OptimizeRegion = new System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap>
+		public static List<ResourceMap> OptimizeRegion = new List<ResourceMap>
 		{
 			Macro.NEW_ResourceMap(263, 0),
 			Macro.NEW_ResourceMap(262, 1)
 		};
 
-		public static System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap> SecurityType = new System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap>
+		public static List<ResourceMap> SecurityType = new List<ResourceMap>
 		{
 			Macro.NEW_ResourceMap(269, 0),
 			Macro.NEW_ResourceMap(270, 1),
@@ -141,7 +141,7 @@ namespace SyvaVel.Model
 		/// All three entries share resource id 2000, so only the value 0, 1 or 2 identifies an
 		/// entry.
 		/// </summary>
-		public static System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap> CRLValidateMode = new System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap>
+		public static List<ResourceMap> CRLValidateMode = new List<ResourceMap>
 		{
 			Macro.NEW_ResourceMap(2000, 0),
 			Macro.NEW_ResourceMap(2000, 1),
@@ -151,20 +151,20 @@ namespace SyvaVel.Model
 		/// <summary>
 		/// Both entries share resource id 2000 and differ only by value.
 		/// </summary>
-		public static System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap> ValidateErrorHandling = new System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap>
+		public static List<ResourceMap> ValidateErrorHandling = new List<ResourceMap>
 		{
 			Macro.NEW_ResourceMap(2000, 0),
 			Macro.NEW_ResourceMap(2000, 1)
 		};
 
-		public static System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap> EncryptLevel = new System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap>
+		public static List<ResourceMap> EncryptLevel = new List<ResourceMap>
 		{
 			Macro.NEW_ResourceMap(289, 0),
 			Macro.NEW_ResourceMap(290, 1),
 			Macro.NEW_ResourceMap(291, 2)
 		};
 
-		public static System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap> EncryptContent = new System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap>
+		public static List<ResourceMap> EncryptContent = new List<ResourceMap>
 		{
 			Macro.NEW_ResourceMap(293, 0),
 			Macro.NEW_ResourceMap(294, 1)
@@ -173,14 +173,14 @@ namespace SyvaVel.Model
 		/// <summary>
 		/// Resource 298 maps to 1 and 297 maps to 2, so id order and value order differ here.
 		/// </summary>
-		public static System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap> PrintPermission = new System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap>
+		public static List<ResourceMap> PrintPermission = new List<ResourceMap>
 		{
 			Macro.NEW_ResourceMap(296, 0),
 			Macro.NEW_ResourceMap(298, 1),
 			Macro.NEW_ResourceMap(297, 2)
 		};
 
-		public static System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap> EditPermission = new System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap>
+		public static List<ResourceMap> EditPermission = new List<ResourceMap>
 		{
 			Macro.NEW_ResourceMap(300, 0),
 			Macro.NEW_ResourceMap(301, 1),
@@ -189,7 +189,7 @@ namespace SyvaVel.Model
 			Macro.NEW_ResourceMap(304, 4)
 		};
 
-		public static System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap> WatermarkType = new System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap>
+		public static List<ResourceMap> WatermarkType = new List<ResourceMap>
 		{
 			Macro.NEW_ResourceMap(178, 0),
 			Macro.NEW_ResourceMap(179, 1),
@@ -200,7 +200,7 @@ namespace SyvaVel.Model
 		/// <summary>
 		/// Resource 201 maps to 0 and 200 maps to 1, which reverses the id order.
 		/// </summary>
-		public static System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap> WatermarkForeground = new System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap>
+		public static List<ResourceMap> WatermarkForeground = new List<ResourceMap>
 		{
 			Macro.NEW_ResourceMap(201, 0),
 			Macro.NEW_ResourceMap(200, 1)
@@ -209,7 +209,7 @@ namespace SyvaVel.Model
 		/// <summary>
 		/// There are nine positions with values 0 to 8.
 		/// </summary>
-		public static System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap> WatermarkBasePosition = new System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap>
+		public static List<ResourceMap> WatermarkBasePosition = new List<ResourceMap>
 		{
 			Macro.NEW_ResourceMap(203, 0),
 			Macro.NEW_ResourceMap(204, 1),
@@ -226,7 +226,7 @@ namespace SyvaVel.Model
 		/// Ids 190 and 189 are swapped relative to values 1 and 2. Keep each id paired with its
 		/// value.
 		/// </summary>
-		public static System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap> TextWmFontStyle = new System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap>
+		public static List<ResourceMap> TextWmFontStyle = new List<ResourceMap>
 		{
 			Macro.NEW_ResourceMap(188, 0),
 			Macro.NEW_ResourceMap(190, 1),
@@ -234,7 +234,7 @@ namespace SyvaVel.Model
 			Macro.NEW_ResourceMap(191, 3)
 		};
 
-		public static System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap> CreationPolicy = new System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap>
+		public static List<ResourceMap> CreationPolicy = new List<ResourceMap>
 		{
 			Macro.NEW_ResourceMap(460, 0),
 			Macro.NEW_ResourceMap(461, 1),
@@ -246,7 +246,7 @@ namespace SyvaVel.Model
 		/// This list starts at 1 rather than 0 and has 23 entries, covering values 1 to 23. A
 		/// stored 0 has no entry.
 		/// </summary>
-		public static System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap> TimeZone = new System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap>
+		public static List<ResourceMap> TimeZone = new List<ResourceMap>
 		{
 			Macro.NEW_ResourceMap(414, 1),
 			Macro.NEW_ResourceMap(415, 2),
@@ -276,7 +276,7 @@ namespace SyvaVel.Model
 		/// <summary>
 		/// Values start at 1, so 0 has no entry in this list.
 		/// </summary>
-		public static System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap> ImprintType = new System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap>
+		public static List<ResourceMap> ImprintType = new List<ResourceMap>
 		{
 			Macro.NEW_ResourceMap(401, 1),
 			Macro.NEW_ResourceMap(402, 2),
@@ -286,7 +286,7 @@ namespace SyvaVel.Model
 		/// <summary>
 		/// Values start at 1, so 0 has no entry in this list.
 		/// </summary>
-		public static System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap> ImprintTransparency = new System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap>
+		public static List<ResourceMap> ImprintTransparency = new List<ResourceMap>
 		{
 			Macro.NEW_ResourceMap(406, 1),
 			Macro.NEW_ResourceMap(407, 2),
@@ -297,7 +297,7 @@ namespace SyvaVel.Model
 		/// There are 15 entries, values 1 to 15, each with resource id value + 438. For example,
 		/// value 1 uses 439 and value 15 uses 453.
 		/// </summary>
-		public static System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap> DateFormat = new System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap>
+		public static List<ResourceMap> DateFormat = new List<ResourceMap>
 		{
 			Macro.NEW_ResourceMap(439, 1),
 			Macro.NEW_ResourceMap(440, 2),
@@ -319,7 +319,7 @@ namespace SyvaVel.Model
 		/// <summary>
 		/// Values start at 1, so 0 has no entry in this list.
 		/// </summary>
-		public static System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap> TimeFormat = new System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap>
+		public static List<ResourceMap> TimeFormat = new List<ResourceMap>
 		{
 			Macro.NEW_ResourceMap(455, 1),
 			Macro.NEW_ResourceMap(456, 2),
@@ -327,7 +327,7 @@ namespace SyvaVel.Model
 			Macro.NEW_ResourceMap(458, 4)
 		};
 
-		public static System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap> PageMode = new System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap>
+		public static List<ResourceMap> PageMode = new List<ResourceMap>
 		{
 			Macro.NEW_ResourceMap(350, 0),
 			Macro.NEW_ResourceMap(351, 1),
@@ -342,7 +342,7 @@ namespace SyvaVel.Model
 		/// 25 up to 1000. Code reading this value has to treat 0 and the negatives separately from
 		/// the percentages.
 		/// </summary>
-		public static System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap> Zoom = new System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap>
+		public static List<ResourceMap> Zoom = new List<ResourceMap>
 		{
 			Macro.NEW_ResourceMap(358, 0),
 			Macro.NEW_ResourceMap(359, -1),
@@ -365,7 +365,7 @@ namespace SyvaVel.Model
 		/// Value 5 (resource 379) sits between values 2 and 3, so list position differs from value
 		/// from the fourth entry on. For example, index 3 holds value 5 and index 4 holds value 3.
 		/// </summary>
-		public static System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap> PageLayout = new System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap>
+		public static List<ResourceMap> PageLayout = new List<ResourceMap>
 		{
 			Macro.NEW_ResourceMap(374, 0),
 			Macro.NEW_ResourceMap(375, 1),
@@ -376,7 +376,7 @@ namespace SyvaVel.Model
 			Macro.NEW_ResourceMap(380, 6)
 		};
 
-		public static System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap> Duplex = new System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap>
+		public static List<ResourceMap> Duplex = new List<ResourceMap>
 		{
 			Macro.NEW_ResourceMap(386, 0),
 			Macro.NEW_ResourceMap(387, 1),
@@ -384,7 +384,7 @@ namespace SyvaVel.Model
 			Macro.NEW_ResourceMap(389, 3)
 		};
 
-		public static System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap> StandardType = new System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap>
+		public static List<ResourceMap> StandardType = new List<ResourceMap>
 		{
 			Macro.NEW_ResourceMap(317, 0),
 			Macro.NEW_ResourceMap(318, 1),
@@ -394,7 +394,7 @@ namespace SyvaVel.Model
 			Macro.NEW_ResourceMap(322, 5)
 		};
 
-		public static System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap> NotComplientHandling = new System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap>
+		public static List<ResourceMap> NotComplientHandling = new List<ResourceMap>
 		{
 			Macro.NEW_ResourceMap(326, 0),
 			Macro.NEW_ResourceMap(327, 1)
@@ -403,7 +403,7 @@ namespace SyvaVel.Model
 		/// <summary>
 		/// There are 18 values, 0 to 17, the same count as IccProfileMap.
 		/// </summary>
-		public static System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap> OutputIntent = new System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap>
+		public static List<ResourceMap> OutputIntent = new List<ResourceMap>
 		{
 			Macro.NEW_ResourceMap(329, 0),
 			Macro.NEW_ResourceMap(330, 1),
@@ -425,13 +425,13 @@ namespace SyvaVel.Model
 			Macro.NEW_ResourceMap(346, 17)
 		};
 
-		public static System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap> Silent = new System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap>
+		public static List<ResourceMap> Silent = new List<ResourceMap>
 		{
 			Macro.NEW_ResourceMap(511, 0),
 			Macro.NEW_ResourceMap(512, 1)
 		};
 
-		public static System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap> Orientation = new System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap>
+		public static List<ResourceMap> Orientation = new List<ResourceMap>
 		{
 			Macro.NEW_ResourceMap(166, 0),
 			Macro.NEW_ResourceMap(167, 1)
@@ -440,7 +440,7 @@ namespace SyvaVel.Model
 		/// <summary>
 		/// Each value is the resolution number itself, not an index. The values run 72 to 2400.
 		/// </summary>
-		public static System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap> Resolution = new System.Collections.Generic.List<SyvaVel.LangResource.ResourceMap>
+		public static List<ResourceMap> Resolution = new List<ResourceMap>
 		{
 			Macro.NEW_ResourceMap(491, 72),
 			Macro.NEW_ResourceMap(492, 96),
@@ -458,24 +458,24 @@ namespace SyvaVel.Model
 		/// </summary>
 		public static string[] IccProfileMap = new string[]
 		{
-			".\\icc\\sRGB_IEC61966-2-1_black_scaled.icc",
-			".\\icc\\AdobeRGB1998.icc",
-			".\\icc\\AppleRGB.icc",
-			".\\icc\\ColorMatchRGB.icc",
-			".\\icc\\USWebCoatedSWOP.icc",
-			".\\icc\\USWebUncoated.icc",
-			".\\icc\\CoatedGRACoL2006.icc",
-			".\\icc\\WebCoatedSWOP2006Grade3.icc",
-			".\\icc\\WebCoatedSWOP2006Grade5.icc",
-			".\\icc\\CoatedFOGRA27.icc",
-			".\\icc\\WebCoatedFOGRA28.icc",
-			".\\icc\\UncoatedFOGRA29.icc",
-			".\\icc\\CoatedFOGRA39.icc",
-			".\\icc\\JapanWebCoated.icc",
-			".\\icc\\JapanColor2001Coated.icc",
-			".\\icc\\JapanColor2001Uncoated.icc",
-			".\\icc\\JapanColor2002Newspaper.icc",
-			".\\icc\\JapanColor2003WebCoated.icc"
+			Define.sRGBPath,
+			Define.AdobeRGB1998Path,
+			Define.AppleRGBPath,
+			Define.ColorMatchRGBPath,
+			Define.USWebCoatedSWOPv2Path,
+			Define.USWebUncoatedv2Path,
+			Define.CoatedGRACoL2006Path,
+			Define.WebCoatedSWOPGrade3PaperPath,
+			Define.WebCoatedSWOPGrade5PaperPath,
+			Define.CoatedFOGRA27Path,
+			Define.WebCoatedFOGRA28Path,
+			Define.UncoatedFOGRA29Path,
+			Define.CoatedFOGRA39Path,
+			Define.JapanWebCoatedAdPath,
+			Define.JapanColor2001CoatedPath,
+			Define.JapanColor2001UncoatedPath,
+			Define.JapanColor2002NewspaperPath,
+			Define.JapanColor2003P158WebCoatedPath
 		};
 	}
 }
