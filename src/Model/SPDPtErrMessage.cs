@@ -928,8 +928,7 @@ namespace SyvaVel.Model
                 {
                     // Every block passes the item-name resource id and then the area resource id.
                     // GetConflictMessage reads the current ticket value for each entry shown.
-                    ConflictErrorMessage errInfo = CreateConflictErrorMessage(context.langMgr, item, 129, 110, GetConflictMessage(context, item));
-                    ret.Add(errInfo);
+                    ret.Add(CreateConflictErrorMessage(context.langMgr, item, 129, 110, GetConflictMessage(context, item)));
                 }
             }
 
@@ -938,8 +937,7 @@ namespace SyvaVel.Model
             {
                 if (identifierList == null || identifierList.Contains(item))
                 {
-                    ConflictErrorMessage errInfo = CreateConflictErrorMessage(context.langMgr, item, 157, 110, GetConflictMessage(context, item));
-                    ret.Add(errInfo);
+                    ret.Add(CreateConflictErrorMessage(context.langMgr, item, 157, 110, GetConflictMessage(context, item)));
                 }
             }
 
@@ -948,8 +946,7 @@ namespace SyvaVel.Model
             {
                 if (identifierList == null || identifierList.Contains(item))
                 {
-                    ConflictErrorMessage errInfo = CreateConflictErrorMessage(context.langMgr, item, 158, 110, GetConflictMessage(context, item));
-                    ret.Add(errInfo);
+                    ret.Add(CreateConflictErrorMessage(context.langMgr, item, 158, 110, GetConflictMessage(context, item)));
                 }
             }
 
@@ -958,8 +955,7 @@ namespace SyvaVel.Model
             {
                 if (identifierList == null || identifierList.Contains(item))
                 {
-                    ConflictErrorMessage errInfo = CreateConflictErrorMessage(context.langMgr, item, 140, 110, GetConflictMessage(context, item));
-                    ret.Add(errInfo);
+                    ret.Add(CreateConflictErrorMessage(context.langMgr, item, 140, 110, GetConflictMessage(context, item)));
                 }
             }
 
@@ -968,8 +964,7 @@ namespace SyvaVel.Model
             {
                 if (identifierList == null || identifierList.Contains(item))
                 {
-                    ConflictErrorMessage errInfo = CreateConflictErrorMessage(context.langMgr, item, 145, 110, GetConflictMessage(context, item));
-                    ret.Add(errInfo);
+                    ret.Add(CreateConflictErrorMessage(context.langMgr, item, 145, 110, GetConflictMessage(context, item)));
                 }
             }
 
@@ -978,8 +973,7 @@ namespace SyvaVel.Model
             {
                 if (identifierList == null || identifierList.Contains(item))
                 {
-                    ConflictErrorMessage errInfo = CreateConflictErrorMessage(context.langMgr, item, 249, 117, GetConflictMessage(context, item));
-                    ret.Add(errInfo);
+                    ret.Add(CreateConflictErrorMessage(context.langMgr, item, 249, 117, GetConflictMessage(context, item)));
                 }
             }
 
@@ -988,8 +982,7 @@ namespace SyvaVel.Model
             {
                 if (identifierList == null || identifierList.Contains(item))
                 {
-                    ConflictErrorMessage errInfo = CreateConflictErrorMessage(context.langMgr, item, 242, 116, GetConflictMessage(context, item));
-                    ret.Add(errInfo);
+                    ret.Add(CreateConflictErrorMessage(context.langMgr, item, 242, 116, GetConflictMessage(context, item)));
                 }
             }
 
@@ -998,8 +991,7 @@ namespace SyvaVel.Model
             {
                 if (identifierList == null || identifierList.Contains(item))
                 {
-                    ConflictErrorMessage errInfo = CreateConflictErrorMessage(context.langMgr, item, 228, 116, GetConflictMessage(context, item));
-                    ret.Add(errInfo);
+                    ret.Add(CreateConflictErrorMessage(context.langMgr, item, 228, 116, GetConflictMessage(context, item)));
                 }
             }
 
@@ -1008,8 +1000,7 @@ namespace SyvaVel.Model
             {
                 if (identifierList == null || identifierList.Contains(item))
                 {
-                    ConflictErrorMessage errInfo = CreateConflictErrorMessage(context.langMgr, item, 235, 116, GetConflictMessage(context, item));
-                    ret.Add(errInfo);
+                    ret.Add(CreateConflictErrorMessage(context.langMgr, item, 235, 116, GetConflictMessage(context, item)));
                 }
             }
 
@@ -1018,8 +1009,7 @@ namespace SyvaVel.Model
             {
                 if (identifierList == null || identifierList.Contains(item))
                 {
-                    ConflictErrorMessage errInfo = CreateConflictErrorMessage(context.langMgr, item, 255, 104, GetConflictMessage(context, item));
-                    ret.Add(errInfo);
+                    ret.Add(CreateConflictErrorMessage(context.langMgr, item, 255, 104, GetConflictMessage(context, item)));
                 }
             }
 
@@ -1028,8 +1018,7 @@ namespace SyvaVel.Model
             {
                 if (identifierList == null || identifierList.Contains(item))
                 {
-                    ConflictErrorMessage errInfo = CreateConflictErrorMessage(context.langMgr, item, 268, 119, GetConflictMessage(context, item));
-                    ret.Add(errInfo);
+                    ret.Add(CreateConflictErrorMessage(context.langMgr, item, 268, 119, GetConflictMessage(context, item)));
                 }
             }
 
@@ -1038,8 +1027,7 @@ namespace SyvaVel.Model
             {
                 if (identifierList == null || identifierList.Contains(item))
                 {
-                    ConflictErrorMessage errInfo = CreateConflictErrorMessage(context.langMgr, item, 288, 119, GetConflictMessage(context, item));
-                    ret.Add(errInfo);
+                    ret.Add(CreateConflictErrorMessage(context.langMgr, item, 288, 119, GetConflictMessage(context, item)));
                 }
             }
 
@@ -1048,8 +1036,7 @@ namespace SyvaVel.Model
             {
                 if (identifierList == null || identifierList.Contains(item))
                 {
-                    ConflictErrorMessage errInfo = CreateConflictErrorMessage(context.langMgr, item, 306, 119, GetConflictMessage(context, item));
-                    ret.Add(errInfo);
+                    ret.Add(CreateConflictErrorMessage(context.langMgr, item, 306, 119, GetConflictMessage(context, item)));
                 }
             }
 
@@ -1058,8 +1045,7 @@ namespace SyvaVel.Model
             {
                 if (identifierList == null || identifierList.Contains(item))
                 {
-                    ConflictErrorMessage errInfo = CreateConflictErrorMessage(context.langMgr, item, 184, 112, GetConflictMessage(context, item));
-                    ret.Add(errInfo);
+                    ret.Add(CreateConflictErrorMessage(context.langMgr, item, 184, 112, GetConflictMessage(context, item)));
                 }
             }
 
@@ -1068,8 +1054,7 @@ namespace SyvaVel.Model
             {
                 if (identifierList == null || identifierList.Contains(item))
                 {
-                    ConflictErrorMessage errInfo = CreateConflictErrorMessage(context.langMgr, item, 177, 112, GetConflictMessage(context, item));
-                    ret.Add(errInfo);
+                    ret.Add(CreateConflictErrorMessage(context.langMgr, item, 177, 112, GetConflictMessage(context, item)));
                 }
             }
 
@@ -1078,8 +1063,7 @@ namespace SyvaVel.Model
             {
                 if (identifierList == null || identifierList.Contains(item))
                 {
-                    ConflictErrorMessage errInfo = CreateConflictErrorMessage(context.langMgr, item, 393, 124, GetConflictMessage(context, item));
-                    ret.Add(errInfo);
+                    ret.Add(CreateConflictErrorMessage(context.langMgr, item, 393, 124, GetConflictMessage(context, item)));
                 }
             }
 
@@ -1088,8 +1072,7 @@ namespace SyvaVel.Model
             {
                 if (identifierList == null || identifierList.Contains(item))
                 {
-                    ConflictErrorMessage errInfo = CreateConflictErrorMessage(context.langMgr, item, 400, 124, GetConflictMessage(context, item));
-                    ret.Add(errInfo);
+                    ret.Add(CreateConflictErrorMessage(context.langMgr, item, 400, 124, GetConflictMessage(context, item)));
                 }
             }
 
@@ -1098,8 +1081,7 @@ namespace SyvaVel.Model
             {
                 if (identifierList == null || identifierList.Contains(item))
                 {
-                    ConflictErrorMessage errInfo = CreateConflictErrorMessage(context.langMgr, item, 310, 121, GetConflictMessage(context, item));
-                    ret.Add(errInfo);
+                    ret.Add(CreateConflictErrorMessage(context.langMgr, item, 310, 121, GetConflictMessage(context, item)));
                 }
             }
 
@@ -1108,8 +1090,7 @@ namespace SyvaVel.Model
             {
                 if (identifierList == null || identifierList.Contains(item))
                 {
-                    ConflictErrorMessage errInfo = CreateConflictErrorMessage(context.langMgr, item, 314, 121, GetConflictMessage(context, item));
-                    ret.Add(errInfo);
+                    ret.Add(CreateConflictErrorMessage(context.langMgr, item, 314, 121, GetConflictMessage(context, item)));
                 }
             }
 
@@ -1118,8 +1099,7 @@ namespace SyvaVel.Model
             {
                 if (identifierList == null || identifierList.Contains(item))
                 {
-                    ConflictErrorMessage errInfo = CreateConflictErrorMessage(context.langMgr, item, 316, 122, GetConflictMessage(context, item));
-                    ret.Add(errInfo);
+                    ret.Add(CreateConflictErrorMessage(context.langMgr, item, 316, 122, GetConflictMessage(context, item)));
                 }
             }
 
@@ -1128,8 +1108,7 @@ namespace SyvaVel.Model
             {
                 if (identifierList == null || identifierList.Contains(item))
                 {
-                    ConflictErrorMessage errInfo = CreateConflictErrorMessage(context.langMgr, item, 391, 123, GetConflictMessage(context, item));
-                    ret.Add(errInfo);
+                    ret.Add(CreateConflictErrorMessage(context.langMgr, item, 391, 123, GetConflictMessage(context, item)));
                 }
             }
 
@@ -1138,8 +1117,7 @@ namespace SyvaVel.Model
             {
                 if (identifierList == null || identifierList.Contains(item))
                 {
-                    ConflictErrorMessage errInfo = CreateConflictErrorMessage(context.langMgr, item, 156, 110, GetConflictMessage(context, item));
-                    ret.Add(errInfo);
+                    ret.Add(CreateConflictErrorMessage(context.langMgr, item, 156, 110, GetConflictMessage(context, item)));
                 }
             }
 
@@ -1148,8 +1126,7 @@ namespace SyvaVel.Model
             {
                 if (identifierList == null || identifierList.Contains(item))
                 {
-                    ConflictErrorMessage errInfo = CreateConflictErrorMessage(context.langMgr, item, 510, 127, GetConflictMessage(context, item));
-                    ret.Add(errInfo);
+                    ret.Add(CreateConflictErrorMessage(context.langMgr, item, 510, 127, GetConflictMessage(context, item)));
                 }
             }
             #endregion
@@ -1250,8 +1227,7 @@ namespace SyvaVel.Model
             string msg = context.langMgr.LoadString(656);
             
             // null means no filter, so every setting found in the flag is listed.
-            string appendMsg = CreateMsgForConflictedFlag(context, conflictedFlag, null);
-            msg += "\r\n" + appendMsg;
+            msg += "\r\n" + CreateMsgForConflictedFlag(context, conflictedFlag, null);
 
             string title = context.printerName + " " + context.langMgr.LoadString(649);
             SPDModelessMessageBox.Show(ownerWindow, SPDMessageIcon.SPD_ERROR, title, msg);
