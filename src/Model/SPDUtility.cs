@@ -40,7 +40,7 @@ namespace SyvaVel.Model
             Log.TRACE("SPDUtility", MethodBase.GetCurrentMethod().Name, "START");
             Log.DEBUG("SPDUtility", MethodBase.GetCurrentMethod().Name, "args:{0},{1}", iMin.ToString(), iMax.ToString());
             int rtn;
-            rtn = new Random(System.Environment.TickCount).Next(iMin, iMax);
+            rtn = new Random(Environment.TickCount).Next(iMin, iMax);
             Log.DEBUG("SPDUtility", MethodBase.GetCurrentMethod().Name, "result:{0}", rtn.ToString());
             Log.TRACE("SPDUtility", MethodBase.GetCurrentMethod().Name, "END");
             return rtn;
@@ -279,7 +279,7 @@ namespace SyvaVel.Model
                     powerShell.AddCommand("Get-PrinterProperty").AddParameter("PrinterName", printerName).AddParameter("PropertyName", propertyName);
                     foreach (PSObject psObj in powerShell.Invoke())
                     {
-                        retValue = ((PSPropertyInfo)psObj.Properties["Value"]).Value;
+                        retValue = psObj.Properties["Value"].Value;
                         retrieved = true;
                         break;
                     }
@@ -636,11 +636,11 @@ namespace SyvaVel.Model
             string resourceDllDirectoryPath = langMgr.ResourceDllDirectoryPath;
 
             //言語設定を読み込む（環境のロケールから言語ファイルを読み込む）
-            if (0 != (long)langMgr.LoadLanguage(resourceDllDirectoryPath, langMgr.LCID))
+            if (SPDStatusCode.SUCCESS != langMgr.LoadLanguage(resourceDllDirectoryPath, langMgr.LCID))
             {
                 //ロケールの言語ファイルが無い場合は、英語を読み込む（本来は必ず言語ファイルが用意されているはず）
                 //環境言語ファイル
-                langMgr.LoadLanguage(@".\", 1033);
+                langMgr.LoadLanguage(Define.DefaultLangResourceDir, Define.ENGLISH_LCID);
             }
             Log.TRACE("SPDUtility", MethodBase.GetCurrentMethod().Name, "END");
         }
@@ -869,15 +869,15 @@ namespace SyvaVel.Model
         {
             Log.TRACE("SPDUtility", MethodBase.GetCurrentMethod().Name, "START");
             long err = 0;
-            long isSucceeded = 0;
+            long checkResult = 0;
 
             //ベースの設定に準拠する
             string forbaseTargetString = SPDUtility.GetPTPDFVersion(pdfVersion);
-            isSucceeded = context.ticket.Check(SettingIdentifier.StandardType, forbaseTargetString, CheckTarget.Base, ref err);
-            if (isSucceeded != 0)
+            checkResult = context.ticket.Check(SettingIdentifier.StandardType, forbaseTargetString, CheckTarget.Base, ref err);
+            if (checkResult != 0)
             {
-                Log.ERROR("SPDUtility", MethodBase.GetCurrentMethod().Name, "Set StandardType on Base(err:{0},val:{1})", isSucceeded.ToString(), forbaseTargetString);
-                SPDPtErrMessage.OutputMessage(context, SettingIdentifier.StandardType, SPDUtility.GetPTPDFVersion(pdfVersion), isSucceeded);
+                Log.ERROR("SPDUtility", MethodBase.GetCurrentMethod().Name, "Set StandardType on Base(err:{0},val:{1})", checkResult.ToString(), forbaseTargetString);
+                SPDPtErrMessage.OutputMessage(context, SettingIdentifier.StandardType, SPDUtility.GetPTPDFVersion(pdfVersion), checkResult);
                 return false;
             }
 
@@ -896,8 +896,7 @@ namespace SyvaVel.Model
             else
             {
                 //衝突エラーメッセージリストを取得
-                ObservableCollection<ConflictErrorMessage> errText = new ObservableCollection<ConflictErrorMessage>();
-                errText = SPDPtErrMessage.CreateMsgListForConflictedFlag(context, chkCnf, null);
+                ObservableCollection<ConflictErrorMessage> errText = SPDPtErrMessage.CreateMsgListForConflictedFlag(context, chkCnf, null);
 
                 string selectPDFver = "";
 
@@ -1008,14 +1007,14 @@ namespace SyvaVel.Model
         {
             Log.TRACE("SPDUtility", MethodBase.GetCurrentMethod().Name, "START");
             long err = 0;
-            long isSucceeded = 0;
+            long checkResult = 0;
 
             //ベースの設定に準拠する
-            isSucceeded = context.ticket.Check(SettingIdentifier.PdfStandard, standard, CheckTarget.Base, ref err);
-            if (isSucceeded != 0)
+            checkResult = context.ticket.Check(SettingIdentifier.PdfStandard, standard, CheckTarget.Base, ref err);
+            if (checkResult != 0)
             {
-                Log.TRACE("SPDUtility", MethodBase.GetCurrentMethod().Name, "Set StandardType on Base(err:{0},val:{1})", isSucceeded.ToString(), standard.ToString());
-                SPDPtErrMessage.OutputMessage(context, SettingIdentifier.PdfStandard, standard, isSucceeded);
+                Log.TRACE("SPDUtility", MethodBase.GetCurrentMethod().Name, "Set StandardType on Base(err:{0},val:{1})", checkResult.ToString(), standard.ToString());
+                SPDPtErrMessage.OutputMessage(context, SettingIdentifier.PdfStandard, standard, checkResult);
                 return false;
             }
 
@@ -1066,8 +1065,7 @@ namespace SyvaVel.Model
                         break;
 
                 }
-                ObservableCollection<ConflictErrorMessage> errText = new ObservableCollection<ConflictErrorMessage>();
-                errText = SPDPtErrMessage.CreateMsgListForConflictedFlag(context, chkCnf, null);
+                ObservableCollection<ConflictErrorMessage> errText = SPDPtErrMessage.CreateMsgListForConflictedFlag(context, chkCnf, null);
 
                 string message = context.langMgr.LoadString(681).Replace("%s", "{0}");
                 message = string.Format(message, context.langMgr.LoadString(684));
@@ -1325,8 +1323,7 @@ namespace SyvaVel.Model
                 process.StartInfo.Verb = "RunAs";
             }
             process.StartInfo.UseShellExecute = true;
-            string arg = cmd;
-            process.StartInfo.Arguments = arg;
+            process.StartInfo.Arguments = cmd;
 
             try
             {
