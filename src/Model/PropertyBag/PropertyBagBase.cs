@@ -48,8 +48,7 @@ namespace SyvaVel.Model.PropertyBag
             {
                 Log.DEBUG(GetType().Name, MethodInfo.GetCurrentMethod().Name, "{0},Get()", mPropName);
 
-                // The cast makes sure the result is a plain int whatever type GetInt returns.
-                int ret = (int)mPropBag.GetInt(mPropName);
+                int ret = mPropBag.GetInt(mPropName);
 
                 Log.DEBUG(GetType().Name, MethodInfo.GetCurrentMethod().Name, "GetValue : {0}", ret);
 
