@@ -735,8 +735,7 @@ namespace SyvaVel.Model {
             long* ptr = (long*)pointer.ToPointer();
             // The slot is read as a 64-bit value, so the slot must hold a full pointer written by
             // the native call before this runs.
-            long* outPtr = (long*)*ptr;
-            return outPtr;
+            return (long*)*ptr;
         }
     }
 }

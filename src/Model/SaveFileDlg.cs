@@ -55,12 +55,10 @@ namespace SyvaVel.Model
 
 
                 // 言語設定
-                string path = langDllPath;
-                mLangMgr.SetLangResourcePath(path);
-                string langPath = mLangMgr.ResourceDllDirectoryPath;
+                mLangMgr.SetLangResourcePath(langDllPath);
                 // If the configured language resource fails to load, English is loaded from the
                 // current directory so strings are still available.
-                _result = mLangMgr.LoadLanguage(langPath, mLangMgr.LCID);
+                _result = mLangMgr.LoadLanguage(mLangMgr.ResourceDllDirectoryPath, mLangMgr.LCID);
                 if (_result != SPDStatusCode.SUCCESS)
                 {
                     Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "Load Default LanguageDLL.");
@@ -344,9 +342,7 @@ namespace SyvaVel.Model
         {
             // The whole stream is read and only the first buffSize bytes are copied, so a shorter
             // stream makes Marshal.Copy throw.
-            byte[] retData = new byte[buffSize];
-
-            retData = this.ConvertStreamToByteArray(stream);
+            byte[] retData = this.ConvertStreamToByteArray(stream);
             Marshal.Copy(retData, 0, ptr, buffSize);
 
 
