@@ -25,7 +25,7 @@ namespace SyvaVel.Model {
             // decoding all use the same criteria.
             this.mKeyUsage = KeyUsage.UsedInEncryption;
             this.mCRLMode = CRLMode.CASHONLY;
-            this.mCheckFlag = 5u;
+            this.mCheckFlag = CheckFlagParam.CERTCHECK_EXPIRE | CheckFlagParam.CERTCHECK_CHAIN;
 
             // Initialize.
             this.mCertLib = SPDCertLib.SPDCertInit();
@@ -634,7 +634,7 @@ namespace SyvaVel.Model {
                     dataLen <= 0) {
                     Log.ERROR(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "CreatePKCS7Object Error.");
                     pkcs7Data = "";
-                } else if (dataLen > 4096) {
+                } else if (dataLen > Define.PKI_LIST_MAX) {
 
                     Log.ERROR(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "    CreatePKCS7Object PKI Data Over Size : {0}", dataLen);
                     pkcs7Data = "";

@@ -45,24 +45,24 @@ namespace SyvaVel.Model
             if(((p & (uint)PrintPermissionStatus.kAllowFaithfulPrintRendering) == 0) &&
                     ((p & (uint)PrintPermissionStatus.kAllowPrintingAtHighResolution) == 0))
             {
-                return 0;
+                return (int)PrintDefinition.PrintNotAllowed;
             }
 
 
             // 0x01:0x0: 不鮮明な印刷（低品位印刷）を許可する
             if(((p & (uint)PrintPermissionStatus.kAllowFaithfulPrintRendering) != 0) && ((p & (uint)PrintPermissionStatus.kAllowPrintingAtHighResolution) == 0))
             {
-                return 1;
+                return (int)PrintDefinition.LowResolutionPrint;
             }
 
             // 0x02: 0x4: フルカラーまたはグレースケールで、高解像度の印刷を許可する
             if (((p & (uint)PrintPermissionStatus.kAllowFaithfulPrintRendering) != 0) && ((p & (uint)PrintPermissionStatus.kAllowPrintingAtHighResolution) != 0))
             {
-                return 2;
+                return (int)PrintDefinition.FaithfulPrint;
             }
             
             
-            return 0; // デフォルト値 = Define.DEFAULT_PERMISSION の印刷を許可しない or サーバ側に値なしの場合も Define.DEFAULT_PERMISSION だから
+            return (int)PrintDefinition.PrintNotAllowed; // デフォルト値 = Define.DEFAULT_PERMISSION の印刷を許可しない or サーバ側に値なしの場合も Define.DEFAULT_PERMISSION だから
         }
 
         // p: pacePermission
@@ -119,7 +119,7 @@ namespace SyvaVel.Model
                 ((p & (uint)EditPermissionStatus.kFormFillIn) == 0) &&
                 ((p & (uint)EditPermissionStatus.kEditDocumentAssembly) == 0))
             {
-                return 0;
+                return (int)EditDefinition.NotAllowEditing;
             }
 
             if( ((p & (uint)EditPermissionStatus.kEditTextWords) != 0) &&
@@ -127,7 +127,7 @@ namespace SyvaVel.Model
                 ((p & (uint)EditPermissionStatus.kFormFillIn) != 0) &&
                 ((p & (uint)EditPermissionStatus.kEditDocumentAssembly) == 0))
             {
-                return 1;
+                return (int)EditDefinition.FontsColorsUsingTools;
             }
 
             if( ((p & (uint)EditPermissionStatus.kEditTextWords) == 0) &&
@@ -135,7 +135,7 @@ namespace SyvaVel.Model
                 ((p & (uint)EditPermissionStatus.kFormFillIn) != 0) && // kAddOrModifyTextAnnotations ≦ kFormFillIn なので 処理を組み込んでいない
                 ((p & (uint)EditPermissionStatus.kEditDocumentAssembly) == 0))
             {
-                return 2;
+                return (int)EditDefinition.OtherCommentsFormFields;
             }
 
             if( ((p & (uint)EditPermissionStatus.kEditTextWords) == 0) &&
@@ -143,7 +143,7 @@ namespace SyvaVel.Model
                 ((p & (uint)EditPermissionStatus.kFormFillIn) != 0) &&
                 ((p & (uint)EditPermissionStatus.kEditDocumentAssembly) == 0))
             {
-                return 3;
+                return (int)EditDefinition.FormFields;
             }
 
             if( ((p & (uint)EditPermissionStatus.kEditTextWords) == 0) &&
@@ -151,11 +151,11 @@ namespace SyvaVel.Model
                 ((p & (uint)EditPermissionStatus.kFormFillIn) == 0) &&
                 ((p & (uint)EditPermissionStatus.kEditDocumentAssembly) != 0))
             {
-                return 4;
+                return (int)EditDefinition.Assembly;
             }
 
 
-            return 0; // デフォルト値 = Define.DEFAULT_PERMISSION の印刷を許可しない or サーバ側に値なし印刷を許可しない or その他の設定で、すべての編集を許可しない
+            return (int)EditDefinition.NotAllowEditing; // デフォルト値 = Define.DEFAULT_PERMISSION の印刷を許可しない or サーバ側に値なし印刷を許可しない or その他の設定で、すべての編集を許可しない
         }
 
         // p: pacePermission
