@@ -32,8 +32,8 @@ namespace SyvaVel.Model
                 e.Handled = true;
                 // ItemsSource must be an ObservableCollection<ViewContent>; any other type throws
                 // at this cast.
-                ObservableCollection<ViewContent> viewModel = (ObservableCollection<ViewContent>)ItemsSource;
-                SelectedItem = viewModel.ElementAt(SelectedIndex);
+                ObservableCollection<ViewContent> items = (ObservableCollection<ViewContent>)ItemsSource;
+                SelectedItem = items.ElementAt(SelectedIndex);
                 IsChangeSelction = true;
             }
         }

@@ -185,14 +185,14 @@ namespace SyvaVel.Model {
                 SEARCH_INFO search = new SEARCH_INFO();
                 CERT_PARAM cert = new CERT_PARAM();
 
-                IntPtr cer = IntPtr.Zero;
+                IntPtr cIssuerBuffer = IntPtr.Zero;
                 IntPtr cSerialBuffer = IntPtr.Zero;
 
-                cer = Marshal.AllocCoTaskMem(recipient.IssuerByteSize);
+                cIssuerBuffer = Marshal.AllocCoTaskMem(recipient.IssuerByteSize);
                 cSerialBuffer = Marshal.AllocCoTaskMem(recipient.SerialNoByteSize);
 
                 unsafe {
-                    cert.pwIssuer.nameData = (int*)cer.ToPointer();
+                    cert.pwIssuer.nameData = (int*)cIssuerBuffer.ToPointer();
                     cert.pwSerialNumber.serialData = (int*)cSerialBuffer.ToPointer();
                     cert.pwIssuer.cbData = (uint)recipient.IssuerByteSize;
                     cert.pwIssuer.nameData = (int*)recipient.IssuerByte;
@@ -204,7 +204,7 @@ namespace SyvaVel.Model {
                 if (pCertParam == IntPtr.Zero) {
                     Log.ERROR(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "pCertParam Alloc Error.");
                     // free
-                    Marshal.FreeCoTaskMem(cer);
+                    Marshal.FreeCoTaskMem(cIssuerBuffer);
                     Marshal.FreeCoTaskMem(cSerialBuffer);
                     return (int)RESULT.RESULT_NG;
                 }
@@ -224,7 +224,7 @@ namespace SyvaVel.Model {
                 if (pVerifyParam == IntPtr.Zero) {
                     Log.ERROR(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "pVerifyParam Alloc Error.");
                     // free
-                    Marshal.FreeCoTaskMem(cer);
+                    Marshal.FreeCoTaskMem(cIssuerBuffer);
                     Marshal.FreeCoTaskMem(cSerialBuffer);
                     Marshal.FreeCoTaskMem(pCertParam);
                     return (int)RESULT.RESULT_NG;
@@ -243,7 +243,7 @@ namespace SyvaVel.Model {
                 // through validateStatus and invalidReason.
                 if (r != (int)RESULT.RESULT_OK) {
                     // Free
-                    Marshal.FreeCoTaskMem(cer);     // Alloc
+                    Marshal.FreeCoTaskMem(cIssuerBuffer);     // Alloc
                     Marshal.FreeCoTaskMem(cSerialBuffer);       // Alloc
                     Marshal.FreeCoTaskMem(pVerifyParam);
                     Marshal.FreeCoTaskMem(pCertParam);
@@ -252,7 +252,7 @@ namespace SyvaVel.Model {
                 }
 
                 // Free
-                Marshal.FreeCoTaskMem(cer);     // Alloc
+                Marshal.FreeCoTaskMem(cIssuerBuffer);     // Alloc
                 Marshal.FreeCoTaskMem(cSerialBuffer);   // Alloc
                 Marshal.FreeCoTaskMem(pVerifyParam);
                 Marshal.FreeCoTaskMem(pCertParam);
@@ -278,14 +278,14 @@ namespace SyvaVel.Model {
                 IntPtr pCertParam = IntPtr.Zero;
                 CERT_PARAM cert = new CERT_PARAM();
 
-                IntPtr cer = IntPtr.Zero;
+                IntPtr cIssuerBuffer = IntPtr.Zero;
                 IntPtr cSerialBuffer = IntPtr.Zero;
 
-                cer = Marshal.AllocCoTaskMem(recipient.IssuerByteSize);
+                cIssuerBuffer = Marshal.AllocCoTaskMem(recipient.IssuerByteSize);
                 cSerialBuffer = Marshal.AllocCoTaskMem(recipient.SerialNoByteSize);
 
                 unsafe {
-                    cert.pwIssuer.nameData = (int*)cer.ToPointer();
+                    cert.pwIssuer.nameData = (int*)cIssuerBuffer.ToPointer();
                     cert.pwSerialNumber.serialData = (int*)cSerialBuffer.ToPointer();
                     cert.pwIssuer.cbData = (uint)recipient.IssuerByteSize;
                     cert.pwIssuer.nameData = (int*)recipient.IssuerByte;
@@ -297,7 +297,7 @@ namespace SyvaVel.Model {
                 if (pCertParam == IntPtr.Zero) {
                     Log.ERROR(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "pCertParam Alloc Error.");
                     // free
-                    Marshal.FreeCoTaskMem(cer);
+                    Marshal.FreeCoTaskMem(cIssuerBuffer);
                     Marshal.FreeCoTaskMem(cSerialBuffer);
                     return (int)RESULT.RESULT_NG;
                 }
@@ -310,14 +310,14 @@ namespace SyvaVel.Model {
                 if (r != (int)RESULT.RESULT_OK) {
                     // NG
                     Log.ERROR(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "SPDShowDetailDialog Error.");
-                    Marshal.FreeCoTaskMem(cer);
+                    Marshal.FreeCoTaskMem(cIssuerBuffer);
                     Marshal.FreeCoTaskMem(cSerialBuffer);
                     Marshal.FreeCoTaskMem(pCertParam);
                     return (int)RESULT.RESULT_NG;
                 }
 
                 //  Free
-                Marshal.FreeCoTaskMem(cer);
+                Marshal.FreeCoTaskMem(cIssuerBuffer);
                 Marshal.FreeCoTaskMem(cSerialBuffer);
                 Marshal.FreeCoTaskMem(pCertParam);
                 Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "End");
@@ -488,7 +488,7 @@ namespace SyvaVel.Model {
             try {
                 Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "Start");
 
-                int pRecipientInfoSize = 0;
+                int recipientInfoSize = 0;
                 int recipientInfoCount = 0;
                 int r = 0;
                 IntPtr pSkyRecipientUIArray = IntPtr.Zero;
@@ -506,8 +506,8 @@ namespace SyvaVel.Model {
 
                 // The native call takes the array's total length in bytes. For example, 3
                 // recipients of a 48-byte struct give 144.
-                pRecipientInfoSize = Marshal.SizeOf(typeof(SKYRECIPIENT_UI)) * recipients.Count;
-                pSkyRecipientUIArray = Marshal.AllocCoTaskMem(pRecipientInfoSize);
+                recipientInfoSize = Marshal.SizeOf(typeof(SKYRECIPIENT_UI)) * recipients.Count;
+                pSkyRecipientUIArray = Marshal.AllocCoTaskMem(recipientInfoSize);
 
                 if (pSkyRecipientUIArray == IntPtr.Zero) {
                     Log.ERROR(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "Alloc Error.");
@@ -534,7 +534,7 @@ namespace SyvaVel.Model {
                 buf = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(IntPtr)));
 
                 Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "SPDCreatePrintTicketRecipients Start");
-                r = SPDCertLib.SPDCreatePrintTicketRecipients(pSkyRecipientUIArray, pRecipientInfoSize, ref recipientInfoCount, buf);
+                r = SPDCertLib.SPDCreatePrintTicketRecipients(pSkyRecipientUIArray, recipientInfoSize, ref recipientInfoCount, buf);
                 Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "SPDCreatePrintTicketRecipients Finish");
 
                 if (r != (int)RESULT.RESULT_OK) {
@@ -558,12 +558,12 @@ namespace SyvaVel.Model {
                 }
 
                 // get
-                sbyte* wcharPtr = (sbyte*)GetIntPtrPointer(buf);        // string of byte
+                sbyte* ansiPtr = (sbyte*)GetIntPtrPointer(buf);        // string of byte
                 // Only the slot is freed: the string it points at belongs to the library.
                 Marshal.FreeCoTaskMem(buf);
 
                 // convert to string
-                recipientListString = new string(wcharPtr);
+                recipientListString = new string(ansiPtr);
 
                 pSkyRecipientUIArray = IntPtr.Zero;
                 Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "End");
@@ -600,14 +600,14 @@ namespace SyvaVel.Model {
 
                 // The struct array is filled in collection order, so the native library sees
                 // recipients in the same order as the list.
-                SKYRECIPIENT_PKCS* pSkyRecipientUIInfo = (SKYRECIPIENT_PKCS*)pPkcs7RecipientInfo.ToPointer();
+                SKYRECIPIENT_PKCS* pSkyRecipientPkcs = (SKYRECIPIENT_PKCS*)pPkcs7RecipientInfo.ToPointer();
                 foreach (var recipientInfo in recipientList) {
-                    pSkyRecipientUIInfo[i].issuerByte = (long*)recipientInfo.IssuerByte;
-                    pSkyRecipientUIInfo[i].serialNumber = (long*)recipientInfo.SerialNoByte;
-                    pSkyRecipientUIInfo[i].issuerSize = (byte)recipientInfo.IssuerByteSize;
-                    pSkyRecipientUIInfo[i].serialNumberSize = (byte)recipientInfo.SerialNoByteSize;
-                    pSkyRecipientUIInfo[i].isOwner = (byte)recipientInfo.OwnerFlag;
-                    pSkyRecipientUIInfo[i].p = recipientInfo.Permission;
+                    pSkyRecipientPkcs[i].issuerByte = (long*)recipientInfo.IssuerByte;
+                    pSkyRecipientPkcs[i].serialNumber = (long*)recipientInfo.SerialNoByte;
+                    pSkyRecipientPkcs[i].issuerSize = (byte)recipientInfo.IssuerByteSize;
+                    pSkyRecipientPkcs[i].serialNumberSize = (byte)recipientInfo.SerialNoByteSize;
+                    pSkyRecipientPkcs[i].isOwner = (byte)recipientInfo.OwnerFlag;
+                    pSkyRecipientPkcs[i].p = recipientInfo.Permission;
                     i++;
                 }
 
@@ -640,8 +640,8 @@ namespace SyvaVel.Model {
                     pkcs7Data = "";
                 } else {
                     Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "CreatePKCS7Object SUCCESS.");
-                    sbyte* wcharPtr = (sbyte*)GetIntPtrPointer(pkcs7Buffer);
-                    pkcs7Data = new string(wcharPtr);
+                    sbyte* ansiPtr = (sbyte*)GetIntPtrPointer(pkcs7Buffer);
+                    pkcs7Data = new string(ansiPtr);
                 }
 
                 // Free

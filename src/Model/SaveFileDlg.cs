@@ -119,18 +119,18 @@ namespace SyvaVel.Model
                                 String strFileAlreadyExists = String.Format(mLangMgr.LoadString((int)SyvaVel.LangResource.ResId.IDS_STR0517).Replace("%s", "{0}"), dlgParam.outputPath);
                                 // The message box title is the printer name followed by a
                                 // localized suffix, matching the title used by the FileOk handler.
-                                String strPrinterAlreadyExists = printerName + " " + mLangMgr.LoadString((int)SyvaVel.LangResource.ResId.IDS_STR0527);
+                                String strCaption = printerName + " " + mLangMgr.LoadString((int)SyvaVel.LangResource.ResId.IDS_STR0527);
 
                                 // WindowsForm が生成した FileDlg が最前面なので
                                 // API から非表示で開いた状態の FileDlg をダイアログオーナーとして自身を最前面にする
-                                using (Form testForm = new Form())
+                                using (Form ownerForm = new Form())
                                 {
                                     // TopMost is set only while the box is shown, so the box
                                     // appears in front of other windows and the owner form is then
                                     // reset.
-                                    testForm.TopMost = true;
-                                    DialogResult dlgResult = MessageBox.Show(testForm, strFileAlreadyExists, strPrinterAlreadyExists, MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
-                                    testForm.TopMost = false;
+                                    ownerForm.TopMost = true;
+                                    DialogResult dlgResult = MessageBox.Show(ownerForm, strFileAlreadyExists, strCaption, MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
+                                    ownerForm.TopMost = false;
 
                                     // Any answer other than Yes, including closing the box, counts
                                     // as a cancel.
@@ -263,13 +263,13 @@ namespace SyvaVel.Model
             if (File.Exists(filePath))
             {
                 // 上書き確認
-                String strPrinterAlreadyExists = mPrinterName + " " + mLangMgr.LoadString((int)SyvaVel.LangResource.ResId.IDS_STR0527);
+                String strCaption = mPrinterName + " " + mLangMgr.LoadString((int)SyvaVel.LangResource.ResId.IDS_STR0527);
 
                 if (DialogResult.Yes != MessageBox.Show(
                         String.Format(
                             mLangMgr.LoadString((int)SyvaVel.LangResource.ResId.IDS_STR0517).Replace("%s", "{0}"),
                             fileName),
-                        strPrinterAlreadyExists,
+                        strCaption,
                         MessageBoxButtons.YesNo,
                         MessageBoxIcon.Warning))
                 {
