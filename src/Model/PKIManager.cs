@@ -688,13 +688,13 @@ namespace SyvaVel.Model {
                 ++buff;
             }
             // The bytes are decoded as UTF-8.
-            return System.Text.Encoding.UTF8.GetString(bytes);
+            return Encoding.UTF8.GetString(bytes);
         }
 
         private unsafe bool ConvertStringToBytePtr(byte* buff, string str, int size) {
             try {
                 // ASCII maps characters outside its range to '?', one byte per character.
-                byte[] bytes = System.Text.Encoding.ASCII.GetBytes(str);
+                byte[] bytes = Encoding.ASCII.GetBytes(str);
                 for (int i = 0; i < size; i++) {
                     buff[i] = bytes[i];
                 }

@@ -41,7 +41,7 @@ namespace SyvaVel.Model
 					= new SPDManageModelessMessageBox();
 		
 		// メッセージボックスクラス
-		private View.SPDMessageBox mMessageBox = null;
+		private SPDMessageBox mMessageBox = null;
 		
 		// 表示中かどうか
 		private bool mbShowMessageBox = false;
@@ -103,7 +103,7 @@ namespace SyvaVel.Model
 			try
 			{
 				// メッセージボックスを表示
-				mMessageBox = new SyvaVel.View.SPDMessageBox();
+				mMessageBox = new SPDMessageBox();
 				mMessageBox.Owner = ownerWindow;
 				// The Closed handler clears the field when the user closes the box, so the next
 				// Show does not close a window that is already gone.

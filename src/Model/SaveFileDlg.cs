@@ -116,10 +116,10 @@ namespace SyvaVel.Model
                             if (File.Exists(dlgParam.outputPath))
                             {
                                 // 上書き確認
-                                String strFileAlreadyExists = String.Format(mLangMgr.LoadString((int)SyvaVel.LangResource.ResId.IDS_STR0517).Replace("%s", "{0}"), dlgParam.outputPath);
+                                String strFileAlreadyExists = String.Format(mLangMgr.LoadString((int)LangResource.ResId.IDS_STR0517).Replace("%s", "{0}"), dlgParam.outputPath);
                                 // The message box title is the printer name followed by a
                                 // localized suffix, matching the title used by the FileOk handler.
-                                String strCaption = printerName + " " + mLangMgr.LoadString((int)SyvaVel.LangResource.ResId.IDS_STR0527);
+                                String strCaption = printerName + " " + mLangMgr.LoadString((int)LangResource.ResId.IDS_STR0527);
 
                                 // WindowsForm が生成した FileDlg が最前面なので
                                 // API から非表示で開いた状態の FileDlg をダイアログオーナーとして自身を最前面にする
@@ -263,11 +263,11 @@ namespace SyvaVel.Model
             if (File.Exists(filePath))
             {
                 // 上書き確認
-                String strCaption = mPrinterName + " " + mLangMgr.LoadString((int)SyvaVel.LangResource.ResId.IDS_STR0527);
+                String strCaption = mPrinterName + " " + mLangMgr.LoadString((int)LangResource.ResId.IDS_STR0527);
 
                 if (DialogResult.Yes != MessageBox.Show(
                         String.Format(
-                            mLangMgr.LoadString((int)SyvaVel.LangResource.ResId.IDS_STR0517).Replace("%s", "{0}"),
+                            mLangMgr.LoadString((int)LangResource.ResId.IDS_STR0517).Replace("%s", "{0}"),
                             fileName),
                         strCaption,
                         MessageBoxButtons.YesNo,
