@@ -63,7 +63,7 @@ namespace SyvaVel.Model
                 {
                     Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "Load Default LanguageDLL.");
 
-                    mLangMgr.LoadLanguage(@".\", Define.ENGLISH_LCID);
+                    mLangMgr.LoadLanguage(Define.DefaultLangResourceDir, Define.ENGLISH_LCID);
                 }
                 // The language result only chooses the fallback; the dialog's outcome starts from success.
                 _result = SPDStatusCode.SUCCESS;
