@@ -154,7 +154,7 @@ namespace SyvaVel.ViewModel
 					Log.ERROR(GetType().Name, MethodBase.GetCurrentMethod().Name, "No Permission or No Exist,{0}", this.mOutputPath);
 					// 0 | 1 | 2 gives 3. Callers receive this value unchanged through
 					// CheckInvalidValue.
-					result = result | 1 | 2;
+					result = result | SPDPtErrMessage.INVALID_CHECK_LIST_PATH | SPDPtErrMessage.INVALID_CHECK_LIST_PATH_OUTPUTPATH;
 				}
 			}
 

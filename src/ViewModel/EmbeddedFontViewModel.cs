@@ -114,12 +114,12 @@ namespace SyvaVel.ViewModel
 
                 mContext.ticket.Get(SettingIdentifier.SettingIdentifier_OptimizeRegion, ref this.mOptimizeRegionSelectedID);
 
-                if (this.mEmbedFontsTypeSelectedID == 0)
+                if (this.mEmbedFontsTypeSelectedID == (int)EmbedFontsType.EmbedFontsType_All)
                 {
                     Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "EmbedFontType : All.");
                     this.SetAllEmbedFontList();
                 }
-                else if (this.mEmbedFontsTypeSelectedID == 1)
+                else if (this.mEmbedFontsTypeSelectedID == (int)EmbedFontsType.EmbedFontsType_OptimizeRegion)
                 {
                     Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "EmbedFontType : OptimezeRegion.");
                     this.SetOptimizeRegionFontList();
@@ -139,7 +139,7 @@ namespace SyvaVel.ViewModel
                         {
                             this.mIsFontTypeCustom = false;
                             Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "EmbedFontType : NoEmbedFont.");
-                            this.mEmbedFontsTypeSelectedID = 3;
+                            this.mEmbedFontsTypeSelectedID = (int)EmbedFontsType.EmbedFontsType_NoEmbed;
                         }
 
                     }
@@ -384,7 +384,7 @@ namespace SyvaVel.ViewModel
                         this.EmbedBackslashContent == false &&
                         this.mIsFontTypeCustom == false)
                     {
-                        retIndex = 3;
+                        retIndex = (int)EmbedFontsType.EmbedFontsType_NoEmbed;
                     }
                     // Reading the property while it resolves to All also moves every font into the
                     // embedded list and switches both glyph options on.
@@ -974,7 +974,7 @@ namespace SyvaVel.ViewModel
                 // Size-probe pass: with a null buffer the filter only reports the encoded length.
                 // A result over 4096 is rejected before anything is written to the ticket, so the
                 // old font list stays in place and false is returned.
-                if (SPDCore.SPDEncodeFilter(srcStr, srcStr.Length, encodedData, ref encodedLength) && encodedLength > 4096)
+                if (SPDCore.SPDEncodeFilter(srcStr, srcStr.Length, encodedData, ref encodedLength) && encodedLength > Define.FONT_LIST_MAX)
                 {
                     SPDUtility.ShowErrorMessage(mContext, "Too Many Font Size!!");
                     Log.ERROR(this.GetType().Name, MethodBase.GetCurrentMethod().Name,

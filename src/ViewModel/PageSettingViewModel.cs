@@ -64,7 +64,7 @@ namespace SyvaVel.ViewModel
             foreach (var item in pageMediaSizeList)
             {
                 // 用紙サイズ一覧画面に表示する用紙サイズ情報を作成
-                if (item.name == "CustomMediaSize")
+                if (item.name == Define.OPTION_CUSTOM_PRINTNAME)
                 {
                     // 機器固有用紙サイズを取得
                     mDisplayCustomPrinterName = item.displayName;
@@ -116,7 +116,7 @@ namespace SyvaVel.ViewModel
                             mOriginalPageMediaSizeList.Add(new PageMediaSizeViewContent()
                             {
                                 DisplayName = item.pName,
-                                PageMediaSizeName = "CustomMediaSize",
+                                PageMediaSizeName = Define.OPTION_CUSTOM_PRINTNAME,
                                 Width = w1,
                                 Height = h1,
                             });
@@ -390,7 +390,7 @@ namespace SyvaVel.ViewModel
                     // A custom size counts as standard only when name, width and height all equal
                     // one list entry, which is how system forms added as CustomMediaSize are found
                     // again. The loop does not stop early here; any single match is enough.
-                    if (pageMediaSizeName == "CustomMediaSize")
+                    if (pageMediaSizeName == Define.OPTION_CUSTOM_PRINTNAME)
                     {
                         if (paperSize.DisplayName == paperName && paperSize.Width == pageMediaSizeWidth && paperSize.Height == pageMediaSizeHeight)
                         {
@@ -502,7 +502,7 @@ namespace SyvaVel.ViewModel
                 int selectedIndex = 0;
                 foreach (var paperSize in this.mPageMediaSizeList)
                 {
-                    if (pageMediaSizeName == "CustomMediaSize")
+                    if (pageMediaSizeName == Define.OPTION_CUSTOM_PRINTNAME)
                     {
                         if (paperSize.DisplayName == paperName && paperSize.Width == pageMediaSizeWidth && paperSize.Height == pageMediaSizeHeight)
                         {
@@ -617,7 +617,7 @@ namespace SyvaVel.ViewModel
                 bool ret = true;
                 foreach (var paperSize in this.mPageMediaSizeList)
                 {
-                    if (pageMediaSizeName == "CustomMediaSize")
+                    if (pageMediaSizeName == Define.OPTION_CUSTOM_PRINTNAME)
                     {
                         if (paperSize.DisplayName == paperName && paperSize.Width == pageMediaSizeWidth && paperSize.Height == pageMediaSizeHeight)
                         {
