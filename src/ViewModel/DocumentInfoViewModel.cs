@@ -371,7 +371,7 @@ namespace SyvaVel.ViewModel
                 if (value)
                 {
                     // Sets all of bits 16-23. The getter treats any bit in that byte as checked.
-                    checkBoxRet |= unchecked((int)0xff0000);
+                    checkBoxRet |= 0xff0000;
                 }
                 else
                 {
