@@ -135,7 +135,7 @@ namespace SyvaVel.ViewModel
 				if (mOutputPath != "%DESKTOP%" && mOutputPath != "%MYDOCUMENT%")
 				{
 					// 格納フォルダが存在する場合はチェックし、結果を格納
-					check = check = SPDUtility.HasPermission(mOutputPath, SPDUtility.SPDRight.Write);
+					check = SPDUtility.HasPermission(mOutputPath, SPDUtility.SPDRight.Write);
 				}
 
 				// 出力フォルダの存在チェック
@@ -763,8 +763,7 @@ namespace SyvaVel.ViewModel
 			{
 				// Reading a custom path also saves it into customPath. This lets a later switch
 				// back to "custom" from desktop or documents restore the same folder.
-				string nextString = this.mOutputPath;
-				switch (nextString)
+				switch (this.mOutputPath)
 				{
 					case "%DESKTOP%":
 						break;

@@ -343,7 +343,7 @@ namespace SyvaVel.ViewModel
         {
             get
             {
-                string standardPaperSizeLabel = standardPaperSizeLabel = this.mContext.langMgr.LoadString(161);
+                string standardPaperSizeLabel = this.mContext.langMgr.LoadString(161);
                 Log.DEBUG(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "{0}", standardPaperSizeLabel);
                 return standardPaperSizeLabel;
             }
@@ -715,14 +715,13 @@ namespace SyvaVel.ViewModel
             set
             {
                 Log.DEBUG(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "{0}", value);
-                string vPaperSizeWidthContent = value;
                 // The height is read back from the ticket because width and height are always
                 // written as a pair under the device's custom paper name.
                 string vPaperSizeHeightContent = this.PaperSizeHeightContent;
 
                 // Text that does not parse as a number writes nothing, but the field is still
                 // refreshed and so reverts to the ticket value.
-                if (double.TryParse(vPaperSizeWidthContent, out double ret))
+                if (double.TryParse(value, out double ret))
                 {
                     double valuePP = ret;
 
@@ -836,14 +835,13 @@ namespace SyvaVel.ViewModel
             {
                 Log.DEBUG(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "{0}", value);
 
-                string vPaperSizeHeight = value;
                 // The width is read back from the ticket so the pair written below keeps the
                 // current width. The same truncation and scaling as the width setter applies.
                 if (double.TryParse(this.PaperSizeWidthContent, out double ret))
                 {
                     double valuePP = ret;
 
-                    if (double.TryParse(vPaperSizeHeight, out double ret2))
+                    if (double.TryParse(value, out double ret2))
                     {
                         double valueHeightPP = ret2;
 
@@ -1090,9 +1088,8 @@ namespace SyvaVel.ViewModel
             set
             {
                 Log.DEBUG(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "{0}", value);
-                string marginContent = value;
                 long setResult = 0;
-                if (double.TryParse(marginContent, out double ret))
+                if (double.TryParse(value, out double ret))
                 {
                     // Input is cut to one decimal before storing. Example: 12.37 becomes 123.
                     int margin = (int)(ret * 10);
@@ -1203,11 +1200,10 @@ namespace SyvaVel.ViewModel
             set
             {
                 Log.DEBUG(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "{0}", value);
-                string scaleContent = value;
                 long setResult = 0;
                 // Only whole numbers are accepted. Any other text writes nothing and the field
                 // reverts to the ticket value.
-                if (int.TryParse(scaleContent, out int ret))
+                if (int.TryParse(value, out int ret))
                 {
                     long result = mContext.ticket.Set(SettingIdentifier.SCALING, ret, ref setResult, CheckTarget.ALL);
                     if (result != (long)PrintTicketReturnValue.NO_ERROR)
