@@ -132,9 +132,9 @@ namespace SyvaVel.ViewModel
         {
             get
             {
-                String conflictsListItemName = mContext.langMgr.LoadString(680);
-                Log.DEBUG(GetType().Name, MethodBase.GetCurrentMethod().Name, "{0}", conflictsListItemName);
-                return conflictsListItemName;
+                String errorMessage = mContext.langMgr.LoadString(680);
+                Log.DEBUG(GetType().Name, MethodBase.GetCurrentMethod().Name, "{0}", errorMessage);
+                return errorMessage;
             }
         }
         #endregion

@@ -365,26 +365,26 @@ namespace SyvaVel.ViewModel
                 Log.DEBUG(GetType().Name, MethodBase.GetCurrentMethod().Name, "{0}", value.ToString());
                 long conflictStatus = 0;
                 long ret;
-                int checkBoxRet = 0;
+                int metadataCheckBoxStatus = 0;
                 //Ticketから現状のビットごと保持しておく。
-                mContext.ticket.Get(SettingIdentifier.SI_METADATA, ref checkBoxRet);
+                mContext.ticket.Get(SettingIdentifier.SI_METADATA, ref metadataCheckBoxStatus);
                 if (value)
                 {
                     // Sets all of bits 16-23. The getter treats any bit in that byte as checked.
-                    checkBoxRet |= 0xff0000;
+                    metadataCheckBoxStatus |= 0xff0000;
                 }
                 else
                 {
                     // Clears only bits 16-23 and keeps the rest. The 64-bit literal truncates to
                     // 0xFF00FFFF once cast unchecked to int.
-                    checkBoxRet &= unchecked((int)0xffffffffff00ffff);
+                    metadataCheckBoxStatus &= unchecked((int)0xffffffffff00ffff);
                 }
-                ret = mContext.ticket.Set(SettingIdentifier.SI_METADATA, checkBoxRet, ref conflictStatus, CheckTarget.FULL);
+                ret = mContext.ticket.Set(SettingIdentifier.SI_METADATA, metadataCheckBoxStatus, ref conflictStatus, CheckTarget.FULL);
                 if (ret != 0)
                 {
-                    Log.ERROR(GetType().Name, MethodBase.GetCurrentMethod().Name, "PrintTicket Set Error,{0},{1}", checkBoxRet.ToString(), ret.ToString());
+                    Log.ERROR(GetType().Name, MethodBase.GetCurrentMethod().Name, "PrintTicket Set Error,{0},{1}", metadataCheckBoxStatus.ToString(), ret.ToString());
                     //スペックダイアログ
-                    SPDPtErrMessage.OutputMessage(mContext, SettingIdentifier.SI_METADATA, checkBoxRet, ret);
+                    SPDPtErrMessage.OutputMessage(mContext, SettingIdentifier.SI_METADATA, metadataCheckBoxStatus, ret);
                 }
                 OnPropertyChanged("MetadataCheckBox");
                 UpdatePrintTicket();

@@ -1090,10 +1090,10 @@ namespace SyvaVel.ViewModel
                 Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "Start");
                 // 初期化処理
                 ObservableCollection<FontDisplayName> checkFontList = new ObservableCollection<FontDisplayName>();
-                ObservableCollection<FontDisplayName> ors = this.GetOptimizeRegionFontList();
+                ObservableCollection<FontDisplayName> optimizeRegionFontList = this.GetOptimizeRegionFontList();
                 // A null result means the table lookup threw. In that case both lists are left as
                 // they were.
-                if (ors == null)
+                if (optimizeRegionFontList == null)
                 {
                     Log.ERROR(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "Error GetOptimizeRegionFontList().");
                     return;
@@ -1117,7 +1117,7 @@ namespace SyvaVel.ViewModel
                 // Fonts named in the region's non-embedded table that already appear on either
                 // list go to the available list. Everything else ends up embedded, so this method
                 // rebuilds both lists from their combined contents.
-                foreach (FontDisplayName targetFont in ors)
+                foreach (FontDisplayName targetFont in optimizeRegionFontList)
                 {
                     foreach (FontDisplayName font in checkFontList)
                     {

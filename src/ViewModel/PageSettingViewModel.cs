@@ -54,7 +54,7 @@ namespace SyvaVel.ViewModel
             // The conflict list covers only the settings managed by the page settings screen.
             this.mConflictListView.Init(this.mContext, ManageSettingItems.GetLocalManageList(LOCAL_NAVIGATION.PAGESETTING));
 
-            ObservableCollection<PageMediaSizeViewContent> mOriginalPageMediaSizeList = new ObservableCollection<PageMediaSizeViewContent>();
+            ObservableCollection<PageMediaSizeViewContent> originalPageMediaSizeList = new ObservableCollection<PageMediaSizeViewContent>();
             // PrintCapabilitiesから標準用紙サイズ情報取得
             List<SkyPageMediaSize> pageMediaSizeList;
             // pageMediaSizeList is read without a null check, so GetPageMediaSizeList must always
@@ -76,7 +76,7 @@ namespace SyvaVel.ViewModel
                     // setters.
                     if (1100 <= item.height && item.height <= 3276700 && 1100 <= item.width && item.width <= 3276700)
                     {
-                        mOriginalPageMediaSizeList.Add(new PageMediaSizeViewContent()
+                        originalPageMediaSizeList.Add(new PageMediaSizeViewContent()
                         {
                             DisplayName = item.displayName,
                             PageMediaSizeName = item.name,
@@ -102,7 +102,7 @@ namespace SyvaVel.ViewModel
                         // already taken from PrintCapabilities, before rounding. A system form is
                         // added only when no such entry exists, so a printer-supplied size wins
                         // over a system form of the same dimensions.
-                        if (!mOriginalPageMediaSizeList.Any(p => p.Width == item.Size.width && p.Height == item.Size.height))
+                        if (!originalPageMediaSizeList.Any(p => p.Width == item.Size.width && p.Height == item.Size.height))
                         {
                             // System form sizes are rounded to the nearest 100 ticket units. That
                             // is 0.1 in the displayed value (ticket value ÷ 1000), the same step
@@ -113,7 +113,7 @@ namespace SyvaVel.ViewModel
                             // System forms are written as CustomMediaSize, so they can only be
                             // recognized later by DisplayName together with width and height, not
                             // by PageMediaSizeName.
-                            mOriginalPageMediaSizeList.Add(new PageMediaSizeViewContent()
+                            originalPageMediaSizeList.Add(new PageMediaSizeViewContent()
                             {
                                 DisplayName = item.pName,
                                 PageMediaSizeName = Define.OPTION_CUSTOM_PRINTNAME,
@@ -133,7 +133,7 @@ namespace SyvaVel.ViewModel
             // The list is sorted by DisplayName after both sources are merged. Every index into
             // mPageMediaSizeList, including mSelectedIndexPaper and the PaperSizeSelectedID value,
             // refers to this sorted order.
-            this.mPageMediaSizeList = new ObservableCollection<PageMediaSizeViewContent>(mOriginalPageMediaSizeList.OrderBy(n => n.DisplayName));
+            this.mPageMediaSizeList = new ObservableCollection<PageMediaSizeViewContent>(originalPageMediaSizeList.OrderBy(n => n.DisplayName));
 
 
             Log.DEBUG(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "All PageMediaSize List have {0} Element", mPageMediaSizeList.Count.ToString());
