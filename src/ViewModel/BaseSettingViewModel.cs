@@ -897,7 +897,7 @@ namespace SyvaVel.ViewModel
 			// ルートフォルダの設定
 			dialog.RootFolder = Environment.SpecialFolder.MyComputer;
 			// ダイアログを表示
-			if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+			if (dialog.ShowDialog() == DialogResult.OK)
 			{
 				Log.DEBUG(GetType().Name, MethodBase.GetCurrentMethod().Name, "Selected Path,{0}", dialog.SelectedPath);
 				this.OutputPathString = dialog.SelectedPath;

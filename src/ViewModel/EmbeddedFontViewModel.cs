@@ -212,7 +212,7 @@ namespace SyvaVel.ViewModel
         /// </summary>
         public void InitFontList()
         {
-            Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "Start");
+            Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "Start");
             // The system font scan and ticket import run once. Later calls keep the lists as they
             // are, including any edits the user made.
             if (this.mIsInitedFontList)
@@ -223,7 +223,7 @@ namespace SyvaVel.ViewModel
             this.Imported();
 
             this.mIsInitedFontList = true;
-            Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "End");
+            Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "End");
         }
 
         /// <summary>
@@ -249,7 +249,7 @@ namespace SyvaVel.ViewModel
         /// </summary>
         public void PropertyUpdateChildView()
         {
-            Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "START");
+            Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "START");
 
             // Refreshes only the conflict view. Unlike UpdatePrintTicket it raises no change event
             // to subscribers.
@@ -259,7 +259,7 @@ namespace SyvaVel.ViewModel
             this.mConflictListView.SetConflictFlag(conflictedFlag);
             this.mConflictListView.PropertyUpdate();
 
-            Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "END");
+            Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "END");
         }
 
         /// <summary>
@@ -269,19 +269,19 @@ namespace SyvaVel.ViewModel
         {
             add
             {
-                Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "START");
+                Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "START");
 
                 mOnEventChangedPrintTicket += value;
 
-                Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "END");
+                Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "END");
             }
             remove
             {
-                Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "START");
+                Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "START");
 
                 mOnEventChangedPrintTicket -= value;
 
-                Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "END");
+                Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "END");
             }
         }
         private event Action<Int64> mOnEventChangedPrintTicket;
@@ -291,9 +291,9 @@ namespace SyvaVel.ViewModel
         /// </summary>
         private void OnEventChangedPrintTicketReceiver(Int64 conflictedFlag)
         {
-            Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "START");
+            Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "START");
             if (mOnEventChangedPrintTicket != null) mOnEventChangedPrintTicket(conflictedFlag);
-            Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "END");
+            Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "END");
         }
 
         /// <summary>
@@ -939,7 +939,7 @@ namespace SyvaVel.ViewModel
                 string Footer = "%%";
 
                 // get bytesize of font name
-                var ascii = new System.Text.ASCIIEncoding();
+                var ascii = new ASCIIEncoding();
                 // The buffer allows 256 bytes per name plus a spare slot and 2 bytes for the
                 // footer, so names longer than 256 ASCII bytes can overrun it. The unused tail
                 // stays zero, and GetString below keeps those zero bytes in srcStr, so the length
@@ -965,7 +965,7 @@ namespace SyvaVel.ViewModel
                 // Footer
                 ascii.GetBytes(Footer, 0, 2, srcByte, startIdx);
 
-                string srcStr = System.Text.Encoding.ASCII.GetString(srcByte);
+                string srcStr = Encoding.ASCII.GetString(srcByte);
 
                 StringBuilder encodedData = null;
 
