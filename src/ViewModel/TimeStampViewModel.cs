@@ -813,7 +813,7 @@ namespace SyvaVel.ViewModel
             {
                 this.mIsUpdateList = true;
                 ObservableCollection<ViewContent> objColl =
-                    SPDUtility.GetViewContentList(SyvaVel.Model.ParamDefDefeterMap.ImprintType,
+                    SPDUtility.GetViewContentList(ParamDefDefeterMap.ImprintType,
                     this.mContext);
 
                 int updateCount = this.mImprintTypeList.Count;
@@ -916,7 +916,7 @@ namespace SyvaVel.ViewModel
                 this.mIsUpdateList = true;
                 // 透過率選択肢の設定項目
                 ObservableCollection<ViewContent> objColl =
-                    SPDUtility.GetViewContentList(SyvaVel.Model.ParamDefDefeterMap.ImprintTransparency,
+                    SPDUtility.GetViewContentList(ParamDefDefeterMap.ImprintTransparency,
                     this.mContext);
 
                 int updateCount = this.mImprintTransparencyList.Count;
@@ -1481,7 +1481,7 @@ namespace SyvaVel.ViewModel
             {
                 this.mIsUpdateList = true;
                 ObservableCollection<ViewContent> objColl =
-                    SPDUtility.GetViewContentList(SyvaVel.Model.ParamDefDefeterMap.TimeZone,
+                    SPDUtility.GetViewContentList(ParamDefDefeterMap.TimeZone,
                     this.mContext);
 
                 int updateCount = this.mTimeZoneList.Count;
@@ -1960,7 +1960,7 @@ namespace SyvaVel.ViewModel
             {
                 this.mIsUpdateList = true;
                 ObservableCollection<ViewContent> objColl =
-                    SPDUtility.GetViewContentList(SyvaVel.Model.ParamDefDefeterMap.CreationPolicy,
+                    SPDUtility.GetViewContentList(ParamDefDefeterMap.CreationPolicy,
                     this.mContext);
 
                 int updateCount = this.mCreationPolicyList.Count;
@@ -2427,7 +2427,7 @@ namespace SyvaVel.ViewModel
 
             fd.Description = mContext.langMgr.LoadString(690);
             fd.ShowNewFolderButton = false;
-            fd.RootFolder = System.Environment.SpecialFolder.MyComputer;
+            fd.RootFolder = Environment.SpecialFolder.MyComputer;
 
             if (fd.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
