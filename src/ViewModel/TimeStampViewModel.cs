@@ -847,17 +847,17 @@ namespace SyvaVel.ViewModel
                 int matchedSelectedIndex = 0;
                 if (this.mIsUpdateList == false)
                 {
-                    int iTransparency = 0;
-                    long returnCode = this.mContext.ticket.Get(SettingIdentifier.TIMESTAMPIMPRINTTYPE, ref iTransparency);
+                    int imprintType = 0;
+                    long returnCode = this.mContext.ticket.Get(SettingIdentifier.TIMESTAMPIMPRINTTYPE, ref imprintType);
                     if (returnCode != 0)
                     {
                         Log.ERROR(GetType().Name, MethodBase.GetCurrentMethod().Name, "PrintTicket Get Error,{0}", returnCode.ToString());
                     }
-                    matchedSelectedIndex = SPDUtility.GetIndexOfViewContent(this.mImprintTypeList, iTransparency);
+                    matchedSelectedIndex = SPDUtility.GetIndexOfViewContent(this.mImprintTypeList, imprintType);
                     if (matchedSelectedIndex < 0)
                     { // 不具合リスト内に取得した内容が存在しない
                         Log.ERROR(GetType().Name, MethodBase.GetCurrentMethod().Name,
-                            "List has not this value,{0}", iTransparency.ToString());
+                            "List has not this value,{0}", imprintType.ToString());
                     }
                 }
                 else
@@ -1294,17 +1294,17 @@ namespace SyvaVel.ViewModel
             {
                 Log.DEBUG(GetType().Name, MethodBase.GetCurrentMethod().Name, "{0}", value.ToString());
 
-                int longDistanceX = 0;
+                int distanceX = 0;
                 long eRule = 0;
                 /* 判定はDLLが行うのでマイナスなどは入力されないが念の為 */
-                if (Int32.TryParse(value, out longDistanceX))
+                if (Int32.TryParse(value, out distanceX))
                 {
 
-                    long returnCode = this.mContext.ticket.Set(SettingIdentifier.TIMESTAMPIMPRINTPOINTX, longDistanceX, ref eRule, CheckTarget.ONLY_VALUE_SET);
+                    long returnCode = this.mContext.ticket.Set(SettingIdentifier.TIMESTAMPIMPRINTPOINTX, distanceX, ref eRule, CheckTarget.ONLY_VALUE_SET);
                     if(returnCode !=0)
                     {
-                        Log.ERROR(GetType().Name, MethodBase.GetCurrentMethod().Name, "PrintTicket Set Error,{0},{1}", longDistanceX.ToString(), returnCode.ToString());
-                        SPDPtErrMessage.OutputMessage(mContext, SettingIdentifier.TIMESTAMPIMPRINTPOINTX, longDistanceX, returnCode);
+                        Log.ERROR(GetType().Name, MethodBase.GetCurrentMethod().Name, "PrintTicket Set Error,{0},{1}", distanceX.ToString(), returnCode.ToString());
+                        SPDPtErrMessage.OutputMessage(mContext, SettingIdentifier.TIMESTAMPIMPRINTPOINTX, distanceX, returnCode);
 
                         // On these two return codes the value is replaced by a slider bound,
                         // either 0 or 99999.
@@ -1391,16 +1391,16 @@ namespace SyvaVel.ViewModel
             {
                 Log.DEBUG(GetType().Name, MethodBase.GetCurrentMethod().Name, "{0}", value);
 
-                int longDistanceY = 0;
+                int distanceY = 0;
                 long eRule = 0;
                 /* 判定はDLLが行うのでマイナスなどは入力されないが念の為 */
-                if (Int32.TryParse(value, out longDistanceY))
+                if (Int32.TryParse(value, out distanceY))
                 {
-                    long returnCode = this.mContext.ticket.Set(SettingIdentifier.TIMESTAMPIMPRINTPOINTY, longDistanceY, ref eRule, CheckTarget.ONLY_VALUE_SET);
+                    long returnCode = this.mContext.ticket.Set(SettingIdentifier.TIMESTAMPIMPRINTPOINTY, distanceY, ref eRule, CheckTarget.ONLY_VALUE_SET);
                     if(returnCode !=0)
                     {
-                        Log.ERROR(GetType().Name, MethodBase.GetCurrentMethod().Name, "PrintTicket Set Error,{0},{1}", longDistanceY.ToString(), returnCode.ToString());
-                        SPDPtErrMessage.OutputMessage(mContext, SettingIdentifier.TIMESTAMPIMPRINTPOINTY, longDistanceY, returnCode);
+                        Log.ERROR(GetType().Name, MethodBase.GetCurrentMethod().Name, "PrintTicket Set Error,{0},{1}", distanceY.ToString(), returnCode.ToString());
+                        SPDPtErrMessage.OutputMessage(mContext, SettingIdentifier.TIMESTAMPIMPRINTPOINTY, distanceY, returnCode);
                         if(returnCode == 2147483906)
                         {
                             mContext.ticket.Set(SettingIdentifier.TIMESTAMPIMPRINTPOINTY, 0, ref eRule, CheckTarget.ONLY_VALUE_SET);
@@ -1509,17 +1509,17 @@ namespace SyvaVel.ViewModel
 
                 if (this.mIsUpdateList == false)
                 {
-                    int iTransparency = 0;
-                    long returnCode = this.mContext.ticket.Get(SettingIdentifier.TIMESTAMPTIMEZONE, ref iTransparency);
+                    int timeZone = 0;
+                    long returnCode = this.mContext.ticket.Get(SettingIdentifier.TIMESTAMPTIMEZONE, ref timeZone);
                     if (returnCode != 0)
                     {
                         Log.ERROR(GetType().Name, MethodBase.GetCurrentMethod().Name, "PrintTicket Get Error,{0}", returnCode.ToString());
                     }
-                    matchedSelectedIndex = SPDUtility.GetIndexOfViewContent(this.mTimeZoneList, iTransparency);
+                    matchedSelectedIndex = SPDUtility.GetIndexOfViewContent(this.mTimeZoneList, timeZone);
                     if (matchedSelectedIndex < 0)
                     { // 不具合リスト内に取得した内容が存在しない
                         Log.ERROR(GetType().Name, MethodBase.GetCurrentMethod().Name,
-                            "List has not this value,{0}", iTransparency.ToString());
+                            "List has not this value,{0}", timeZone.ToString());
                     }
                 }
                 else
@@ -1617,23 +1617,23 @@ namespace SyvaVel.ViewModel
                 // Because minutes are always shown as a positive number, the sign of the hour
                 // decides whether they are added or subtracted. An hour of 0 always gives a
                 // positive offset.
-                int plus = 0;
+                int totalMinutes = 0;
 
                 //マイナス時、分はマイナスの値にする
                 if (setMin < 0)
                 {
-                    plus = setMin - Int32.Parse(this.TimeZoneDifferenceMinuteContent);
+                    totalMinutes = setMin - Int32.Parse(this.TimeZoneDifferenceMinuteContent);
                 }
                 else
                 {
-                    plus = setMin + Int32.Parse(this.TimeZoneDifferenceMinuteContent);
+                    totalMinutes = setMin + Int32.Parse(this.TimeZoneDifferenceMinuteContent);
                 }
 
-                long returnCode = this.mContext.ticket.Set(SettingIdentifier.TIMESTAMPTIMEZONEDIFFERENCE, plus, ref eRule, CheckTarget.ONLY_VALUE_SET);
+                long returnCode = this.mContext.ticket.Set(SettingIdentifier.TIMESTAMPTIMEZONEDIFFERENCE, totalMinutes, ref eRule, CheckTarget.ONLY_VALUE_SET);
                 if(returnCode!=0)
                 {
-                    Log.ERROR(GetType().Name, MethodBase.GetCurrentMethod().Name, "PrintTicket Set Error,{0},{1}", plus.ToString(), returnCode.ToString());
-                    SPDPtErrMessage.OutputMessage(mContext, SettingIdentifier.TIMESTAMPTIMEZONEDIFFERENCE, plus, returnCode);
+                    Log.ERROR(GetType().Name, MethodBase.GetCurrentMethod().Name, "PrintTicket Set Error,{0},{1}", totalMinutes.ToString(), returnCode.ToString());
+                    SPDPtErrMessage.OutputMessage(mContext, SettingIdentifier.TIMESTAMPTIMEZONEDIFFERENCE, totalMinutes, returnCode);
                     // On these two return codes the offset is replaced by -720 or 840 minutes.
                     if(returnCode == 2147483906)
                     {
@@ -1717,21 +1717,21 @@ namespace SyvaVel.ViewModel
                 // The hour text can carry a leading "+". Int32.Parse accepts that sign.
                 int setMin = 60 * Int32.Parse(this.TimeZoneDifferenceHourContent);
 
-                int plus = 0;
+                int totalMinutes = 0;
                 
                 if (setMin < 0)
                 {
-                    plus = setMin - tempMinute;
+                    totalMinutes = setMin - tempMinute;
                 }
                 else
                 {
-                    plus = setMin + tempMinute;
+                    totalMinutes = setMin + tempMinute;
                 }
-                long returnCode = this.mContext.ticket.Set(SettingIdentifier.TIMESTAMPTIMEZONEDIFFERENCE, plus, ref eRule, CheckTarget.ONLY_VALUE_SET);
+                long returnCode = this.mContext.ticket.Set(SettingIdentifier.TIMESTAMPTIMEZONEDIFFERENCE, totalMinutes, ref eRule, CheckTarget.ONLY_VALUE_SET);
                 if(returnCode != 0)
                 {
-                    Log.ERROR(GetType().Name, MethodBase.GetCurrentMethod().Name, "PrintTicket Set Error,{0},{1}", plus.ToString(), returnCode.ToString());
-                    SPDPtErrMessage.OutputMessage(mContext, SettingIdentifier.TIMESTAMPTIMEZONEDIFFERENCE, plus, returnCode);
+                    Log.ERROR(GetType().Name, MethodBase.GetCurrentMethod().Name, "PrintTicket Set Error,{0},{1}", totalMinutes.ToString(), returnCode.ToString());
+                    SPDPtErrMessage.OutputMessage(mContext, SettingIdentifier.TIMESTAMPTIMEZONEDIFFERENCE, totalMinutes, returnCode);
                     if(returnCode == 2147483906)
                     {
                         mContext.ticket.Set(SettingIdentifier.TIMESTAMPTIMEZONEDIFFERENCE, -720, ref eRule, CheckTarget.ONLY_VALUE_SET);
@@ -1805,17 +1805,17 @@ namespace SyvaVel.ViewModel
 
                 if (this.mIsUpdateList == false)
                 {
-                    int index = 0;
-                    long returnCode = this.mContext.ticket.Get(SettingIdentifier.TIMESTAMPDATEFORMAT, ref index);
+                    int dateFormat = 0;
+                    long returnCode = this.mContext.ticket.Get(SettingIdentifier.TIMESTAMPDATEFORMAT, ref dateFormat);
                     if (returnCode != 0)
                     {
                         Log.ERROR(GetType().Name, MethodBase.GetCurrentMethod().Name, "PrintTicket Get Error,{0}", returnCode.ToString());
                     }
-                    matchedSelectedIndex = SPDUtility.GetIndexOfViewContent(this.mDateFormatList, index);
+                    matchedSelectedIndex = SPDUtility.GetIndexOfViewContent(this.mDateFormatList, dateFormat);
                     if (matchedSelectedIndex < 0)
                     { // 不具合リスト内に取得した内容が存在しない
                         Log.ERROR(GetType().Name, MethodBase.GetCurrentMethod().Name,
-                            "List has not this value,{0}", index.ToString());
+                            "List has not this value,{0}", dateFormat.ToString());
                     }
                 }
                 else
@@ -1895,17 +1895,17 @@ namespace SyvaVel.ViewModel
 
                 if (this.mIsUpdateList == false)
                 {
-                    int index = 0;
-                    long returnCode = this.mContext.ticket.Get(SettingIdentifier.TIMESTAMPTIMEFORMAT, ref index);
+                    int timeFormat = 0;
+                    long returnCode = this.mContext.ticket.Get(SettingIdentifier.TIMESTAMPTIMEFORMAT, ref timeFormat);
                     if (returnCode != 0)
                     {
                         Log.ERROR(GetType().Name, MethodBase.GetCurrentMethod().Name, "PrintTicket Get Error,{0}", returnCode.ToString());
                     }
-                    matchedSelectedIndex = SPDUtility.GetIndexOfViewContent(this.mTimeFormatList, index);
+                    matchedSelectedIndex = SPDUtility.GetIndexOfViewContent(this.mTimeFormatList, timeFormat);
                     if (matchedSelectedIndex < 0)
                     { // 不具合リスト内に取得した内容が存在しない
                         Log.ERROR(GetType().Name, MethodBase.GetCurrentMethod().Name,
-                            "List has not this value,{0}", index.ToString());
+                            "List has not this value,{0}", timeFormat.ToString());
                     }
                 }
                 else
@@ -1988,17 +1988,17 @@ namespace SyvaVel.ViewModel
 
                 if (this.mIsUpdateList == false)
                 {
-                    int iTransparency = 0;
-                    long returnCode = this.mContext.ticket.Get(SettingIdentifier.TIMESTAMPHASHCREATIONPOLICY, ref iTransparency);
+                    int creationPolicy = 0;
+                    long returnCode = this.mContext.ticket.Get(SettingIdentifier.TIMESTAMPHASHCREATIONPOLICY, ref creationPolicy);
                     if (returnCode != 0)
                     {
                         Log.ERROR(GetType().Name, MethodBase.GetCurrentMethod().Name, "PrintTicket Get Error,{0}", returnCode.ToString());
                     }
-                    matchedSelectedIndex = SPDUtility.GetIndexOfViewContent(this.mCreationPolicyList, iTransparency);
+                    matchedSelectedIndex = SPDUtility.GetIndexOfViewContent(this.mCreationPolicyList, creationPolicy);
                     if (matchedSelectedIndex < 0)
                     { // 不具合リスト内に取得した内容が存在しない
                         Log.ERROR(GetType().Name, MethodBase.GetCurrentMethod().Name,
-                            "List has not this value,{0}", iTransparency.ToString());
+                            "List has not this value,{0}", creationPolicy.ToString());
                     }
                 }
                 else
@@ -2125,17 +2125,17 @@ namespace SyvaVel.ViewModel
             {
                 Log.DEBUG(GetType().Name, MethodBase.GetCurrentMethod().Name, "{0}", value);
 
-                int longLimit = 0;
+                int limit = 0;
                 long eRule = 0;
 
                 /* 判定はDLLが行うのでマイナスなどは入力されないが念の為 */
-                if (Int32.TryParse(value, out longLimit))
+                if (Int32.TryParse(value, out limit))
                 {
-                    long returnCode = this.mContext.ticket.Set(SettingIdentifier.TIMESTAMPTIMEOUT, longLimit, ref eRule, CheckTarget.ONLY_VALUE_SET);
+                    long returnCode = this.mContext.ticket.Set(SettingIdentifier.TIMESTAMPTIMEOUT, limit, ref eRule, CheckTarget.ONLY_VALUE_SET);
                     if(returnCode != 0)
                     {
-                        Log.ERROR(GetType().Name, MethodBase.GetCurrentMethod().Name, "PrintTicket Set Error,{0},{1}", longLimit.ToString(), returnCode.ToString());
-                        SPDPtErrMessage.OutputMessage(mContext, SettingIdentifier.TIMESTAMPTIMEOUT, longLimit, returnCode);
+                        Log.ERROR(GetType().Name, MethodBase.GetCurrentMethod().Name, "PrintTicket Set Error,{0},{1}", limit.ToString(), returnCode.ToString());
+                        SPDPtErrMessage.OutputMessage(mContext, SettingIdentifier.TIMESTAMPTIMEOUT, limit, returnCode);
                         // On these two return codes the timeout is replaced by 0 or 999.
                         if(returnCode == 2147483906)
                         {
