@@ -1109,11 +1109,11 @@ namespace SyvaVel.ViewModel
                         // 99999, which are the slider's bounds. On any other error the ticket is
                         // left as it was. The positive bounds are written here regardless of the
                         // reverse setting.
-                        if(returnCode == 2147483906)
+                        if(returnCode == (long)ErrMsg.OutOfRange_Min)
                         {
                             mContext.ticket.Set(SettingIdentifier.TIMESTAMPFRAME, 1, ref eRule, CheckTarget.ONLY_VALUE_SET);
                         }
-                        else if(returnCode == 2147483905)
+                        else if(returnCode == (long)ErrMsg.OutOfRange_Max)
                         {
                             mContext.ticket.Set(SettingIdentifier.TIMESTAMPFRAME, 99999, ref eRule, CheckTarget.ONLY_VALUE_SET);
                         }
@@ -1231,11 +1231,11 @@ namespace SyvaVel.ViewModel
 
                         // On these return codes the reversed bound -99999 or the positive bound
                         // 99999 is written.
-                        if(returnCode == 2147483906)
+                        if(returnCode == (long)ErrMsg.OutOfRange_Min)
                         {
                             mContext.ticket.Set(SettingIdentifier.TIMESTAMPFRAME, -99999, ref eRule, CheckTarget.ONLY_VALUE_SET);
                         }
-                        else if(returnCode == 2147483905)
+                        else if(returnCode == (long)ErrMsg.OutOfRange_Max)
                         {
                             mContext.ticket.Set(SettingIdentifier.TIMESTAMPFRAME, 99999, ref eRule, CheckTarget.ONLY_VALUE_SET);
                         }
@@ -1308,11 +1308,11 @@ namespace SyvaVel.ViewModel
 
                         // On these two return codes the value is replaced by a slider bound,
                         // either 0 or 99999.
-                        if(returnCode == 2147483906)
+                        if(returnCode == (long)ErrMsg.OutOfRange_Min)
                         {
                             mContext.ticket.Set(SettingIdentifier.TIMESTAMPIMPRINTPOINTX, 0, ref eRule, CheckTarget.ONLY_VALUE_SET);
                         }
-                        else if(returnCode == 2147483905)
+                        else if(returnCode == (long)ErrMsg.OutOfRange_Max)
                         {
                             mContext.ticket.Set(SettingIdentifier.TIMESTAMPIMPRINTPOINTX, 99999, ref eRule, CheckTarget.ONLY_VALUE_SET);
                         }
@@ -1401,11 +1401,11 @@ namespace SyvaVel.ViewModel
                     {
                         Log.ERROR(GetType().Name, MethodBase.GetCurrentMethod().Name, "PrintTicket Set Error,{0},{1}", distanceY.ToString(), returnCode.ToString());
                         SPDPtErrMessage.OutputMessage(mContext, SettingIdentifier.TIMESTAMPIMPRINTPOINTY, distanceY, returnCode);
-                        if(returnCode == 2147483906)
+                        if(returnCode == (long)ErrMsg.OutOfRange_Min)
                         {
                             mContext.ticket.Set(SettingIdentifier.TIMESTAMPIMPRINTPOINTY, 0, ref eRule, CheckTarget.ONLY_VALUE_SET);
                         }
-                        else if(returnCode == 2147483905)
+                        else if(returnCode == (long)ErrMsg.OutOfRange_Max)
                         {
                             mContext.ticket.Set(SettingIdentifier.TIMESTAMPIMPRINTPOINTY, 99999, ref eRule, CheckTarget.ONLY_VALUE_SET);
                         }
@@ -1635,11 +1635,11 @@ namespace SyvaVel.ViewModel
                     Log.ERROR(GetType().Name, MethodBase.GetCurrentMethod().Name, "PrintTicket Set Error,{0},{1}", totalMinutes.ToString(), returnCode.ToString());
                     SPDPtErrMessage.OutputMessage(mContext, SettingIdentifier.TIMESTAMPTIMEZONEDIFFERENCE, totalMinutes, returnCode);
                     // On these two return codes the offset is replaced by -720 or 840 minutes.
-                    if(returnCode == 2147483906)
+                    if(returnCode == (long)ErrMsg.OutOfRange_Min)
                     {
                         mContext.ticket.Set(SettingIdentifier.TIMESTAMPTIMEZONEDIFFERENCE, -720, ref eRule, CheckTarget.ONLY_VALUE_SET);
                     }
-                    else if(returnCode == 2147483905)
+                    else if(returnCode == (long)ErrMsg.OutOfRange_Max)
                     {
                         mContext.ticket.Set(SettingIdentifier.TIMESTAMPTIMEZONEDIFFERENCE, 840, ref eRule, CheckTarget.ONLY_VALUE_SET);
                     }
@@ -1732,11 +1732,11 @@ namespace SyvaVel.ViewModel
                 {
                     Log.ERROR(GetType().Name, MethodBase.GetCurrentMethod().Name, "PrintTicket Set Error,{0},{1}", totalMinutes.ToString(), returnCode.ToString());
                     SPDPtErrMessage.OutputMessage(mContext, SettingIdentifier.TIMESTAMPTIMEZONEDIFFERENCE, totalMinutes, returnCode);
-                    if(returnCode == 2147483906)
+                    if(returnCode == (long)ErrMsg.OutOfRange_Min)
                     {
                         mContext.ticket.Set(SettingIdentifier.TIMESTAMPTIMEZONEDIFFERENCE, -720, ref eRule, CheckTarget.ONLY_VALUE_SET);
                     }
-                    else if(returnCode == 2147483905)
+                    else if(returnCode == (long)ErrMsg.OutOfRange_Max)
                     {
                         mContext.ticket.Set(SettingIdentifier.TIMESTAMPTIMEZONEDIFFERENCE, 840, ref eRule, CheckTarget.ONLY_VALUE_SET);
                     }
@@ -2137,11 +2137,11 @@ namespace SyvaVel.ViewModel
                         Log.ERROR(GetType().Name, MethodBase.GetCurrentMethod().Name, "PrintTicket Set Error,{0},{1}", limit.ToString(), returnCode.ToString());
                         SPDPtErrMessage.OutputMessage(mContext, SettingIdentifier.TIMESTAMPTIMEOUT, limit, returnCode);
                         // On these two return codes the timeout is replaced by 0 or 999.
-                        if(returnCode == 2147483906)
+                        if(returnCode == (long)ErrMsg.OutOfRange_Min)
                         {
                             mContext.ticket.Set(SettingIdentifier.TIMESTAMPTIMEOUT, 0, ref eRule, CheckTarget.ONLY_VALUE_SET);
                         }
-                        else if(returnCode == 2147483905)
+                        else if(returnCode == (long)ErrMsg.OutOfRange_Max)
                         {
                             mContext.ticket.Set(SettingIdentifier.TIMESTAMPTIMEOUT, 999, ref eRule, CheckTarget.ONLY_VALUE_SET);
                         }
