@@ -373,11 +373,11 @@ namespace SyvaVel.ViewModel
                         // count.
                         if (RetValue == 0x80000102L)
                         {
-                            this.mContext.ticket.Set((SPDUILib.PrintTicket.SettingIdentifier)SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_DISPLAYPAGE, 1, ref resTzen, CheckTarget.SPD_CHECKTARGET_ALL);        //範囲をこえると最小値をセット
+                            this.mContext.ticket.Set(SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_DISPLAYPAGE, 1, ref resTzen, CheckTarget.SPD_CHECKTARGET_ALL);        //範囲をこえると最小値をセット
                         }
                         else if (RetValue == 0x80000101L)
                         {
-                            this.mContext.ticket.Set((SPDUILib.PrintTicket.SettingIdentifier)SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_DISPLAYPAGE, 99999, ref resTzen, CheckTarget.SPD_CHECKTARGET_ALL);       //範囲をこえると最大値をセット
+                            this.mContext.ticket.Set(SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_DISPLAYPAGE, 99999, ref resTzen, CheckTarget.SPD_CHECKTARGET_ALL);       //範囲をこえると最大値をセット
                         }
                     }
                 }
@@ -495,11 +495,11 @@ namespace SyvaVel.ViewModel
                     SPDPtErrMessage.OutputMessage(mContext, key, displayPageValue, RetValue);
                     if (RetValue == 0x80000102L)
                     {
-                        this.mContext.ticket.Set((SPDUILib.PrintTicket.SettingIdentifier)SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_DISPLAYPAGE, 1, ref resTzen, CheckTarget.SPD_CHECKTARGET_ALL);        //範囲をこえると最小値をセット
+                        this.mContext.ticket.Set(SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_DISPLAYPAGE, 1, ref resTzen, CheckTarget.SPD_CHECKTARGET_ALL);        //範囲をこえると最小値をセット
                     }
                     else if (RetValue == 0x80000101L)
                     {
-                        this.mContext.ticket.Set((SPDUILib.PrintTicket.SettingIdentifier)SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_DISPLAYPAGE, 99999, ref resTzen, CheckTarget.SPD_CHECKTARGET_ALL);       //範囲をこえると最大値をセット
+                        this.mContext.ticket.Set(SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_DISPLAYPAGE, 99999, ref resTzen, CheckTarget.SPD_CHECKTARGET_ALL);       //範囲をこえると最大値をセット
                     }
                 }
 
@@ -922,7 +922,7 @@ namespace SyvaVel.ViewModel
                     // going through the error report.
                     if ( print_copies < COPIES_DEFAULT_VALUE )	//１より小さい値を入力時　初期値（１）をセット
                     {                        
-                        mContext.ticket.Set((SettingIdentifier)SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_PRINTCOPIES, COPIES_DEFAULT_VALUE, ref resTzen, CheckTarget.SPD_CHECKTARGET_ALL);
+                        mContext.ticket.Set(SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_PRINTCOPIES, COPIES_DEFAULT_VALUE, ref resTzen, CheckTarget.SPD_CHECKTARGET_ALL);
                     }
                     else
                     {
@@ -934,12 +934,12 @@ namespace SyvaVel.ViewModel
                             SPDPtErrMessage.OutputMessage(mContext, key, print_copies, RetValue);
                             if (RetValue == 0x80000102L)
                             {
-                                this.mContext.ticket.Set((SPDUILib.PrintTicket.SettingIdentifier)SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_PRINTCOPIES, COPIES_DEFAULT_VALUE, ref resTzen, CheckTarget.SPD_CHECKTARGET_ALL);        //範囲をこえると最小値をセット
+                                this.mContext.ticket.Set(SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_PRINTCOPIES, COPIES_DEFAULT_VALUE, ref resTzen, CheckTarget.SPD_CHECKTARGET_ALL);        //範囲をこえると最小値をセット
                             }
                             else if (RetValue == 0x80000101L)
                             {
                                 // Maximum copy count, matching NumCopiesSliderMax.
-                                this.mContext.ticket.Set((SPDUILib.PrintTicket.SettingIdentifier)SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_PRINTCOPIES, 5, ref resTzen, CheckTarget.SPD_CHECKTARGET_ALL);       //範囲をこえると最大値をセット
+                                this.mContext.ticket.Set(SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_PRINTCOPIES, 5, ref resTzen, CheckTarget.SPD_CHECKTARGET_ALL);       //範囲をこえると最大値をセット
                             }
                         }
                     }
