@@ -211,7 +211,7 @@ namespace SyvaVel.ViewModel
         /// <summary>
         /// ページタブ　ページモードコントロールのコンテンツ値を設定するプロパティ
         /// </summary>
-        public ObservableCollection<SyvaVel.Model.ViewContent> PageModeContent
+        public ObservableCollection<ViewContent> PageModeContent
         {
             get
             {
@@ -220,7 +220,7 @@ namespace SyvaVel.ViewModel
                 // so the list is never empty in between. Example: 4 old items plus 4 new gives 8,
                 // the selection moves from 2 to 6, and after the 4 removals it is back at 2.
                 mIsUpdateList = true;
-                ObservableCollection<SyvaVel.Model.ViewContent> temp = SPDUtility.GetViewContentList(ParamDefDefeterMap.PageMode, mContext);
+                ObservableCollection<ViewContent> temp = SPDUtility.GetViewContentList(ParamDefDefeterMap.PageMode, mContext);
                 int count = this.mPageModeList.Count; //今までのリストの数
                 SPDUtility.AddViewContentList(temp, ref this.mPageModeList);
                 // Moves the cached selection by the number of appended items so it still points at
@@ -251,7 +251,7 @@ namespace SyvaVel.ViewModel
                 if (!mIsUpdateList)
                 {
                     int value = 0;
-                    SPDUILib.PrintTicket.SettingIdentifier key = SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_PAGEMODE;
+                    SettingIdentifier key = SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_PAGEMODE;
                     // A failed Get is only logged. value stays 0, and the lookup below runs with
                     // that.
                     Int64 RetValue = mContext.ticket.Get(key, ref value);
@@ -282,7 +282,7 @@ namespace SyvaVel.ViewModel
                 if (!mIsUpdateList)
                 {
                     Int64 resTzen = 0;
-                    SPDUILib.PrintTicket.SettingIdentifier key = SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_PAGEMODE;
+                    SettingIdentifier key = SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_PAGEMODE;
                     // value is a list index. An index outside mPageModeList throws here.
                     Int64 RetValue = mContext.ticket.Set(key, mPageModeList[ value ].Value , ref resTzen, CheckTarget.SPD_CHECKTARGET_ALL );
                     if (RetValue != SPDUILib.Error.SPDCRTN_NOERROR)
@@ -321,7 +321,7 @@ namespace SyvaVel.ViewModel
             get
             {
                 int value = 0;
-                SPDUILib.PrintTicket.SettingIdentifier key = SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_DISPLAYPAGE;
+                SettingIdentifier key = SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_DISPLAYPAGE;
 
                 //表示ピン止めコンテンツの代入
                 Int64 RetValue = mContext.ticket.Get(key, ref value);
@@ -362,7 +362,7 @@ namespace SyvaVel.ViewModel
                     {
                         displayPageValue = 1;       //表示ページ最小値の設定
                     }
-                    SPDUILib.PrintTicket.SettingIdentifier key = SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_DISPLAYPAGE;
+                    SettingIdentifier key = SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_DISPLAYPAGE;
                     Int64 RetValue = mContext.ticket.Set(key, displayPageValue, ref resTzen, CheckTarget.SPD_CHECKTARGET_ALL );
                     if (RetValue != SPDUILib.Error.SPDCRTN_NOERROR)
                     {
@@ -450,7 +450,7 @@ namespace SyvaVel.ViewModel
             get
             {
                 int value = 0;
-                SPDUILib.PrintTicket.SettingIdentifier key = SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_DISPLAYPAGE;
+                SettingIdentifier key = SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_DISPLAYPAGE;
 
                 //終端ページ表示設定であれば、　True ,　それ以外なら　False に設定。
                 Int64 RetValue = mContext.ticket.Get(key, ref value);
@@ -487,7 +487,7 @@ namespace SyvaVel.ViewModel
                     //保持している表示ページを設定。
                     displayPageValue = mDisplayPage;                    
                 }
-                SPDUILib.PrintTicket.SettingIdentifier key = SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_DISPLAYPAGE;
+                SettingIdentifier key = SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_DISPLAYPAGE;
                 Int64 RetValue = mContext.ticket.Set(key, displayPageValue, ref resTzen, CheckTarget.SPD_CHECKTARGET_ALL );
                 if (RetValue != SPDUILib.Error.SPDCRTN_NOERROR)
                 {
@@ -528,13 +528,13 @@ namespace SyvaVel.ViewModel
         /// <summary>
         /// 画面表示　ズーム項目のコンテンツ値を設定するプロパティ
         /// </summary>
-        public ObservableCollection<SyvaVel.Model.ViewContent> ZoomContent
+        public ObservableCollection<ViewContent> ZoomContent
         {
             get
             {
                 // Same in-place rebuild as PageModeContent.
                 mIsUpdateList = true;
-                ObservableCollection<SyvaVel.Model.ViewContent> temp = SPDUtility.GetViewContentList(ParamDefDefeterMap.Zoom, mContext);
+                ObservableCollection<ViewContent> temp = SPDUtility.GetViewContentList(ParamDefDefeterMap.Zoom, mContext);
                 int count = this.mZoomList.Count; //今までのリストの数
                 SPDUtility.AddViewContentList(temp, ref this.mZoomList);
                 this.ZoomSelectedID = this.ZoomSelectedID + temp.Count();
@@ -562,7 +562,7 @@ namespace SyvaVel.ViewModel
                 if (!mIsUpdateList)
                 {
                     int value = 0;
-                    SPDUILib.PrintTicket.SettingIdentifier key = SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_ZOOM;
+                    SettingIdentifier key = SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_ZOOM;
                     Int64 RetValue = mContext.ticket.Get(key, ref value);
                     if (RetValue != SPDUILib.Error.SPDCRTN_NOERROR)
                     {
@@ -589,7 +589,7 @@ namespace SyvaVel.ViewModel
                 if (!mIsUpdateList)
                 {
                     Int64 resTzen = 0;
-                    SPDUILib.PrintTicket.SettingIdentifier key = SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_ZOOM;
+                    SettingIdentifier key = SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_ZOOM;
                     Int64 RetValue = mContext.ticket.Set(key, mZoomList[value].Value, ref resTzen, CheckTarget.SPD_CHECKTARGET_ALL);
                     if (RetValue != SPDUILib.Error.SPDCRTN_NOERROR)
                     {
@@ -620,13 +620,13 @@ namespace SyvaVel.ViewModel
         /// <summary>
         /// レイアウト　ページレイアウト項目のコンテンツ値を設定するプロパティ
         /// </summary>
-        public ObservableCollection<SyvaVel.Model.ViewContent> PageLayoutContent
+        public ObservableCollection<ViewContent> PageLayoutContent
         {
             get
             {
                 // Same in-place rebuild as PageModeContent.
                 mIsUpdateList = true;
-                ObservableCollection<SyvaVel.Model.ViewContent> temp = SPDUtility.GetViewContentList(ParamDefDefeterMap.PageLayout, mContext);
+                ObservableCollection<ViewContent> temp = SPDUtility.GetViewContentList(ParamDefDefeterMap.PageLayout, mContext);
                 int count = this.mPageLayoutList.Count; //今までのリストの数
                 SPDUtility.AddViewContentList(temp, ref this.mPageLayoutList);
                 this.PageLayoutSelectedID = this.PageLayoutSelectedID + temp.Count();
@@ -654,7 +654,7 @@ namespace SyvaVel.ViewModel
                 if (!mIsUpdateList)
                 {
                     int value = 0;
-                    SPDUILib.PrintTicket.SettingIdentifier key = SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_PAGELAYOUT;
+                    SettingIdentifier key = SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_PAGELAYOUT;
                     Int64 RetValue = mContext.ticket.Get(key, ref value);
                     if (RetValue != SPDUILib.Error.SPDCRTN_NOERROR)
                     {
@@ -681,7 +681,7 @@ namespace SyvaVel.ViewModel
                 if (!mIsUpdateList)
                 {
                     Int64 resTzen = 0;
-                    SPDUILib.PrintTicket.SettingIdentifier key = SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_PAGELAYOUT;
+                    SettingIdentifier key = SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_PAGELAYOUT;
                     Int64 RetValue = mContext.ticket.Set(key, mPageLayoutList[value].Value, ref resTzen, CheckTarget.SPD_CHECKTARGET_ALL);
                     if (RetValue != SPDUILib.Error.SPDCRTN_NOERROR)
                     {
@@ -754,7 +754,7 @@ namespace SyvaVel.ViewModel
                 if (!mIsUpdateList)
                 {
                     string value = "";
-                    SPDUILib.PrintTicket.SettingIdentifier key = SettingIdentifier.SPD_SETTING_PRINTSETTING_SELECTLINE;
+                    SettingIdentifier key = SettingIdentifier.SPD_SETTING_PRINTSETTING_SELECTLINE;
                     Int64 RetValue = mContext.ticket.Get(key, ref value);
                     if (RetValue != SPDUILib.Error.SPDCRTN_NOERROR)
                     {
@@ -796,7 +796,7 @@ namespace SyvaVel.ViewModel
                     if( this.mPrintPageRangeSelectedID == 0)
                     {
                         Int64 resTzen = 0;
-                        SPDUILib.PrintTicket.SettingIdentifier key = SettingIdentifier.SPD_SETTING_PRINTSETTING_SELECTLINE;
+                        SettingIdentifier key = SettingIdentifier.SPD_SETTING_PRINTSETTING_SELECTLINE;
                         Int64 RetValue = mContext.ticket.Set(key, "", ref resTzen, CheckTarget.SPD_CHECKTARGET_ALL );
                         if (RetValue != SPDUILib.Error.SPDCRTN_NOERROR)
                         {
@@ -819,7 +819,7 @@ namespace SyvaVel.ViewModel
             get
             {
                 string value = "";
-                SPDUILib.PrintTicket.SettingIdentifier key = SettingIdentifier.SPD_SETTING_PRINTSETTING_SELECTLINE;
+                SettingIdentifier key = SettingIdentifier.SPD_SETTING_PRINTSETTING_SELECTLINE;
                 Int64 RetValue = mContext.ticket.Get(key, ref value);
                 if (RetValue != SPDUILib.Error.SPDCRTN_NOERROR)
                 {
@@ -832,7 +832,7 @@ namespace SyvaVel.ViewModel
             {
                 Log.DEBUG(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "{0}", value);
                 Int64 resTzen = 0;
-                SPDUILib.PrintTicket.SettingIdentifier key = SettingIdentifier.SPD_SETTING_PRINTSETTING_SELECTLINE;
+                SettingIdentifier key = SettingIdentifier.SPD_SETTING_PRINTSETTING_SELECTLINE;
                 // The string goes to the ticket unchanged; any format check happens in ticket.Set.
                 Int64 RetValue = mContext.ticket.Set(key, value, ref resTzen, CheckTarget.SPD_CHECKTARGET_ALL);
                 if (RetValue != SPDUILib.Error.SPDCRTN_NOERROR)
@@ -894,7 +894,7 @@ namespace SyvaVel.ViewModel
             {
                 int value = 0;
 
-                SPDUILib.PrintTicket.SettingIdentifier key = SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_PRINTCOPIES;
+                SettingIdentifier key = SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_PRINTCOPIES;
                 Int64 RetValue = mContext.ticket.Get(key, ref value);
                 if (RetValue != SPDUILib.Error.SPDCRTN_NOERROR)
                 {
@@ -926,7 +926,7 @@ namespace SyvaVel.ViewModel
                     }
                     else
                     {
-                        SPDUILib.PrintTicket.SettingIdentifier key = SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_PRINTCOPIES;
+                        SettingIdentifier key = SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_PRINTCOPIES;
                         Int64 RetValue = mContext.ticket.Set(key, print_copies, ref resTzen, CheckTarget.SPD_CHECKTARGET_ALL );
                         if (RetValue != SPDUILib.Error.SPDCRTN_NOERROR)
                         {
@@ -1006,13 +1006,13 @@ namespace SyvaVel.ViewModel
         /// <summary>
         /// 用紙　両面印刷の項目のコンテンツ値を設定するプロパティ
         /// </summary>
-        public ObservableCollection<SyvaVel.Model.ViewContent> DuplexContent
+        public ObservableCollection<ViewContent> DuplexContent
         {
             get
             {
                 // Same in-place rebuild as PageModeContent.
                 this.mIsUpdateList = true;
-                ObservableCollection<SyvaVel.Model.ViewContent> temp = SPDUtility.GetViewContentList(ParamDefDefeterMap.Duplex, mContext);
+                ObservableCollection<ViewContent> temp = SPDUtility.GetViewContentList(ParamDefDefeterMap.Duplex, mContext);
                 int count = this.mDuplexList.Count; //今までのリストの数
                 SPDUtility.AddViewContentList(temp, ref this.mDuplexList);
                 this.DuplexSelectedID = this.DuplexSelectedID + temp.Count();
@@ -1040,7 +1040,7 @@ namespace SyvaVel.ViewModel
                 if (!this.mIsUpdateList)
                 {
                     int value = 0;
-                    SPDUILib.PrintTicket.SettingIdentifier key = SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_DUPLEX;
+                    SettingIdentifier key = SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_DUPLEX;
                     Int64 RetValue = mContext.ticket.Get(key, ref value);
                     if (RetValue != SPDUILib.Error.SPDCRTN_NOERROR)
                     {
@@ -1067,7 +1067,7 @@ namespace SyvaVel.ViewModel
                 if (! this.mIsUpdateList)
                 {
                     Int64 resTzen = 0;
-                    SPDUILib.PrintTicket.SettingIdentifier key = SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_DUPLEX;
+                    SettingIdentifier key = SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_DUPLEX;
                     Int64 RetValue = mContext.ticket.Set(key, this.mDuplexList[value].Value, ref resTzen, CheckTarget.SPD_CHECKTARGET_ALL);
                     if (RetValue != SPDUILib.Error.SPDCRTN_NOERROR)
                     {
@@ -1102,7 +1102,7 @@ namespace SyvaVel.ViewModel
             {
                 int value = 0;
 
-                SPDUILib.PrintTicket.SettingIdentifier key = SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_AUTOROTATIONSCALING;
+                SettingIdentifier key = SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_AUTOROTATIONSCALING;
                 Int64 RetValue = mContext.ticket.Get(key, ref value);
                 if (RetValue != SPDUILib.Error.SPDCRTN_NOERROR)
                 {
@@ -1121,7 +1121,7 @@ namespace SyvaVel.ViewModel
                 Int64 resTzen = 0;
 
                 int printScalingvalue = value ? 0 : 1;// チェック以外なら1でセット
-                SPDUILib.PrintTicket.SettingIdentifier key = SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_AUTOROTATIONSCALING;
+                SettingIdentifier key = SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_AUTOROTATIONSCALING;
                 Int64 RetValue = mContext.ticket.Set(key, printScalingvalue, ref resTzen, CheckTarget.SPD_CHECKTARGET_ALL);
                 if (RetValue != SPDUILib.Error.SPDCRTN_NOERROR)
                 {
@@ -1162,7 +1162,7 @@ namespace SyvaVel.ViewModel
             get
             {
                 int value = 0;
-                SPDUILib.PrintTicket.SettingIdentifier key = SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_AUTOROTATIONENFORCEENABLE;
+                SettingIdentifier key = SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_AUTOROTATIONENFORCEENABLE;
                 Int64 RetValue = mContext.ticket.Get(key, ref value);
                 if (RetValue != SPDUILib.Error.SPDCRTN_NOERROR)
                 {
@@ -1181,7 +1181,7 @@ namespace SyvaVel.ViewModel
                 Int64 resTzen = 0;
                 
                 int printEnforcevalue = value ? 1 : 0;
-                SPDUILib.PrintTicket.SettingIdentifier key = SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_AUTOROTATIONENFORCEENABLE;
+                SettingIdentifier key = SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_AUTOROTATIONENFORCEENABLE;
                 Int64 RetValue = mContext.ticket.Set(key, printEnforcevalue, ref resTzen, CheckTarget.SPD_CHECKTARGET_ALL);
                 if (RetValue != SPDUILib.Error.SPDCRTN_NOERROR)
                 {
@@ -1283,7 +1283,7 @@ namespace SyvaVel.ViewModel
             {
                 int value = 0;
 
-                SPDUILib.PrintTicket.SettingIdentifier key = SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_PAPERSELECTBYPDFPAGESIZEENABLE;
+                SettingIdentifier key = SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_PAPERSELECTBYPDFPAGESIZEENABLE;
                 Int64 RetValue = mContext.ticket.Get(key, ref value);
                 if (RetValue != SPDUILib.Error.SPDCRTN_NOERROR)
                 {
@@ -1301,7 +1301,7 @@ namespace SyvaVel.ViewModel
                  Int64 resTzen = 0;
                 
                 int printPaperValue = value ? 0 : 1;
-                SPDUILib.PrintTicket.SettingIdentifier key = SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_PAPERSELECTBYPDFPAGESIZEENABLE;
+                SettingIdentifier key = SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_PAPERSELECTBYPDFPAGESIZEENABLE;
                 Int64 RetValue = mContext.ticket.Set(key, printPaperValue, ref resTzen, CheckTarget.SPD_CHECKTARGET_ALL);
                 if (RetValue != SPDUILib.Error.SPDCRTN_NOERROR)
                 {

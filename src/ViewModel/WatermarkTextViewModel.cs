@@ -796,7 +796,7 @@ namespace SyvaVel.ViewModel
                 long conflictedFlag = 0;
                 // Joins the channels as hex and parses them back; for example R=255, G=128, B=0
                 // gives "FF8000", which is 16744448.
-                addColor = System.Convert.ToInt32((colorDialog.Color.R.ToString("X2") +
+                addColor = Convert.ToInt32((colorDialog.Color.R.ToString("X2") +
                                                   colorDialog.Color.G.ToString("X2") +
                                                   colorDialog.Color.B.ToString("X2")), 16);
 
