@@ -328,7 +328,7 @@ namespace SyvaVel.ViewModel
 
             // A nonzero result from LoadLanguage is a failure; the current language stays loaded
             // and nothing is refreshed.
-            if (mContext.langMgr.LoadLanguage(mContext.langMgr.ResourceDllDirectoryPath, mSelectedLcid) != 0)
+            if (mContext.langMgr.LoadLanguage(mContext.langMgr.ResourceDllDirectoryPath, mSelectedLcid) != SPDStatusCode.SUCCESS)
             {
                 Log.ERROR(GetType().Name, MethodBase.GetCurrentMethod().Name, "LoadLanguage Error,{0}", mSelectedLcid.ToString());
                 SPDUtility.ShowErrorMessage(mContext, mContext.langMgr.LoadString(565));

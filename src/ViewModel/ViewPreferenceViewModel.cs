@@ -371,11 +371,11 @@ namespace SyvaVel.ViewModel
                         // When Set returns one of these two codes, the ticket is set to page 1 or
                         // to page 99999 instead. The same codes are handled this way for the copy
                         // count.
-                        if (RetValue == 0x80000102L)
+                        if (RetValue == (long)ErrMsg.OutOfRange_Min)
                         {
                             this.mContext.ticket.Set(SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_DISPLAYPAGE, 1, ref resTzen, CheckTarget.SPD_CHECKTARGET_ALL);        //範囲をこえると最小値をセット
                         }
-                        else if (RetValue == 0x80000101L)
+                        else if (RetValue == (long)ErrMsg.OutOfRange_Max)
                         {
                             this.mContext.ticket.Set(SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_DISPLAYPAGE, 99999, ref resTzen, CheckTarget.SPD_CHECKTARGET_ALL);       //範囲をこえると最大値をセット
                         }
@@ -493,11 +493,11 @@ namespace SyvaVel.ViewModel
                 {
                     Log.ERROR(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "PrintTicket Set Error,{0},{1}", displayPageValue.ToString(), RetValue.ToString());
                     SPDPtErrMessage.OutputMessage(mContext, key, displayPageValue, RetValue);
-                    if (RetValue == 0x80000102L)
+                    if (RetValue == (long)ErrMsg.OutOfRange_Min)
                     {
                         this.mContext.ticket.Set(SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_DISPLAYPAGE, 1, ref resTzen, CheckTarget.SPD_CHECKTARGET_ALL);        //範囲をこえると最小値をセット
                     }
-                    else if (RetValue == 0x80000101L)
+                    else if (RetValue == (long)ErrMsg.OutOfRange_Max)
                     {
                         this.mContext.ticket.Set(SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_DISPLAYPAGE, 99999, ref resTzen, CheckTarget.SPD_CHECKTARGET_ALL);       //範囲をこえると最大値をセット
                     }
@@ -932,11 +932,11 @@ namespace SyvaVel.ViewModel
                         {
                             Log.ERROR(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "PrintTicket Set Error,{0},{1}", print_copies.ToString(), RetValue.ToString());
                             SPDPtErrMessage.OutputMessage(mContext, key, print_copies, RetValue);
-                            if (RetValue == 0x80000102L)
+                            if (RetValue == (long)ErrMsg.OutOfRange_Min)
                             {
                                 this.mContext.ticket.Set(SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_PRINTCOPIES, COPIES_DEFAULT_VALUE, ref resTzen, CheckTarget.SPD_CHECKTARGET_ALL);        //範囲をこえると最小値をセット
                             }
-                            else if (RetValue == 0x80000101L)
+                            else if (RetValue == (long)ErrMsg.OutOfRange_Max)
                             {
                                 // Maximum copy count, matching NumCopiesSliderMax.
                                 this.mContext.ticket.Set(SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_PRINTCOPIES, 5, ref resTzen, CheckTarget.SPD_CHECKTARGET_ALL);       //範囲をこえると最大値をセット

@@ -119,7 +119,7 @@ namespace SyvaVel.ViewModel
                         // Below the minimum, the value is clamped to 0, the same as CASliderMin;
                         // above the maximum, it is clamped to 100, the same as CASliderMax. Other
                         // failures leave the ticket as it was.
-                        if( retVal == 2147483906L ) // EXCEPTION_LESS_MIN
+                        if( retVal == (long)ErrMsg.OutOfRange_Min ) // EXCEPTION_LESS_MIN
                         {
                             mContext.ticket.Set
                             (SettingIdentifier.L_WATERMARK_TRANSPARENT,
@@ -127,7 +127,7 @@ namespace SyvaVel.ViewModel
                             CheckTarget.PRINT_TICKET_CHECK_SETTING_ALL_VALUE);
 
                         }
-                        else if( retVal == 2147483905L ) // EXCEPTION_OVER_MAX
+                        else if( retVal == (long)ErrMsg.OutOfRange_Max ) // EXCEPTION_OVER_MAX
                         {
                             mContext.ticket.Set
                             (SettingIdentifier.L_WATERMARK_TRANSPARENT,
