@@ -350,11 +350,10 @@ namespace SyvaVel.ViewModel
                 //モードレスによる入力途中の値による通信による事前バリデーションチェックが出来ないため、ローカルで値チェックを行い　
                 //入力値チェックが通った値だけPrintTicketに通知する
                 int displayPageValue;
-                string temp = value;
                 Int64 resTzen = 0;
                 //無効入力はPrintTicketへ渡さない
 
-                if ( int.TryParse(temp , out displayPageValue) ) //整数変換可能チェック
+                if ( int.TryParse(value , out displayPageValue) ) //整数変換可能チェック
                 {
                     // -1 typed by hand would mean "last page", so it is turned into page 1; only
                     // the checkbox may set -1.

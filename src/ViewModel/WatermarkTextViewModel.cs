@@ -650,12 +650,11 @@ namespace SyvaVel.ViewModel
             set
             {
                 Log.DEBUG(GetType().Name, MethodBase.GetCurrentMethod().Name, "{0}", value.ToString());
-                var strVal = value;
                 long conflictedFlag = 0;
                 double val = 0;
                 // Text that does not parse is ignored; the notification below restores the stored
                 // value in the box.
-                if(double.TryParse(strVal,out val))
+                if(double.TryParse(value,out val))
                 {
                     // The cast truncates toward zero, so "12.34" becomes 123 and extra digits are
                     // dropped.
