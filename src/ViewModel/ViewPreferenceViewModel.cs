@@ -281,10 +281,10 @@ namespace SyvaVel.ViewModel
                 mPageModeSelectedID = value;
                 if (!mIsUpdateList)
                 {
-                    Int64 resTzen = 0;
+                    Int64 conflictedFlag = 0;
                     SettingIdentifier key = SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_PAGEMODE;
                     // value is a list index. An index outside mPageModeList throws here.
-                    Int64 RetValue = mContext.ticket.Set(key, mPageModeList[ value ].Value , ref resTzen, CheckTarget.SPD_CHECKTARGET_ALL );
+                    Int64 RetValue = mContext.ticket.Set(key, mPageModeList[ value ].Value , ref conflictedFlag, CheckTarget.SPD_CHECKTARGET_ALL );
                     if (RetValue != SPDUILib.Error.SPDCRTN_NOERROR)
                     {
                         Log.ERROR(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "PrintTicket Set Error,{0},{1}", mPageModeList[value].Value.ToString(), RetValue.ToString());
@@ -350,7 +350,7 @@ namespace SyvaVel.ViewModel
                 //モードレスによる入力途中の値による通信による事前バリデーションチェックが出来ないため、ローカルで値チェックを行い　
                 //入力値チェックが通った値だけPrintTicketに通知する
                 int displayPageValue;
-                Int64 resTzen = 0;
+                Int64 conflictedFlag = 0;
                 //無効入力はPrintTicketへ渡さない
 
                 if ( int.TryParse(value , out displayPageValue) ) //整数変換可能チェック
@@ -362,7 +362,7 @@ namespace SyvaVel.ViewModel
                         displayPageValue = 1;       //表示ページ最小値の設定
                     }
                     SettingIdentifier key = SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_DISPLAYPAGE;
-                    Int64 RetValue = mContext.ticket.Set(key, displayPageValue, ref resTzen, CheckTarget.SPD_CHECKTARGET_ALL );
+                    Int64 RetValue = mContext.ticket.Set(key, displayPageValue, ref conflictedFlag, CheckTarget.SPD_CHECKTARGET_ALL );
                     if (RetValue != SPDUILib.Error.SPDCRTN_NOERROR)
                     {
                         Log.ERROR(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "PrintTicket Set Error,{0},{1}", displayPageValue.ToString(), RetValue.ToString());
@@ -372,11 +372,11 @@ namespace SyvaVel.ViewModel
                         // count.
                         if (RetValue == (long)ErrMsg.OutOfRange_Min)
                         {
-                            this.mContext.ticket.Set(SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_DISPLAYPAGE, 1, ref resTzen, CheckTarget.SPD_CHECKTARGET_ALL);        //範囲をこえると最小値をセット
+                            this.mContext.ticket.Set(SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_DISPLAYPAGE, 1, ref conflictedFlag, CheckTarget.SPD_CHECKTARGET_ALL);        //範囲をこえると最小値をセット
                         }
                         else if (RetValue == (long)ErrMsg.OutOfRange_Max)
                         {
-                            this.mContext.ticket.Set(SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_DISPLAYPAGE, 99999, ref resTzen, CheckTarget.SPD_CHECKTARGET_ALL);       //範囲をこえると最大値をセット
+                            this.mContext.ticket.Set(SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_DISPLAYPAGE, 99999, ref conflictedFlag, CheckTarget.SPD_CHECKTARGET_ALL);       //範囲をこえると最大値をセット
                         }
                     }
                 }
@@ -474,7 +474,7 @@ namespace SyvaVel.ViewModel
             set
             {
                 Log.DEBUG(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "{0}", value.ToString());
-                Int64 resTzen = 0;
+                Int64 conflictedFlag = 0;
                 int displayPageValue = 1;
                 if (value)
                 {
@@ -487,18 +487,18 @@ namespace SyvaVel.ViewModel
                     displayPageValue = mDisplayPage;                    
                 }
                 SettingIdentifier key = SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_DISPLAYPAGE;
-                Int64 RetValue = mContext.ticket.Set(key, displayPageValue, ref resTzen, CheckTarget.SPD_CHECKTARGET_ALL );
+                Int64 RetValue = mContext.ticket.Set(key, displayPageValue, ref conflictedFlag, CheckTarget.SPD_CHECKTARGET_ALL );
                 if (RetValue != SPDUILib.Error.SPDCRTN_NOERROR)
                 {
                     Log.ERROR(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "PrintTicket Set Error,{0},{1}", displayPageValue.ToString(), RetValue.ToString());
                     SPDPtErrMessage.OutputMessage(mContext, key, displayPageValue, RetValue);
                     if (RetValue == (long)ErrMsg.OutOfRange_Min)
                     {
-                        this.mContext.ticket.Set(SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_DISPLAYPAGE, 1, ref resTzen, CheckTarget.SPD_CHECKTARGET_ALL);        //範囲をこえると最小値をセット
+                        this.mContext.ticket.Set(SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_DISPLAYPAGE, 1, ref conflictedFlag, CheckTarget.SPD_CHECKTARGET_ALL);        //範囲をこえると最小値をセット
                     }
                     else if (RetValue == (long)ErrMsg.OutOfRange_Max)
                     {
-                        this.mContext.ticket.Set(SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_DISPLAYPAGE, 99999, ref resTzen, CheckTarget.SPD_CHECKTARGET_ALL);       //範囲をこえると最大値をセット
+                        this.mContext.ticket.Set(SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_DISPLAYPAGE, 99999, ref conflictedFlag, CheckTarget.SPD_CHECKTARGET_ALL);       //範囲をこえると最大値をセット
                     }
                 }
 
@@ -587,9 +587,9 @@ namespace SyvaVel.ViewModel
                 mZoomSelectedID = value;
                 if (!mIsUpdateList)
                 {
-                    Int64 resTzen = 0;
+                    Int64 conflictedFlag = 0;
                     SettingIdentifier key = SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_ZOOM;
-                    Int64 RetValue = mContext.ticket.Set(key, mZoomList[value].Value, ref resTzen, CheckTarget.SPD_CHECKTARGET_ALL);
+                    Int64 RetValue = mContext.ticket.Set(key, mZoomList[value].Value, ref conflictedFlag, CheckTarget.SPD_CHECKTARGET_ALL);
                     if (RetValue != SPDUILib.Error.SPDCRTN_NOERROR)
                     {
                         Log.ERROR(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "PrintTicket Set Error,{0},{1}", mZoomList[value].Value.ToString(), RetValue.ToString());
@@ -679,9 +679,9 @@ namespace SyvaVel.ViewModel
                 mPageLayoutSelectedID = value;
                 if (!mIsUpdateList)
                 {
-                    Int64 resTzen = 0;
+                    Int64 conflictedFlag = 0;
                     SettingIdentifier key = SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_PAGELAYOUT;
-                    Int64 RetValue = mContext.ticket.Set(key, mPageLayoutList[value].Value, ref resTzen, CheckTarget.SPD_CHECKTARGET_ALL);
+                    Int64 RetValue = mContext.ticket.Set(key, mPageLayoutList[value].Value, ref conflictedFlag, CheckTarget.SPD_CHECKTARGET_ALL);
                     if (RetValue != SPDUILib.Error.SPDCRTN_NOERROR)
                     {
                         Log.ERROR(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "PrintTicket Set Error,{0},{1}", mPageLayoutList[value].Value.ToString(), RetValue.ToString());
@@ -794,9 +794,9 @@ namespace SyvaVel.ViewModel
                     // Choosing "specify range" leaves the ticket as it is until text is entered.
                     if( this.mPrintPageRangeSelectedID == 0)
                     {
-                        Int64 resTzen = 0;
+                        Int64 conflictedFlag = 0;
                         SettingIdentifier key = SettingIdentifier.SPD_SETTING_PRINTSETTING_SELECTLINE;
-                        Int64 RetValue = mContext.ticket.Set(key, "", ref resTzen, CheckTarget.SPD_CHECKTARGET_ALL );
+                        Int64 RetValue = mContext.ticket.Set(key, "", ref conflictedFlag, CheckTarget.SPD_CHECKTARGET_ALL );
                         if (RetValue != SPDUILib.Error.SPDCRTN_NOERROR)
                         {
                             Log.ERROR(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "PrintTicket Set Error,{0},{1}", "", RetValue.ToString());
@@ -830,10 +830,10 @@ namespace SyvaVel.ViewModel
             set
             {
                 Log.DEBUG(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "{0}", value);
-                Int64 resTzen = 0;
+                Int64 conflictedFlag = 0;
                 SettingIdentifier key = SettingIdentifier.SPD_SETTING_PRINTSETTING_SELECTLINE;
                 // The string goes to the ticket unchanged; any format check happens in ticket.Set.
-                Int64 RetValue = mContext.ticket.Set(key, value, ref resTzen, CheckTarget.SPD_CHECKTARGET_ALL);
+                Int64 RetValue = mContext.ticket.Set(key, value, ref conflictedFlag, CheckTarget.SPD_CHECKTARGET_ALL);
                 if (RetValue != SPDUILib.Error.SPDCRTN_NOERROR)
                 {
                     Log.ERROR(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "PrintTicket Set Error,{0},{1}", value, RetValue.ToString());
@@ -911,7 +911,7 @@ namespace SyvaVel.ViewModel
                 string numCopiesValue = value;
 
                 int print_copies;
-                Int64 resTzen = 0;
+                Int64 conflictedFlag = 0;
 
                 // Text that does not parse is ignored, and the ticket value is shown again.
                 if( int.TryParse( numCopiesValue , out print_copies ) )
@@ -921,24 +921,24 @@ namespace SyvaVel.ViewModel
                     // going through the error report.
                     if ( print_copies < COPIES_DEFAULT_VALUE )	//１より小さい値を入力時　初期値（１）をセット
                     {                        
-                        mContext.ticket.Set(SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_PRINTCOPIES, COPIES_DEFAULT_VALUE, ref resTzen, CheckTarget.SPD_CHECKTARGET_ALL);
+                        mContext.ticket.Set(SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_PRINTCOPIES, COPIES_DEFAULT_VALUE, ref conflictedFlag, CheckTarget.SPD_CHECKTARGET_ALL);
                     }
                     else
                     {
                         SettingIdentifier key = SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_PRINTCOPIES;
-                        Int64 RetValue = mContext.ticket.Set(key, print_copies, ref resTzen, CheckTarget.SPD_CHECKTARGET_ALL );
+                        Int64 RetValue = mContext.ticket.Set(key, print_copies, ref conflictedFlag, CheckTarget.SPD_CHECKTARGET_ALL );
                         if (RetValue != SPDUILib.Error.SPDCRTN_NOERROR)
                         {
                             Log.ERROR(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "PrintTicket Set Error,{0},{1}", print_copies.ToString(), RetValue.ToString());
                             SPDPtErrMessage.OutputMessage(mContext, key, print_copies, RetValue);
                             if (RetValue == (long)ErrMsg.OutOfRange_Min)
                             {
-                                this.mContext.ticket.Set(SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_PRINTCOPIES, COPIES_DEFAULT_VALUE, ref resTzen, CheckTarget.SPD_CHECKTARGET_ALL);        //範囲をこえると最小値をセット
+                                this.mContext.ticket.Set(SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_PRINTCOPIES, COPIES_DEFAULT_VALUE, ref conflictedFlag, CheckTarget.SPD_CHECKTARGET_ALL);        //範囲をこえると最小値をセット
                             }
                             else if (RetValue == (long)ErrMsg.OutOfRange_Max)
                             {
                                 // Maximum copy count, matching NumCopiesSliderMax.
-                                this.mContext.ticket.Set(SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_PRINTCOPIES, 5, ref resTzen, CheckTarget.SPD_CHECKTARGET_ALL);       //範囲をこえると最大値をセット
+                                this.mContext.ticket.Set(SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_PRINTCOPIES, 5, ref conflictedFlag, CheckTarget.SPD_CHECKTARGET_ALL);       //範囲をこえると最大値をセット
                             }
                         }
                     }
@@ -1065,9 +1065,9 @@ namespace SyvaVel.ViewModel
                 this.mDuplexSelectedID = value;
                 if (! this.mIsUpdateList)
                 {
-                    Int64 resTzen = 0;
+                    Int64 conflictedFlag = 0;
                     SettingIdentifier key = SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_DUPLEX;
-                    Int64 RetValue = mContext.ticket.Set(key, this.mDuplexList[value].Value, ref resTzen, CheckTarget.SPD_CHECKTARGET_ALL);
+                    Int64 RetValue = mContext.ticket.Set(key, this.mDuplexList[value].Value, ref conflictedFlag, CheckTarget.SPD_CHECKTARGET_ALL);
                     if (RetValue != SPDUILib.Error.SPDCRTN_NOERROR)
                     {
                         Log.ERROR(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "PrintTicket Set Error,{0},{1}" , this.mDuplexList[value].Value.ToString() , RetValue.ToString() );
@@ -1117,11 +1117,11 @@ namespace SyvaVel.ViewModel
             set
             {
                 Log.DEBUG(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "{0}", value.ToString());
-                Int64 resTzen = 0;
+                Int64 conflictedFlag = 0;
 
                 int printScalingvalue = value ? 0 : 1;// チェック以外なら1でセット
                 SettingIdentifier key = SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_AUTOROTATIONSCALING;
-                Int64 RetValue = mContext.ticket.Set(key, printScalingvalue, ref resTzen, CheckTarget.SPD_CHECKTARGET_ALL);
+                Int64 RetValue = mContext.ticket.Set(key, printScalingvalue, ref conflictedFlag, CheckTarget.SPD_CHECKTARGET_ALL);
                 if (RetValue != SPDUILib.Error.SPDCRTN_NOERROR)
                 {
                     Log.ERROR(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "PrintTicket Set Error,{0},{1}", printScalingvalue.ToString(), RetValue.ToString());
@@ -1177,11 +1177,11 @@ namespace SyvaVel.ViewModel
             set
             {
                 Log.DEBUG(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "{0}", value.ToString());
-                Int64 resTzen = 0;
+                Int64 conflictedFlag = 0;
                 
                 int printEnforcevalue = value ? 1 : 0;
                 SettingIdentifier key = SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_AUTOROTATIONENFORCEENABLE;
-                Int64 RetValue = mContext.ticket.Set(key, printEnforcevalue, ref resTzen, CheckTarget.SPD_CHECKTARGET_ALL);
+                Int64 RetValue = mContext.ticket.Set(key, printEnforcevalue, ref conflictedFlag, CheckTarget.SPD_CHECKTARGET_ALL);
                 if (RetValue != SPDUILib.Error.SPDCRTN_NOERROR)
                 {
                     Log.ERROR(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "PrintTicket Set Error,{0},{1}", printEnforcevalue.ToString(), RetValue.ToString());
@@ -1297,11 +1297,11 @@ namespace SyvaVel.ViewModel
             }
             set
             {
-                 Int64 resTzen = 0;
+                 Int64 conflictedFlag = 0;
                 
                 int printPaperValue = value ? 0 : 1;
                 SettingIdentifier key = SettingIdentifier.SPD_SETTING_VIEWERPREFERENCE_PAPERSELECTBYPDFPAGESIZEENABLE;
-                Int64 RetValue = mContext.ticket.Set(key, printPaperValue, ref resTzen, CheckTarget.SPD_CHECKTARGET_ALL);
+                Int64 RetValue = mContext.ticket.Set(key, printPaperValue, ref conflictedFlag, CheckTarget.SPD_CHECKTARGET_ALL);
                 if (RetValue != SPDUILib.Error.SPDCRTN_NOERROR)
                 {
                     Log.ERROR(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "PrintTicket Set Error,{0},{1}", printPaperValue.ToString(), RetValue.ToString());

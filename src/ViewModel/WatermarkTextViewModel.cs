@@ -89,7 +89,7 @@ namespace SyvaVel.ViewModel
 
             // The count is taken before appending so the placeholder entry ("dmy" on first use)
             // can be dropped from the front once the real names are in place.
-            var tmpList = mTextWmFontList.Count;
+            var count = mTextWmFontList.Count;
             foreach (string fontName in fontNames)
             {
                 mTextWmFontList.Add(new FontComboBoxViewContent() { FontName = fontName });
@@ -98,10 +98,10 @@ namespace SyvaVel.ViewModel
             // While mIsUpdateList is set, the getter returns the stored index, so adding the old
             // count moves the selection past the old entries it pointed at; it lands on the same
             // logical slot once those are removed below.
-            TextWmFontSelectedID += tmpList;
+            TextWmFontSelectedID += count;
             // The old entries are removed only after the new ones are added, so the bound list is
             // never empty and the combo box always has a valid item to show.
-            for (int i=0; i<tmpList;i++)
+            for (int i=0; i<count;i++)
             {
                 mTextWmFontList.RemoveAt(0);
             }
@@ -217,7 +217,7 @@ namespace SyvaVel.ViewModel
         {
             Log.TRACE(GetType().Name, MethodBase.GetCurrentMethod().Name, "START");
             Log.DEBUG(GetType().Name, MethodBase.GetCurrentMethod().Name, "{0},{1}", fontFamilyName, style.ToString());
-            var hasStyle = style;
+            var storedStyle = style;
             // Stays empty if no installed family matches, and the empty name is then written to
             // the ticket.
             var postscriptName = "";
@@ -239,7 +239,7 @@ namespace SyvaVel.ViewModel
                             if (ps.IndexOf("-Bold") != -1 &&  ps.IndexOf("-BoldItalic") == -1)
                             {
                                 postscriptName = ps;
-                                hasStyle = (int)TextWmFontStyle.Standard;
+                                storedStyle = (int)TextWmFontStyle.Standard;
                                 break;
                             }
                         }
@@ -248,7 +248,7 @@ namespace SyvaVel.ViewModel
                             if (ps.IndexOf("-Italic") != -1 )
                             {
                                 postscriptName = ps;
-                                hasStyle = (int)TextWmFontStyle.Standard;
+                                storedStyle = (int)TextWmFontStyle.Standard;
                                 break;
                             }
                         }
@@ -257,7 +257,7 @@ namespace SyvaVel.ViewModel
                             if (ps.IndexOf("-BoldItalic") != -1 )
                             {
                                 postscriptName = ps;
-                                hasStyle = (int)TextWmFontStyle.Standard;
+                                storedStyle = (int)TextWmFontStyle.Standard;
                                 break;
                             }
                         }
@@ -265,7 +265,7 @@ namespace SyvaVel.ViewModel
                         {
                             // Any other style takes the first face of the family.
                             postscriptName = ps;
-                            hasStyle = style;
+                            storedStyle = style;
                             break;
                         }
 
@@ -275,7 +275,7 @@ namespace SyvaVel.ViewModel
                 }
             }
 
-            SetWatermarkPostScriptName(postscriptName, hasStyle);
+            SetWatermarkPostScriptName(postscriptName, storedStyle);
 
             UpdatePrintTicket();
             Log.TRACE(GetType().Name, MethodBase.GetCurrentMethod().Name, "END");
@@ -290,13 +290,13 @@ namespace SyvaVel.ViewModel
         {
             Log.TRACE(GetType().Name, MethodBase.GetCurrentMethod().Name, "START");
             var postscriptName = "";
-            var hasStyle = 0;
-            long conflictedFlag = 0;
-            conflictedFlag=mContext.ticket.Get(SettingIdentifier.IDTicketOutputTextWmFontname, ref postscriptName);
-            Log.DEBUG(GetType().Name, MethodBase.GetCurrentMethod().Name, "PrintTicket Get WatermarkFont,{0},{1}", postscriptName, conflictedFlag.ToString());
-            conflictedFlag = mContext.ticket.Get(SettingIdentifier.IDTicketOutputTextWmFontStyle, ref hasStyle);
-            Log.DEBUG(GetType().Name, MethodBase.GetCurrentMethod().Name, "PrintTicket Get WatermarkFontStyle,{0},{1}", hasStyle.ToString(), conflictedFlag.ToString());
-            style = hasStyle;
+            var storedStyle = 0;
+            long result = 0;
+            result=mContext.ticket.Get(SettingIdentifier.IDTicketOutputTextWmFontname, ref postscriptName);
+            Log.DEBUG(GetType().Name, MethodBase.GetCurrentMethod().Name, "PrintTicket Get WatermarkFont,{0},{1}", postscriptName, result.ToString());
+            result = mContext.ticket.Get(SettingIdentifier.IDTicketOutputTextWmFontStyle, ref storedStyle);
+            Log.DEBUG(GetType().Name, MethodBase.GetCurrentMethod().Name, "PrintTicket Get WatermarkFontStyle,{0},{1}", storedStyle.ToString(), result.ToString());
+            style = storedStyle;
             // Returned when the stored PostScript name matches no installed face; style then stays
             // as stored in the ticket.
             string fontFamilyName = "Arial";
@@ -327,7 +327,7 @@ namespace SyvaVel.ViewModel
                         }
                         else
                         {
-                            style = hasStyle;
+                            style = storedStyle;
                         }
                         break;
                     }
@@ -353,7 +353,7 @@ namespace SyvaVel.ViewModel
         public long CheckInvalidValue()
         {
             Log.TRACE(GetType().Name, MethodBase.GetCurrentMethod().Name, "START");
-            long validInfo = 0;
+            long invalidFlag = 0;
             var outputtextWmSwitch = 0;
             var outputtextWmText = "";
             mContext.ticket.Get(SettingIdentifier.IDTicketOutputTextWmSwitch, ref outputtextWmSwitch);
@@ -363,11 +363,11 @@ namespace SyvaVel.ViewModel
                 if (outputtextWmText == "")
                 {
                     Log.ERROR(GetType().Name, MethodBase.GetCurrentMethod().Name, "WatermarkText is Empty");
-                    validInfo |= (long)ConflictInfo.TYPE_INVALID_OUTPUTTEXTWMTEXT;
+                    invalidFlag |= (long)ConflictInfo.TYPE_INVALID_OUTPUTTEXTWMTEXT;
                 }
             }
             Log.TRACE(GetType().Name, MethodBase.GetCurrentMethod().Name, "END");
-            return validInfo;
+            return invalidFlag;
         }
 
         private event Action<long> mOnEventChangedPrintTicket;
@@ -560,12 +560,12 @@ namespace SyvaVel.ViewModel
             get
             {
                 mIsUpdateList = true;
-                var tmpJobTypeCollection = SPDUtility.GetViewContentList(ParamDefDefeterMap.TextWmFontStyle, mContext);
+                var newList = SPDUtility.GetViewContentList(ParamDefDefeterMap.TextWmFontStyle, mContext);
                 var count = mTextWmStyleList.Count;
-                SPDUtility.AddViewContentList(tmpJobTypeCollection, ref mTextWmStyleList);
+                SPDUtility.AddViewContentList(newList, ref mTextWmStyleList);
                 // Shifts the stored index by the number of new entries so it still points at the
                 // same style after the old entries are removed.
-                TextWmStyleSelectedID += tmpJobTypeCollection.Count();
+                TextWmStyleSelectedID += newList.Count();
                 for (int i = 0; i < count; i++)
                 {
                     mTextWmStyleList.RemoveAt(0);
@@ -658,12 +658,12 @@ namespace SyvaVel.ViewModel
                 {
                     // The cast truncates toward zero, so "12.34" becomes 123 and extra digits are
                     // dropped.
-                    int result1 = (int)(val * 10);
-                    var result = mContext.ticket.Set(SettingIdentifier.IDTicketOutputTextWmSize, result1, ref conflictedFlag, CheckTarget.DEFAULT);
+                    int textWmSize = (int)(val * 10);
+                    var result = mContext.ticket.Set(SettingIdentifier.IDTicketOutputTextWmSize, textWmSize, ref conflictedFlag, CheckTarget.DEFAULT);
                     if (result != 0)
                     {
-                        Log.ERROR(GetType().Name, MethodBase.GetCurrentMethod().Name, "PrintTicket Set Error,{0},{1}", result1.ToString(), result.ToString());
-                        SPDPtErrMessage.OutputMessage(mContext, SettingIdentifier.IDTicketOutputTextWmSize, result1, result);
+                        Log.ERROR(GetType().Name, MethodBase.GetCurrentMethod().Name, "PrintTicket Set Error,{0},{1}", textWmSize.ToString(), result.ToString());
+                        SPDPtErrMessage.OutputMessage(mContext, SettingIdentifier.IDTicketOutputTextWmSize, textWmSize, result);
                         // A value out of range is clamped to the nearest limit so the ticket
                         // always keeps a valid size; any other error leaves the stored value as it
                         // was.
@@ -757,11 +757,11 @@ namespace SyvaVel.ViewModel
             get
             {
                 var outputTextWmColor = 0;
-                long conflictedFlag = 0;
-                conflictedFlag = mContext.ticket.Get(SettingIdentifier.IDTicketOutputTextWmColor, ref outputTextWmColor);
-                if (conflictedFlag != 0)
+                long result = 0;
+                result = mContext.ticket.Get(SettingIdentifier.IDTicketOutputTextWmColor, ref outputTextWmColor);
+                if (result != 0)
                 {
-                    Log.ERROR(GetType().Name, MethodBase.GetCurrentMethod().Name, "PrintTicket Get Error,{0}", conflictedFlag.ToString());
+                    Log.ERROR(GetType().Name, MethodBase.GetCurrentMethod().Name, "PrintTicket Get Error,{0}", result.ToString());
                 }
                 string colorCode = outputTextWmColor.ToString("X6");
 

@@ -97,7 +97,7 @@ namespace SyvaVel.ViewModel
             set
             {
                 Log.DEBUG(GetType().Name, MethodBase.GetCurrentMethod().Name, "{0}", value);
-                long errorCode = 0;
+                long conflictedFlag = 0;
                 int outValue = 0;
 
                 // Text that is not an integer is not written to the ticket; the property change
@@ -108,7 +108,7 @@ namespace SyvaVel.ViewModel
 
                     long retVal = mContext.ticket.Set
                                 (SettingIdentifier.L_WATERMARK_TRANSPARENT,
-                                outValue, ref errorCode,
+                                outValue, ref conflictedFlag,
                                 CheckTarget.PRINT_TICKET_CHECK_SETTING_ALL_VALUE);
                     if(retVal != 0L)
                     {
@@ -123,7 +123,7 @@ namespace SyvaVel.ViewModel
                         {
                             mContext.ticket.Set
                             (SettingIdentifier.L_WATERMARK_TRANSPARENT,
-                            0, ref errorCode,
+                            0, ref conflictedFlag,
                             CheckTarget.PRINT_TICKET_CHECK_SETTING_ALL_VALUE);
 
                         }
@@ -131,7 +131,7 @@ namespace SyvaVel.ViewModel
                         {
                             mContext.ticket.Set
                             (SettingIdentifier.L_WATERMARK_TRANSPARENT,
-                            100, ref errorCode,
+                            100, ref conflictedFlag,
                             CheckTarget.PRINT_TICKET_CHECK_SETTING_ALL_VALUE);
                         }
                     }
