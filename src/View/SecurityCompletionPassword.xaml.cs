@@ -60,7 +60,7 @@ namespace SyvaVel.View
             System.Windows.Controls.PasswordBox passElem = (System.Windows.Controls.PasswordBox)sender;
             // Text is selected only when the box holds this exact preset string; any typed
             // password is left to the box's normal click and key behavior.
-            if (passElem.Password == "CybetoPasswordString32")
+            if (passElem.Password == SyvaVel.Model.Define.DmyPasswordText)
             {
                 passElem.SelectAll();
             }

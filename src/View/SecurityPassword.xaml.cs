@@ -133,7 +133,7 @@ namespace SyvaVel.View
             PasswordBox pwdBox = (PasswordBox)sender;
             // Selects all only while the box still holds this fixed initial value, so typing
             // replaces it instead of appending; any other content is left as is.
-            if (pwdBox.Password == "CybetoPasswordString32")
+            if (pwdBox.Password == Define.DmyPasswordText)
             {
                 pwdBox.SelectAll();
             }

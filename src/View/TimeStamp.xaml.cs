@@ -114,7 +114,7 @@ namespace SyvaVel.View
             // Selection is forced only while the box holds this exact fixed text. Once the user
             // types anything else, clicks and keys behave normally.
             PasswordBox tmpSender = (PasswordBox)sender;
-            if (tmpSender.Password == "CybetoPasswordString32")
+            if (tmpSender.Password == Define.DmyPasswordText)
             {
                 tmpSender.SelectAll();
             }

@@ -115,7 +115,7 @@ namespace SyvaVel.View
             PasswordBox tex = (PasswordBox)sender;
             // Everything is selected only when the box holds this exact string, so typing replaces
             // the whole string instead of adding to it; other contents are left alone.
-            if (tex.Password == "CybetoPasswordString32")
+            if (tex.Password == Define.DmyPasswordText)
                 tex.SelectAll();
         }
         #endregion    //パスワード PasswordBox  // PasswordBox
