@@ -155,7 +155,7 @@ namespace SyvaVel
                                     {
                                         // 引数不足
                                         // 言語DLLのPathが無い場合は、デフォルトDLLを指定する。
-                                        langPath = ".\\DriverLanguage1033.dll";
+                                        langPath = Define.DefaultLangResourceFullPath;
                                     }
                                     break;                                
                             }

@@ -251,7 +251,7 @@ namespace SyvaVel
             // 0x40001 (S_PT_NO_CONFLICT) and 0x40002 (S_PT_CONFLICT_RESOLVED) start the commit. Any
             // other result neither commits nor closes, so the dialog stays open and closing it
             // later cancels the request.
-            if (e.HResultOperation == 262145 || e.HResultOperation == 262146)
+            if (e.HResultOperation == (int)HRESULT.S_PT_NO_CONFLICT || e.HResultOperation == 262146)
             {
                 // Declare the 'commit' method to run on UI thread
                 this.Dispatcher.Invoke(new Action(() => { CommitAsyncOperate(e.PrintTicket); }));

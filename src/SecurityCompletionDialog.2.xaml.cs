@@ -60,11 +60,11 @@ namespace SyvaVel
                 string langResPath = langMgr.ResourceDllDirectoryPath;
 
                 // Load DLL 
-                if (langMgr.LoadLanguage(langResPath, langMgr.LCID) != 0)
+                if (langMgr.LoadLanguage(langResPath, langMgr.LCID) != SPDStatusCode.SUCCESS)
                 {
                     Log.TRACE(GetType().Name, MethodBase.GetCurrentMethod().Name, "Load Default LanguageDLL");
                     // Retry Load Default language
-                    langMgr.LoadLanguage(@".\", 1033);
+                    langMgr.LoadLanguage(Define.DefaultLangResourceDir, Define.ENGLISH_LCID);
                 }
 
                 mContext.ticket = mPrintTicket;
@@ -179,7 +179,7 @@ namespace SyvaVel
                         return false;
                     }
 
-                    if (mViewModel.SecurityPKIView.SavePKIData() != 0)
+                    if (mViewModel.SecurityPKIView.SavePKIData() != SPDStatusCode.SUCCESS)
                     {
                         Log.ERROR(GetType().Name, MethodBase.GetCurrentMethod().Name, "Error SavePKIData.");
                         return false;

@@ -39,7 +39,7 @@ namespace SyvaVel.LangResource
             mHandle = IntPtr.Zero;
             // Default LCID 0x0409; no library is loaded until LoadLanguage succeeds, so LoadString
             // returns "" before then.
-            mLCID = 0x0409;
+            mLCID = Define.ENGLISH_LCID;
             mDirectoryPath = "";
         }
 
@@ -88,8 +88,8 @@ namespace SyvaVel.LangResource
 
                 // Strings longer than the 4096-character buffer are cut off by the Win32
                 // LoadString call.
-                sb = new StringBuilder(4096);
-                ret = Win32Api.LoadString(mHandle, resourceID, sb, 4096);
+                sb = new StringBuilder(Define.RESOURCE_STRING_MAX);
+                ret = Win32Api.LoadString(mHandle, resourceID, sb, Define.RESOURCE_STRING_MAX);
                 if (ret == 0)
                 {
                     Log.ERROR(GetType().Name, MethodBase.GetCurrentMethod().Name, "Failued LoadString.");
@@ -228,7 +228,7 @@ namespace SyvaVel.LangResource
 
                     // Cuts off the 14-character prefix and the 4-character suffix:
                     // "DriverLanguage1033.dll" (22 characters) leaves 4 characters, "1033".
-                    string lcid = fileName.Substring("DriverLanguage".Length, fileName.Length - "DriverLanguage".Length - ".dll".Length); // 1033
+                    string lcid = fileName.Substring(Define.ResourceDLLName.Length, fileName.Length - Define.ResourceDLLName.Length - Define.ResourceDLLExt.Length); // 1033
 
                     int xVal = 0;
                     if (int.TryParse(lcid, out xVal))
@@ -309,7 +309,7 @@ namespace SyvaVel.LangResource
                 IntPtr fPtr = IntPtr.Zero;
 
                 //관리　대상　지역　있는　리소스　DLL에서　함수`GetLCIDResourceID`을　해당하는　포인터에　Get
-                fPtr = Win32Api.GetProcAddress(mHandle, "GetLCIDResourceID");
+                fPtr = Win32Api.GetProcAddress(mHandle, Define.GETLCIDFUNCNAME);
                 if (fPtr.Equals(IntPtr.Zero))
                 {
                     Log.ERROR(GetType().Name, MethodBase.GetCurrentMethod().Name, "GetProcAddress Error.");
@@ -347,7 +347,7 @@ namespace SyvaVel.LangResource
         {
             // Builds folder\DriverLanguage<lcid>.dll with the LCID in decimal, e.g. 1033 gives
             // DriverLanguage1033.dll, matching the names GetLanguageList parses.
-            string fullPath = resourceFolderPath + "\\" + "DriverLanguage" + lcid.ToString() + ".dll";
+            string fullPath = resourceFolderPath + "\\" + Define.ResourceDLLName + lcid.ToString() + Define.ResourceDLLExt;
             Log.DEBUG(GetType().Name, MethodBase.GetCurrentMethod().Name, "Create FullPath = {0}", fullPath);
             return fullPath;
         }
@@ -441,7 +441,7 @@ namespace SyvaVel.LangResource
                     Log.ERROR(GetType().Name, MethodBase.GetCurrentMethod().Name, "Disable ResourceDLL Path.");
                     // Falls back to 0x0409 whenever the file is invalid or its name does not yield
                     // a number.
-                    mLCID = 0x0409;
+                    mLCID = Define.ENGLISH_LCID;
                     return "";
                 }
 
@@ -449,7 +449,7 @@ namespace SyvaVel.LangResource
                 string fileName = path_array[path_array.Count() - 1];   //"DriverLanguage???.dll"
                 // Assumes the DriverLanguage<digits>.dll naming; a shorter file name makes
                 // Substring throw, and the catch returns "" without changing mLCID.
-                string lcid = fileName.Substring("DriverLanguage".Length, fileName.Length - "DriverLanguage".Length - ".dll".Length);
+                string lcid = fileName.Substring(Define.ResourceDLLName.Length, fileName.Length - Define.ResourceDLLName.Length - Define.ResourceDLLExt.Length);
                 int outValue = 0;
                 if (int.TryParse(lcid, out outValue))
                 {
@@ -459,7 +459,7 @@ namespace SyvaVel.LangResource
                 {
                     Log.WARNING(GetType().Name, MethodBase.GetCurrentMethod().Name, "Not Found LCID.");
                     //Not found lcid
-                    mLCID = 0x0409;
+                    mLCID = Define.ENGLISH_LCID;
                 }
                 Log.TRACE(GetType().Name, MethodBase.GetCurrentMethod().Name, "End");
                 return lcid;

@@ -89,7 +89,7 @@ namespace SyvaVel.View
                 bool retVal = true;
                 // Recipients are set only when the selected security type ID is 2, which the log
                 // marks as PKI; any other type returns true without doing anything.
-                if (mViewModel.SecurityTypeSelectedID == 2)
+                if (mViewModel.SecurityTypeSelectedID == (int)SyvaVel.Model.PKIRecipientsPassword.SECURITY_TYPE_PKI)
                 {
                     SyvaVel.Model.Log.TRACE(GetType().Name, System.Reflection.MethodInfo.GetCurrentMethod().Name, "SecurityType : PKI");
                     // The PKI child view decides whether the recipient settings are acceptable,
