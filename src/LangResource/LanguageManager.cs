@@ -190,7 +190,7 @@ namespace SyvaVel.LangResource
 
                 // Calling Equals on a null path throws; the catch below then returns null rather
                 // than taking this branch.
-                if (resourceFolderPath.Equals((string)null))
+                if (resourceFolderPath.Equals(null))
                 {
                     Log.ERROR(GetType().Name, MethodBase.GetCurrentMethod().Name, "Invalid ResourceFolderPath.");
                     return retVal;
@@ -263,7 +263,7 @@ namespace SyvaVel.LangResource
                 // directory, so any relative folder part is discarded.
                 path = ChangeRelativePathToAbsolutePath(path);
 
-                if (path.Equals((string)null))
+                if (path.Equals(null))
                 {
                     Log.ERROR(GetType().Name, MethodBase.GetCurrentMethod().Name, "Path is null.");
                     return false;

@@ -77,7 +77,7 @@ namespace SyvaVel.View
 
             context.ticket.Get(SettingIdentifier.WATERMARK_TEXT_ROTATION, ref value);
             // The angle is a whole number, with no scaling and no decimal part.
-            mBeforeWatermarkAngle = ((int)value).ToString();
+            mBeforeWatermarkAngle = value.ToString();
 
             Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "END");
         }

@@ -52,10 +52,10 @@ namespace SyvaVel.View
             context.ticket.Get(SettingIdentifier.WATERMARK_PDF_SCALE, ref value);
             // Scale and page number are whole numbers read without scaling, matching the unsigned
             // integer check on their boxes.
-            mBeforePDFWmScale = ((int)value).ToString();
+            mBeforePDFWmScale = value.ToString();
 
             context.ticket.Get(SettingIdentifier.WATERMARK_PDF_PAGE_NUMBER, ref value);
-            mBeforePDFPageNum = ((int)value).ToString();
+            mBeforePDFPageNum = value.ToString();
 
             Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "END");
         }
