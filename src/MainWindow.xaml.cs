@@ -363,9 +363,8 @@ namespace SyvaVel
             else
             {
                 // 2. In case of 1. does not match, set format preferred language.
-                SettingIdentifier id = SettingIdentifier.Gd_PreferredLanguage;
                 // A result of 0 means the ticket held a value; the path must still exist on disk.
-                var result = mContext.ticket.Get(id, ref langPath);
+                var result = mContext.ticket.Get(SettingIdentifier.Gd_PreferredLanguage, ref langPath);
                 if (result == 0 && System.IO.File.Exists(langPath))
                 {
                     mInitLanguageFullPath = langPath;

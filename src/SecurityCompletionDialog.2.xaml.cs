@@ -32,8 +32,6 @@ namespace SyvaVel
                 Stream capabilities = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(mDummyPrintCapabilities));
                 Int64 pdwerr = 0;
 
-                MemoryStream mem = new MemoryStream();
-
                 // File Stream
                 FileStream file = new FileStream(mFilePath, FileMode.Open);
 
@@ -57,10 +55,8 @@ namespace SyvaVel
                 /// Set language specific DLL path
                 langMgr.SetLangResourcePath(langDllPath);
 
-                string langResPath = langMgr.ResourceDllDirectoryPath;
-
                 // Load DLL 
-                if (langMgr.LoadLanguage(langResPath, langMgr.LCID) != SPDStatusCode.SUCCESS)
+                if (langMgr.LoadLanguage(langMgr.ResourceDllDirectoryPath, langMgr.LCID) != SPDStatusCode.SUCCESS)
                 {
                     Log.TRACE(GetType().Name, MethodBase.GetCurrentMethod().Name, "Load Default LanguageDLL");
                     // Retry Load Default language
@@ -305,8 +301,7 @@ namespace SyvaVel
                     object value, Type targetType,
                     object parameter, System.Globalization.CultureInfo culture)
         {
-            double d = (double)value;
-            return new GridLength(d);
+            return new GridLength((double)value);
         }
         public object ConvertBack(
                     object value, Type targetType,
