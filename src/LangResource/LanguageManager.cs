@@ -230,10 +230,10 @@ namespace SyvaVel.LangResource
                     // "DriverLanguage1033.dll" (22 characters) leaves 4 characters, "1033".
                     string lcid = fileName.Substring(Define.ResourceDLLName.Length, fileName.Length - Define.ResourceDLLName.Length - Define.ResourceDLLExt.Length); // 1033
 
-                    int xVal = 0;
-                    if (int.TryParse(lcid, out xVal))
+                    int lcidValue = 0;
+                    if (int.TryParse(lcid, out lcidValue))
                     {
-                        retVal.Add(xVal);
+                        retVal.Add(lcidValue);
                         Log.DEBUG(GetType().Name, MethodBase.GetCurrentMethod().Name, "AddLCID : {0}", lcid);
                     }
 

@@ -224,22 +224,22 @@ namespace SyvaVel.View
                     tmpAdditionals.Remove(add);
                 }
 
-                ObservableCollection<RecipientInfo> apped = new ObservableCollection<RecipientInfo>();
-                ObservableCollection<RecipientInfo> addit = new ObservableCollection<RecipientInfo>();
+                ObservableCollection<RecipientInfo> newRecipients = new ObservableCollection<RecipientInfo>();
+                ObservableCollection<RecipientInfo> newAdditionals = new ObservableCollection<RecipientInfo>();
                 // 印刷受信者移動
                 foreach (var recp in tmpRecipients)
                 {
-                    apped.Add(recp);
+                    newRecipients.Add(recp);
                 }
 
                 foreach(var recp in tmpAdditionals)
                 {
-                    addit.Add(recp);
+                    newAdditionals.Add(recp);
                 }
                 // New ObservableCollection instances are assigned so the property setters fire and
                 // the grids rebind; mutating the old ones would bypass the setters.
-                mViewModel.Recipients = apped;
-                mViewModel.AdditionalRecipients = addit;
+                mViewModel.Recipients = newRecipients;
+                mViewModel.AdditionalRecipients = newAdditionals;
 
                 Log.TRACE(GetType().Name, MethodBase.GetCurrentMethod().Name, "End");
             }
@@ -294,12 +294,12 @@ namespace SyvaVel.View
                     tmpRecipients.Remove(recp);
                 }
 
-                ObservableCollection<RecipientInfo> apped = new ObservableCollection<RecipientInfo>();
-                ObservableCollection<RecipientInfo> addit = new ObservableCollection<RecipientInfo>();
+                ObservableCollection<RecipientInfo> newRecipients = new ObservableCollection<RecipientInfo>();
+                ObservableCollection<RecipientInfo> newAdditionals = new ObservableCollection<RecipientInfo>();
                 // 印刷受信者移動
                 foreach (var recp in tmpRecipients)
                 {
-                    apped.Add(recp);
+                    newRecipients.Add(recp);
                 }
 
                 // ローカル証明書ストアは表示しない。
@@ -310,12 +310,12 @@ namespace SyvaVel.View
                     // including ones that were already there before.
                     if (recp.Name != localCertName)
                     {
-                        addit.Add(recp);
+                        newAdditionals.Add(recp);
 
                     }
                 }
-                mViewModel.Recipients = apped;
-                mViewModel.AdditionalRecipients = addit;
+                mViewModel.Recipients = newRecipients;
+                mViewModel.AdditionalRecipients = newAdditionals;
 
                 Log.TRACE(GetType().Name, MethodBase.GetCurrentMethod().Name, "End");
             }

@@ -109,11 +109,11 @@ namespace SyvaVel.View
             
             // e.Source is cast rather than the sender because the handler is only wired to the
             // size TextBox; a different source would throw here.
-            var i = (TextBox)e.Source;
+            var textBox = (TextBox)e.Source;
 
             // mBeforeWmFontSize is passed by ref so the helper can both restore the box from it
             // and record the newly accepted text as the next baseline.
-            SPDUtility.TextChanged_UnsignedDouble(ref i, ref mBeforeWmFontSize);
+            SPDUtility.TextChanged_UnsignedDouble(ref textBox, ref mBeforeWmFontSize);
 
             Log.TRACE(GetType().Name, MethodBase.GetCurrentMethod().Name, "END");
         }

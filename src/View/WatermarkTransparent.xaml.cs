@@ -44,11 +44,11 @@ namespace SyvaVel.View
             mViewModel = new WatermarkTransparentViewModel(context);
             this.DataContext = mViewModel;
 
-            int contentAngle = 0;
+            int transparency = 0;
             // The baseline is read from the kWatermarkTransparentChecked setting. If the ticket
-            // has no value, contentAngle stays 0 and the baseline becomes "0".
-            context.ticket.Get(SettingIdentifier.kWatermarkTransparentChecked, ref contentAngle);
-            mBeforeCA = contentAngle.ToString();
+            // has no value, transparency stays 0 and the baseline becomes "0".
+            context.ticket.Get(SettingIdentifier.kWatermarkTransparentChecked, ref transparency);
+            mBeforeCA = transparency.ToString();
 
             Log.TRACE(GetType().Name, MethodBase.GetCurrentMethod().Name, "END");
         }
@@ -73,10 +73,10 @@ namespace SyvaVel.View
         {
             Log.TRACE(GetType().Name, MethodBase.GetCurrentMethod().Name, "START");
 
-            var i = (TextBox)e.Source;
+            var textBox = (TextBox)e.Source;
             // The helper may restore the box from mBeforeCA and replace it with the accepted text,
             // so the field must hold the last valid entry.
-            SPDUtility.TextChanged_UnsignedInt32(ref i, ref mBeforeCA);
+            SPDUtility.TextChanged_UnsignedInt32(ref textBox, ref mBeforeCA);
             Log.TRACE(GetType().Name, MethodBase.GetCurrentMethod().Name, "END");
         }
 
