@@ -330,7 +330,7 @@ namespace SyvaVel
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void WindowClosing(System.Object sender, System.EventArgs e)
+        private void WindowClosing(object sender, EventArgs e)
         {
             Win32Api.SetForegroundWindow(mEventArgs.WindowParent);
 

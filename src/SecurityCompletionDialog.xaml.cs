@@ -22,7 +22,7 @@ namespace SyvaVel
         /// Driver context for this dialog; starts null, so anything reading it must allow for it
         /// not being set.
         /// </summary>
-        SyvaVel.Model.SPDContext mContext = null;
+        SPDContext mContext = null;
 
         string mFilePath = null;
 

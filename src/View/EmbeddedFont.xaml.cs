@@ -255,8 +255,8 @@ namespace SyvaVel.View
         /// イベント定義
         /// 　設定値が変更されたことを上位に通知する
         /// </summary>
-        private event System.Action<Int64> mOnEventChangedPrintTicket;
-        public event System.Action<Int64> OnEventChangedPrintTicket
+        private event Action<Int64> mOnEventChangedPrintTicket;
+        public event Action<Int64> OnEventChangedPrintTicket
         {
             add
             {

@@ -36,11 +36,11 @@ namespace SyvaVel.View
         {
             // The constructor only builds the controls; the view model and the starting values
             // come later from Init.
-            Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "START");
+            Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "START");
 
             InitializeComponent();
 
-            Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "END");
+            Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "END");
         }
 
         /// <summary>
@@ -50,7 +50,7 @@ namespace SyvaVel.View
         /// <param name="context">アダプタで作成したものを引数にする</param>
         public void Init(SPDContext context)
         {
-            Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "START");
+            Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "START");
 
             // Assigning DataContext after the view model exists means bindings first resolve
             // against a fully built view model.
@@ -79,7 +79,7 @@ namespace SyvaVel.View
             // The angle is a whole number, with no scaling and no decimal part.
             mBeforeWatermarkAngle = value.ToString();
 
-            Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "END");
+            Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "END");
         }
 
         /// <summary>
@@ -88,11 +88,11 @@ namespace SyvaVel.View
         /// </summary>
         public void PropertyUpdate()
         {
-            Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "START");
+            Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "START");
             // The view model's own properties are refreshed first, and child views after them.
             mViewModel.PropertyUpdate();
             mViewModel.PropertyUpdateChildView();
-            Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "END");
+            Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "END");
         }
 
         /// <summary>
@@ -101,11 +101,11 @@ namespace SyvaVel.View
         /// </summary>
         public void Imported()
         {
-            Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "START");
+            Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "START");
 
             mViewModel.Imported();
 
-            Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "END");
+            Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "END");
         }
 
         /// <summary>
@@ -114,12 +114,12 @@ namespace SyvaVel.View
         /// </summary>
         public Int64 CheckInvalidValue()
         {
-            Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "START");
+            Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "START");
 
             // The Int64 returned by the view model is passed through unchanged.
             Int64 downlevelFlag = mViewModel.CheckInvalidValue();
 
-            Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "END");
+            Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "END");
 
             return downlevelFlag;
         }
@@ -128,57 +128,57 @@ namespace SyvaVel.View
 
         private void HorizontalOffset_TextChanged(object sender, TextChangedEventArgs e)
         {
-            Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "START");
+            Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "START");
 
             TextBox tex = (TextBox)e.Source;
             // Offsets go through the signed double check, so negative values are allowed here,
             // unlike width and height.
             SPDUtility.TextChanged_Double(ref tex, ref mBeforeHorizontalOffset);
 
-            Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "END");
+            Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "END");
         }
 
         private void VerticalOffset_TextChanged(object sender, TextChangedEventArgs e)
         {
-            Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "START");
+            Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "START");
 
             TextBox tex = (TextBox)e.Source;
             SPDUtility.TextChanged_Double(ref tex, ref mBeforeVerticalOffset);
 
-            Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "END");
+            Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "END");
         }
 
         private void WatermarkWidth_TextChanged(object sender, TextChangedEventArgs e)
         {
-            Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "START");
+            Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "START");
 
             TextBox tex = (TextBox)e.Source;
             // Width and height go through the unsigned double check, so a sign is not accepted.
             SPDUtility.TextChanged_UnsignedDouble(ref tex, ref mBeforeWatermarkWidth);
 
-            Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "END");
+            Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "END");
         }
 
         private void WatermarkHeight_TextChanged(object sender, TextChangedEventArgs e)
         {
-            Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "START");
+            Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "START");
 
             TextBox tex = (TextBox)e.Source;
             SPDUtility.TextChanged_UnsignedDouble(ref tex, ref mBeforeWatermarkHeight);
 
-            Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "END");
+            Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "END");
         }
 
         private void WatermarkAngle_TextChanged(object sender, TextChangedEventArgs e)
         {
-            Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "START");
+            Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "START");
 
             TextBox tex = (TextBox)e.Source;
             // The angle goes through the signed Int32 check, matching the whole number set up in
             // Init.
             SPDUtility.TextChanged_Int32(ref tex, ref mBeforeWatermarkAngle);
 
-            Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "END");
+            Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "END");
         }
 
         #endregion    //テキストボックス Textbox  // Textbox
@@ -197,23 +197,23 @@ namespace SyvaVel.View
             // forwarding subscription.
             add
             {
-                Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "START");
+                Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "START");
 
                 // This test must run before the handler is added below; in the other order the
                 // list would never be empty here and the view model would never be subscribed.
                 if (null == mOnEventChangedPrintTicket)
                 {
-                    Log.DEBUG(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "mOnEventChangeLanguage is null");
+                    Log.DEBUG(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "mOnEventChangeLanguage is null");
                     mViewModel.OnEventChangedPrintTicket += OnEventChangedPrintTicketReceiver;
                 }
                 mOnEventChangedPrintTicket += value;
 
-                Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "END");
+                Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "END");
             }
 
             remove
             {
-                Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "START");
+                Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "START");
 
                 mOnEventChangedPrintTicket -= value;
 
@@ -221,11 +221,11 @@ namespace SyvaVel.View
                 // view model.
                 if (null == mOnEventChangedPrintTicket)
                 {
-                    Log.DEBUG(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "mOnEventChangeLanguage is null");
+                    Log.DEBUG(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "mOnEventChangeLanguage is null");
                     mViewModel.OnEventChangedPrintTicket -= OnEventChangedPrintTicketReceiver;
                 }
 
-                Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "END");
+                Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "END");
             }
         }
 
@@ -235,7 +235,7 @@ namespace SyvaVel.View
         /// </summary>
         private void OnEventChangedPrintTicketReceiver(Int64 conflictedFlag)
         {
-            Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "START");
+            Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "START");
 
             // The null check lets the view model raise the event safely while no outside handler
             // is attached.
@@ -244,7 +244,7 @@ namespace SyvaVel.View
                 this.mOnEventChangedPrintTicket(conflictedFlag);
             }
 
-            Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "END");
+            Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "END");
         }
         #endregion    //親子関係のイベント Parent-child event  // Parent-child event
     }

@@ -24,11 +24,11 @@ namespace SyvaVel.View
         /// </summary>
         public WatermarkImage()
         {
-            Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "START");
+            Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "START");
 
             InitializeComponent();
 
-            Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "END");
+            Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "END");
         }
 
         /// <summary>
@@ -38,14 +38,14 @@ namespace SyvaVel.View
         /// <param name="context">アダプタで作成したものを引数にする</param>
         public void Init(SPDContext context)
         {
-            Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "START");
+            Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "START");
 
             mViewModel = new WatermarkImageViewModel(context);
             // Unlike the text watermark panel, this panel keeps no earlier text values and needs
             // no input check.
             this.DataContext = this.mViewModel;
 
-            Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "END");
+            Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "END");
         }
 
         /// <summary>
@@ -54,11 +54,11 @@ namespace SyvaVel.View
         /// </summary>
         public void PropertyUpdate()
         {
-            Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "START");
+            Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "START");
             // The view model's own properties are refreshed before its child views.
             mViewModel.PropertyUpdate();
             mViewModel.PropertyUpdateChildView();
-            Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "END");
+            Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "END");
         }
 
         /// <summary>
@@ -67,11 +67,11 @@ namespace SyvaVel.View
         /// </summary>
         public void Imported()
         {
-            Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "START");
+            Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "START");
 
             mViewModel.Imported();
 
-            Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "END");
+            Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "END");
         }
 
         /// <summary>
@@ -80,12 +80,12 @@ namespace SyvaVel.View
         /// </summary>
         public Int64 CheckInvalidValue()
         {
-            Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "START");
+            Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "START");
 
             // The view model's check result is passed on to the caller unchanged.
             Int64 downlevelFlag = mViewModel.CheckInvalidValue();
 
-            Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "END");
+            Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "END");
 
             return downlevelFlag;
         }
@@ -102,23 +102,23 @@ namespace SyvaVel.View
             // more than one forwarding subscription.
             add
             {
-                Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "START");
+                Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "START");
 
                 // This must come before the += below, or the list would never be empty here and
                 // the view model would never be subscribed.
                 if (null == mOnEventChangedWatermarkImageSize)
                 {
-                    Log.DEBUG(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "mOnEventChangeLanguage is null");
+                    Log.DEBUG(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "mOnEventChangeLanguage is null");
                     mViewModel.OnEventChangedWatermarkImageSize += OnEventChangedWatermarkImageSizeReceiver;
                 }
                 mOnEventChangedWatermarkImageSize += value;
 
-                Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "END");
+                Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "END");
             }
 
             remove
             {
-                Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "START");
+                Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "START");
 
                 // Removal comes first so that the empty check below detaches only when the last
                 // outside handler has gone.
@@ -126,11 +126,11 @@ namespace SyvaVel.View
 
                 if (null == mOnEventChangedWatermarkImageSize)
                 {
-                    Log.DEBUG(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "mOnEventChangeLanguage is null");
+                    Log.DEBUG(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "mOnEventChangeLanguage is null");
                     mViewModel.OnEventChangedWatermarkImageSize -= OnEventChangedWatermarkImageSizeReceiver;
                 }
 
-                Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "END");
+                Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "END");
             }
         }
 
@@ -140,7 +140,7 @@ namespace SyvaVel.View
         /// </summary>
         private void OnEventChangedWatermarkImageSizeReceiver()
         {
-            Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "START");
+            Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "START");
 
             // The null check covers the view model raising the event while no outside handler is
             // attached.
@@ -149,7 +149,7 @@ namespace SyvaVel.View
                 this.mOnEventChangedWatermarkImageSize();
             }
 
-            Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "END");
+            Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "END");
         }
         #endregion    //親子関係のイベント Parent-child event  // Parent-child event
 
@@ -167,23 +167,23 @@ namespace SyvaVel.View
         {
             add
             {
-                Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "START");
+                Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "START");
 
                 // The test comes before the += so that only the first outside handler causes the
                 // view model to be subscribed.
                 if (null == mOnEventChangedPrintTicket)
                 {
-                    Log.DEBUG(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "mOnEventChangeLanguage is null");
+                    Log.DEBUG(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "mOnEventChangeLanguage is null");
                     mViewModel.OnEventChangedPrintTicket += OnEventChangedPrintTicketReceiver;
                 }
                 mOnEventChangedPrintTicket += value;
 
-                Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "END");
+                Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "END");
             }
 
             remove
             {
-                Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "START");
+                Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "START");
 
                 mOnEventChangedPrintTicket -= value;
 
@@ -191,11 +191,11 @@ namespace SyvaVel.View
                 // model.
                 if (null == mOnEventChangedPrintTicket)
                 {
-                    Log.DEBUG(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "mOnEventChangeLanguage is null");
+                    Log.DEBUG(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "mOnEventChangeLanguage is null");
                     mViewModel.OnEventChangedPrintTicket -= OnEventChangedPrintTicketReceiver;
                 }
 
-                Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "END");
+                Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "END");
             }
         }
 
@@ -205,14 +205,14 @@ namespace SyvaVel.View
         /// </summary>
         private void OnEventChangedPrintTicketReceiver(Int64 conflictedFlag)
         {
-            Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "START");
+            Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "START");
 
             if (null != this.mOnEventChangedPrintTicket)
             {
                 this.mOnEventChangedPrintTicket(conflictedFlag);
             }
 
-            Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "END");
+            Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "END");
         }
     }
 }

@@ -27,11 +27,11 @@ namespace SyvaVel.View
         /// </summary>
         public WatermarkPDF()
         {
-            Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "START");
+            Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "START");
 
             InitializeComponent();
 
-            Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "END");
+            Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "END");
         }
 
         /// <summary>
@@ -41,7 +41,7 @@ namespace SyvaVel.View
         /// <param name="context">アダプタで作成したものを引数にする</param>
         public void Init(SPDContext context)
         {
-            Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "START");
+            Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "START");
 
             // Init must run before any handler is attached, since the event accessors use
             // mViewModel.
@@ -57,7 +57,7 @@ namespace SyvaVel.View
             context.ticket.Get(SettingIdentifier.WATERMARK_PDF_PAGE_NUMBER, ref value);
             mBeforePDFPageNum = value.ToString();
 
-            Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "END");
+            Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "END");
         }
 
         /// <summary>
@@ -66,10 +66,10 @@ namespace SyvaVel.View
         /// </summary>
         public void PropertyUpdate()
         {
-            Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "START");
+            Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "START");
             mViewModel.PropertyUpdate();
             mViewModel.PropertyUpdateChildView();
-            Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "END");
+            Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "END");
         }
 
         /// <summary>
@@ -78,11 +78,11 @@ namespace SyvaVel.View
         /// </summary>
         public void Imported()
         {
-            Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "START");
+            Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "START");
 
             mViewModel.Imported();
 
-            Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "END");
+            Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "END");
         }
 
         /// <summary>
@@ -91,11 +91,11 @@ namespace SyvaVel.View
         /// </summary>
         public Int64 CheckInvalidValue()
         {
-            Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "START");
+            Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "START");
 
             Int64 downlevelFlag = mViewModel.CheckInvalidValue();
 
-            Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "END");
+            Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "END");
 
             return downlevelFlag;
         }
@@ -124,24 +124,24 @@ namespace SyvaVel.View
 
         private void PDFWmScale_TextChanged(object sender, TextChangedEventArgs e)
         {
-            Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "START");
+            Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "START");
 
             TextBox tex = (TextBox)e.Source;
             // Scale and page number use the unsigned Int32 check, so a sign or a decimal part is
             // not accepted.
             SPDUtility.TextChanged_UnsignedInt32(ref tex, ref mBeforePDFWmScale);
 
-            Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "END");
+            Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "END");
         }
 
         private void PDFWmPageNum_TextChanged(object sender, TextChangedEventArgs e)
         {
-            Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "START");
+            Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "START");
 
             TextBox tex = (TextBox)e.Source;
             SPDUtility.TextChanged_UnsignedInt32(ref tex, ref mBeforePDFPageNum);
 
-            Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "END");
+            Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "END");
         }
         #endregion    //テキストボックス Textbox  // Textbox
 
@@ -157,34 +157,34 @@ namespace SyvaVel.View
             // remove when the last one leaves.
             add
             {
-                Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "START");
+                Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "START");
 
                 // The empty test has to come before adding the handler, or the view model would
                 // never be subscribed.
                 if (null == mOnEventChangedPrintTicket)
                 {
-                    Log.DEBUG(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "mOnEventChangeLanguage is null");
+                    Log.DEBUG(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "mOnEventChangeLanguage is null");
                     mViewModel.OnEventChangedPrintTicket += OnEventChangedPrintTicketReceiver;
                 }
                 mOnEventChangedPrintTicket += value;
 
-                Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "END");
+                Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "END");
             }
 
             remove
             {
-                Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "START");
+                Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "START");
 
                 mOnEventChangedPrintTicket -= value;
 
                 // The test runs after removal, so only the last removal detaches the view model.
                 if (null == mOnEventChangedPrintTicket)
                 {
-                    Log.DEBUG(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "mOnEventChangeLanguage is null");
+                    Log.DEBUG(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "mOnEventChangeLanguage is null");
                     mViewModel.OnEventChangedPrintTicket -= OnEventChangedPrintTicketReceiver;
                 }
 
-                Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "END");
+                Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "END");
             }
         }
 
@@ -194,7 +194,7 @@ namespace SyvaVel.View
         /// </summary>
         private void OnEventChangedPrintTicketReceiver(Int64 conflictedFlag)
         {
-            Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "START");
+            Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "START");
 
             // Guards against the view model raising the event while no outside handler is
             // attached.
@@ -203,7 +203,7 @@ namespace SyvaVel.View
                 this.mOnEventChangedPrintTicket(conflictedFlag);
             }
 
-            Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "END");
+            Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "END");
         }
         #endregion    //親子関係のイベント Parent-child event  // Parent-child event
     }
