@@ -56,12 +56,12 @@ namespace SyvaVel.ViewModel
         {
             mContext = context;
             // 会社情報の表示フラグを取得し、フラグが True なら 会社情報表示フラグを True にする
-            if ((mContext.queuePropBag.ManufactureFlag.Get() & 1) != 0)
+            if ((mContext.queuePropBag.ManufactureFlag.Get() & QueueProperties.ManufactureInfo) != 0)
             {
                 mbIsShowCompanyInfo = true;
             }
             // 会社ロゴの表示フラグを取得し、フラグが True なら 会社ロゴ表示フラグを True にする
-            if ((mContext.queuePropBag.ManufactureFlag.Get() & 2) != 0)
+            if ((mContext.queuePropBag.ManufactureFlag.Get() & QueueProperties.ManufactureLogo) != 0)
             {
                 mbIsShowCompanyLogo = true;
             }
