@@ -266,7 +266,7 @@ namespace SPDUILib.PrintTicket
         POLICY_FOR_PDFX_COMPLIANCE,
         #endregion
 
-        #region src/SecurityCompletionDialog.2.xaml.cs
+        #region src/SecurityCompletionDialog.Actions.cs
         DOCUMENT_SECURITY_LEVEL,
         DOCUMENT_SECURITY_PASSWORD,
         DOCUMENT_SECURITY_RECIPIENTS,
