@@ -273,7 +273,7 @@ namespace SPDUILib.PrintTicket
         #endregion
 
         #region src/ViewModel/SecurityBaseViewModel.cs
-        /// <summary>What the encryption covers (ParamDefDefeterMap.EncryptContent); no other name holds it.</summary>
+        /// <summary>What the encryption covers (ParamDefResourceMap.EncryptContent); no other name holds it.</summary>
         EncryptContent,
         #endregion
 

@@ -57,8 +57,8 @@ namespace SyvaVel.ViewModel
 
             mContext = context;
             mAdvancedUI = mContext.queuePropBag.AdvancedUI.Get();
-            mPrinterResolutionList = SPDUtility.GetViewContentList(ParamDefDefeterMap.Resolution, mContext);
-            mDriverModeList = SPDUtility.GetViewContentList(ParamDefDefeterMap.Silent, mContext);
+            mPrinterResolutionList = SPDUtility.GetViewContentList(ParamDefResourceMap.Resolution, mContext);
+            mDriverModeList = SPDUtility.GetViewContentList(ParamDefResourceMap.Silent, mContext);
             mLogFlag = mContext.queuePropBag.LogFlag.Get();
             mLogPath = mContext.queuePropBag.LogPath.Get() ?? "";
             // The archive is read only where the page shows it (SPDUIUtil.exe; its exit code is the state).

@@ -66,15 +66,15 @@ namespace SyvaVel.ViewModel
 			this.OutputPathCustomBrowseButtonCommand = new DelegateCommand(this.OnOutputPathCustomBrowseButton);
 
 			// PDFバージョンコンボボックスに表示する項目リストを作成
-			this.mPdfVersionList = SPDUtility.GetViewContentList(ParamDefDefeterMap.PDFVersion, mContext);
+			this.mPdfVersionList = SPDUtility.GetViewContentList(ParamDefResourceMap.PDFVersion, mContext);
 			// カラーモードコンボボックスに表示する項目リストを作成
-			this.mColorTypeList = SPDUtility.GetViewContentList(ParamDefDefeterMap.ColorType, mContext);
+			this.mColorTypeList = SPDUtility.GetViewContentList(ParamDefResourceMap.ColorType, mContext);
 			// 出力先コンボボックスに表示する項目リストを作成
-			this.mOutputPathList = SPDUtility.GetViewContentList(ParamDefDefeterMap.OutputPath, mContext);
+			this.mOutputPathList = SPDUtility.GetViewContentList(ParamDefResourceMap.OutputPath, mContext);
 			// 自動上書き保存設定コンボボックスに表示する項目リストを作成
-			this.mOverwriteTypeList = SPDUtility.GetViewContentList(ParamDefDefeterMap.OverWriteType, mContext);
+			this.mOverwriteTypeList = SPDUtility.GetViewContentList(ParamDefResourceMap.OverWriteType, mContext);
 			// ファイル名へ日時を追加コンボボックスに表示する項目リストを作成
-			this.mAddDateFileNameList = SPDUtility.GetViewContentList(ParamDefDefeterMap.AddNameDate, mContext);
+			this.mAddDateFileNameList = SPDUtility.GetViewContentList(ParamDefResourceMap.AddNameDate, mContext);
 
 			// 出力先予約値を作成
 			ResetFilePath();
@@ -342,7 +342,7 @@ namespace SyvaVel.ViewModel
 				this.mIsUpdateList = true;
 
 				// 表示リストを新規作成し表示を更新します。
-				ObservableCollection<ViewContent> listData = SPDUtility.GetViewContentList(ParamDefDefeterMap.PDFVersion, this.mContext);
+				ObservableCollection<ViewContent> listData = SPDUtility.GetViewContentList(ParamDefResourceMap.PDFVersion, this.mContext);
 				// This count is taken before the new items are added, so the loop below removes
 				// exactly the old items from the front. The collection object itself stays the
 				// same, which keeps the bound combo box attached to it.
@@ -482,7 +482,7 @@ namespace SyvaVel.ViewModel
 				this.mIsUpdateList = true;
 
 				// 表示リストを新規作成し表示を更新します。
-				ObservableCollection<ViewContent> listData = SPDUtility.GetViewContentList(ParamDefDefeterMap.ColorType, this.mContext);
+				ObservableCollection<ViewContent> listData = SPDUtility.GetViewContentList(ParamDefResourceMap.ColorType, this.mContext);
 				int defLen = this.mColorTypeList.Count;
 				SPDUtility.AddViewContentList(listData, ref this.mColorTypeList);
 				this.ColorTypeSelected += listData.Count();
@@ -606,7 +606,7 @@ namespace SyvaVel.ViewModel
 				}
 
 				// 値と項目の整合を取る
-				List<ResourceMap> resoruceList = new List<ResourceMap> (ParamDefDefeterMap.OutputPath);
+				List<ResourceMap> resoruceList = new List<ResourceMap> (ParamDefResourceMap.OutputPath);
 				if (batType == 1)
 				{
 					// 指定ファイル出力を削除
@@ -956,7 +956,7 @@ namespace SyvaVel.ViewModel
 				}
 
 				// 値と項目の整合を取る
-				List<ResourceMap> resoruceList = new List<ResourceMap> (ParamDefDefeterMap.OverWriteType);
+				List<ResourceMap> resoruceList = new List<ResourceMap> (ParamDefResourceMap.OverWriteType);
 				if (batType == 1)
 				{
 					// 値0の項目を削除
@@ -1075,7 +1075,7 @@ namespace SyvaVel.ViewModel
 				this.mIsUpdateList = true;
 
 				// 表示リストを新規作成し表示を更新します。
-				ObservableCollection<ViewContent> listData = SPDUtility.GetViewContentList(ParamDefDefeterMap.AddNameDate, this.mContext);
+				ObservableCollection<ViewContent> listData = SPDUtility.GetViewContentList(ParamDefResourceMap.AddNameDate, this.mContext);
 				int defLen = this.mAddDateFileNameList.Count;
 				SPDUtility.AddViewContentList(listData, ref this.mAddDateFileNameList);
 				// The same swap as for the other lists: shift the cached index by the number of

@@ -69,10 +69,10 @@ namespace SyvaVel.ViewModel
                 Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "Start");
 
                 this.mEmbedFontsTypeList = SPDUtility.GetViewContentList(
-                    ParamDefDefeterMap.EmbeddedFontsType, mContext);
+                    ParamDefResourceMap.EmbeddedFontsType, mContext);
 
                 this.mOptimizeRegionList = SPDUtility.GetViewContentList(
-                    ParamDefDefeterMap.OptimizeRegion, mContext);
+                    ParamDefResourceMap.OptimizeRegion, mContext);
 
                 Log.TRACE(this.GetType().Name, MethodBase.GetCurrentMethod().Name, "End");
             }
@@ -328,7 +328,7 @@ namespace SyvaVel.ViewModel
                 mIsUpdateList = false;
 
                 ObservableCollection<ViewContent> viewList =
-                    SPDUtility.GetViewContentList(ParamDefDefeterMap.EmbeddedFontsType, mContext);
+                    SPDUtility.GetViewContentList(ParamDefResourceMap.EmbeddedFontsType, mContext);
 
                 // The list is refreshed in place so the bound collection instance never changes.
                 // Fresh items are appended, the selected index is shifted past the old items, and
@@ -575,7 +575,7 @@ namespace SyvaVel.ViewModel
                 mIsUpdateList = false;
 
                 ObservableCollection<ViewContent> viewList =
-                    SPDUtility.GetViewContentList(ParamDefDefeterMap.OptimizeRegion, mContext);
+                    SPDUtility.GetViewContentList(ParamDefResourceMap.OptimizeRegion, mContext);
 
                 int ejectLine = mOptimizeRegionList.Count;
                 SPDUtility.AddViewContentList(viewList, ref mOptimizeRegionList);

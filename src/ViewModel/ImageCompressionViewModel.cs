@@ -47,9 +47,9 @@ namespace SyvaVel.ViewModel
             mContext = context;
             mConflictListView = new ConflictList();
             mConflictListView.Init(mContext, ManageSettingItems.GetLocalManageList(LOCAL_NAVIGATION.IMAGECOMPRESSION));
-            mColorCompressionMethodList = SPDUtility.GetViewContentList(ParamDefDefeterMap.ColorCompressionMethod, mContext);
-            mMonoCompressionMethodList = SPDUtility.GetViewContentList(ParamDefDefeterMap.MonoCompressionMethod, mContext);
-            mDownsamplingMethodList = SPDUtility.GetViewContentList(ParamDefDefeterMap.DownsamplingMethod, mContext);
+            mColorCompressionMethodList = SPDUtility.GetViewContentList(ParamDefResourceMap.ColorCompressionMethod, mContext);
+            mMonoCompressionMethodList = SPDUtility.GetViewContentList(ParamDefResourceMap.MonoCompressionMethod, mContext);
+            mDownsamplingMethodList = SPDUtility.GetViewContentList(ParamDefResourceMap.DownsamplingMethod, mContext);
 
             Log.TRACE(GetType().Name, MethodBase.GetCurrentMethod().Name, "END");
         }

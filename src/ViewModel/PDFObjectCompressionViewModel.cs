@@ -37,7 +37,7 @@ namespace SyvaVel.ViewModel
             mContext = context;
             mConflictListView = new ConflictList();
             mConflictListView.Init(mContext, ManageSettingItems.GetLocalManageList(LOCAL_NAVIGATION.PDFOBJECTCOMPRESSION));
-            mPDFObjectCompressionTypeList = SPDUtility.GetViewContentList(ParamDefDefeterMap.PDFObjectCompressionType, mContext);
+            mPDFObjectCompressionTypeList = SPDUtility.GetViewContentList(ParamDefResourceMap.PDFObjectCompressionType, mContext);
 
             Log.TRACE(GetType().Name, MethodBase.GetCurrentMethod().Name, "END");
         }

@@ -100,7 +100,7 @@ namespace SyvaVel.ViewModel
 
         public ObservableCollection<ViewContent> SecurityTypeContent
         {
-            get { return SPDUtility.GetViewContentList(ParamDefDefeterMap.SecurityType, mContext); }
+            get { return SPDUtility.GetViewContentList(ParamDefResourceMap.SecurityType, mContext); }
         }
 
         public int SecurityTypeSelectedID
@@ -134,7 +134,7 @@ namespace SyvaVel.ViewModel
                 }
                 int maxLevel = SPDUtility.GetEncryptLevelByPDFVersion(SPDUtility.GetUIPDFVersion(version));
                 return new ObservableCollection<ViewContent>(
-                    SPDUtility.GetViewContentList(ParamDefDefeterMap.EncryptLevel, mContext).Where(c => c.Value <= maxLevel));
+                    SPDUtility.GetViewContentList(ParamDefResourceMap.EncryptLevel, mContext).Where(c => c.Value <= maxLevel));
             }
         }
 
@@ -150,7 +150,7 @@ namespace SyvaVel.ViewModel
 
         public ObservableCollection<ViewContent> EncryptContentsContent
         {
-            get { return SPDUtility.GetViewContentList(ParamDefDefeterMap.EncryptContent, mContext); }
+            get { return SPDUtility.GetViewContentList(ParamDefResourceMap.EncryptContent, mContext); }
         }
 
         public int EncryptContentsSelectedID

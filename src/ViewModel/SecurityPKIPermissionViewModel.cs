@@ -44,8 +44,8 @@ namespace SyvaVel.ViewModel
             this.mContext = context;
 
             // Permission ContentLIst
-            mPrintPermissionContentList = SPDUtility.GetViewContentList(ParamDefDefeterMap.PrintPermission, mContext);
-            mEditPermissionContentList = SPDUtility.GetViewContentList(ParamDefDefeterMap.EditPermission, mContext);
+            mPrintPermissionContentList = SPDUtility.GetViewContentList(ParamDefResourceMap.PrintPermission, mContext);
+            mEditPermissionContentList = SPDUtility.GetViewContentList(ParamDefResourceMap.EditPermission, mContext);
         }
 
         // RecipientInfo
@@ -84,7 +84,7 @@ namespace SyvaVel.ViewModel
                 mIsUpdateList = true;
 
                 ObservableCollection<ViewContent> list =
-                            SPDUtility.GetViewContentList(ParamDefDefeterMap.PrintPermission, mContext);
+                            SPDUtility.GetViewContentList(ParamDefResourceMap.PrintPermission, mContext);
 
                 // Taken before the reload so that exactly the entries held before this call are
                 // removed from the front afterwards.
@@ -179,7 +179,7 @@ namespace SyvaVel.ViewModel
                 mIsUpdateList = true;
 
                 ObservableCollection<ViewContent> list =
-                            SPDUtility.GetViewContentList(ParamDefDefeterMap.EditPermission, mContext);
+                            SPDUtility.GetViewContentList(ParamDefResourceMap.EditPermission, mContext);
 
                 // Loading List
                 int count = mEditPermissionContentList.Count;

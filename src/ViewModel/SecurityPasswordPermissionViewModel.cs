@@ -35,7 +35,7 @@ namespace SyvaVel.ViewModel
 
         public ObservableCollection<ViewContent> PrintPermissionContentList
         {
-            get { return SPDUtility.GetViewContentList(ParamDefDefeterMap.PrintPermission, mContext); }
+            get { return SPDUtility.GetViewContentList(ParamDefResourceMap.PrintPermission, mContext); }
         }
 
         public int PrintPermissionSelectedID
@@ -60,7 +60,7 @@ namespace SyvaVel.ViewModel
 
         public ObservableCollection<ViewContent> EditPermissionContentList
         {
-            get { return SPDUtility.GetViewContentList(ParamDefDefeterMap.EditPermission, mContext); }
+            get { return SPDUtility.GetViewContentList(ParamDefResourceMap.EditPermission, mContext); }
         }
 
         public int EditPermissionSelectedID

@@ -53,9 +53,9 @@ namespace SyvaVel.ViewModel
             mConflictListView = new ConflictList();
             mConflictListView.Init(mContext, ManageSettingItems.GetLocalManageList(LOCAL_NAVIGATION.STANDARD));
 
-            mStandardTypeList = SPDUtility.GetViewContentList(ParamDefDefeterMap.StandardType, mContext);
-            mNotComplientHandlingList = SPDUtility.GetViewContentList(ParamDefDefeterMap.NotComplientHandling, mContext);
-            mOutputIntentList = SPDUtility.GetViewContentList(ParamDefDefeterMap.OutputIntent, mContext);
+            mStandardTypeList = SPDUtility.GetViewContentList(ParamDefResourceMap.StandardType, mContext);
+            mNotComplientHandlingList = SPDUtility.GetViewContentList(ParamDefResourceMap.NotComplientHandling, mContext);
+            mOutputIntentList = SPDUtility.GetViewContentList(ParamDefResourceMap.OutputIntent, mContext);
 
             // This must come from the ticket, not a default, or the first standard change would
             // pick the wrong output intent rule.
@@ -210,7 +210,7 @@ namespace SyvaVel.ViewModel
                 // Keeps the selected-index setter from writing the ticket while entries are added
                 // and removed.
                 mIsUpdateList = true;
-                ObservableCollection<ViewContent> addList = SPDUtility.GetViewContentList(ParamDefDefeterMap.StandardType, mContext);
+                ObservableCollection<ViewContent> addList = SPDUtility.GetViewContentList(ParamDefResourceMap.StandardType, mContext);
                 int oldListCount = mStandardTypeList.Count;
 
                 // New entries are appended after the old ones, and the selection moves into the
@@ -384,7 +384,7 @@ namespace SyvaVel.ViewModel
             get
             {
                 mIsUpdateList = true;
-                ObservableCollection<ViewContent> addList = SPDUtility.GetViewContentList(ParamDefDefeterMap.NotComplientHandling, mContext);
+                ObservableCollection<ViewContent> addList = SPDUtility.GetViewContentList(ParamDefResourceMap.NotComplientHandling, mContext);
                 int oldListCount = mNotComplientHandlingList.Count;
 
                 SPDUtility.AddViewContentList(addList, ref mNotComplientHandlingList);
@@ -470,9 +470,9 @@ namespace SyvaVel.ViewModel
             get
             {
                 mIsUpdateList = true;
-                // This copy is filtered, so the shared ParamDefDefeterMap.OutputIntent list keeps
+                // This copy is filtered, so the shared ParamDefResourceMap.OutputIntent list keeps
                 // every entry.
-                List<ResourceMap> outputIntentList = new List<ResourceMap>(ParamDefDefeterMap.OutputIntent);
+                List<ResourceMap> outputIntentList = new List<ResourceMap>(ParamDefResourceMap.OutputIntent);
                 int nowStandard = 0;
                 long ret = mContext.ticket.Get(SettingIdentifier.STANDARD, ref nowStandard);
                 if (ret != MessageReceive.SUCCESS)
@@ -586,7 +586,7 @@ namespace SyvaVel.ViewModel
                     }
                     // The ICC file name is written alongside the intent value, even when the first
                     // Set failed. A failure here is logged but not shown to the user.
-                    string iccFileName = ParamDefDefeterMap.IccProfileMap[mOutputIntentList[value].Value];
+                    string iccFileName = ParamDefResourceMap.IccProfileMap[mOutputIntentList[value].Value];
                     ret = mContext.ticket.Set(SettingIdentifier.IccFileName, iccFileName, ref flag, CheckTarget.UPDATE);
                     if (ret != MessageReceive.SUCCESS)
                     {

@@ -92,12 +92,12 @@ namespace SyvaVel.ViewModel
 
             // Each list is filled once here, so the *SelectedID getters have items to match
             // against before any *Content getter has run.
-            mImprintTypeList = SPDUtility.GetViewContentList(ParamDefDefeterMap.ImprintType, this.mContext);
-            mImprintTransparencyList = SPDUtility.GetViewContentList(ParamDefDefeterMap.ImprintTransparency, this.mContext);
-            mTimeZoneList = SPDUtility.GetViewContentList(ParamDefDefeterMap.TimeZone, this.mContext);
+            mImprintTypeList = SPDUtility.GetViewContentList(ParamDefResourceMap.ImprintType, this.mContext);
+            mImprintTransparencyList = SPDUtility.GetViewContentList(ParamDefResourceMap.ImprintTransparency, this.mContext);
+            mTimeZoneList = SPDUtility.GetViewContentList(ParamDefResourceMap.TimeZone, this.mContext);
             mDateFormatList = GetViewContentListForDateFormat(this.mContext);
             mTimeFormatList = GetViewContentListForTimeFormat(this.mContext);
-            mCreationPolicyList = SPDUtility.GetViewContentList(ParamDefDefeterMap.CreationPolicy, this.mContext);
+            mCreationPolicyList = SPDUtility.GetViewContentList(ParamDefResourceMap.CreationPolicy, this.mContext);
 
             // Loads the license path from the ticket so the text box starts with the saved value.
             ResetFilePath();
@@ -226,9 +226,9 @@ namespace SyvaVel.ViewModel
 
             string temp = "";
             DateTime dtNow = DateTime.Now;
-            // Item order follows ParamDefDefeterMap.DateFormat. The selected index is matched by
+            // Item order follows ParamDefResourceMap.DateFormat. The selected index is matched by
             // Value, not by position.
-            foreach (ResourceMap map in ParamDefDefeterMap.DateFormat)
+            foreach (ResourceMap map in ParamDefResourceMap.DateFormat)
             {
                 temp = context.langMgr.LoadString(map.ResourceID);
 
@@ -250,7 +250,7 @@ namespace SyvaVel.ViewModel
 
             string temp = "";
             DateTime dtNow = DateTime.Now;
-            foreach (ResourceMap map in ParamDefDefeterMap.TimeFormat)
+            foreach (ResourceMap map in ParamDefResourceMap.TimeFormat)
             {
                 temp = context.langMgr.LoadString(map.ResourceID);
 
@@ -813,7 +813,7 @@ namespace SyvaVel.ViewModel
             {
                 this.mIsUpdateList = true;
                 ObservableCollection<ViewContent> objColl =
-                    SPDUtility.GetViewContentList(ParamDefDefeterMap.ImprintType,
+                    SPDUtility.GetViewContentList(ParamDefResourceMap.ImprintType,
                     this.mContext);
 
                 int updateCount = this.mImprintTypeList.Count;
@@ -916,7 +916,7 @@ namespace SyvaVel.ViewModel
                 this.mIsUpdateList = true;
                 // 透過率選択肢の設定項目
                 ObservableCollection<ViewContent> objColl =
-                    SPDUtility.GetViewContentList(ParamDefDefeterMap.ImprintTransparency,
+                    SPDUtility.GetViewContentList(ParamDefResourceMap.ImprintTransparency,
                     this.mContext);
 
                 int updateCount = this.mImprintTransparencyList.Count;
@@ -1481,7 +1481,7 @@ namespace SyvaVel.ViewModel
             {
                 this.mIsUpdateList = true;
                 ObservableCollection<ViewContent> objColl =
-                    SPDUtility.GetViewContentList(ParamDefDefeterMap.TimeZone,
+                    SPDUtility.GetViewContentList(ParamDefResourceMap.TimeZone,
                     this.mContext);
 
                 int updateCount = this.mTimeZoneList.Count;
@@ -1960,7 +1960,7 @@ namespace SyvaVel.ViewModel
             {
                 this.mIsUpdateList = true;
                 ObservableCollection<ViewContent> objColl =
-                    SPDUtility.GetViewContentList(ParamDefDefeterMap.CreationPolicy,
+                    SPDUtility.GetViewContentList(ParamDefResourceMap.CreationPolicy,
                     this.mContext);
 
                 int updateCount = this.mCreationPolicyList.Count;

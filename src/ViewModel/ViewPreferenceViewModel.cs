@@ -59,9 +59,9 @@ namespace SyvaVel.ViewModel
             // The conflict list only covers the settings registered for the VIEWPREFERENCE
             // navigation entry.
             this.mConflictListView.Init( this.mContext, ManageSettingItems.GetLocalManageList(LOCAL_NAVIGATION.VIEWPREFERENCE));
-            this.mPageModeList = SPDUtility.GetViewContentList(ParamDefDefeterMap.PageMode, this.mContext);
-            this.mZoomList = SPDUtility.GetViewContentList(ParamDefDefeterMap.Zoom, this.mContext);
-            this.mPageLayoutList = SPDUtility.GetViewContentList(ParamDefDefeterMap.PageLayout, this.mContext);
+            this.mPageModeList = SPDUtility.GetViewContentList(ParamDefResourceMap.PageMode, this.mContext);
+            this.mZoomList = SPDUtility.GetViewContentList(ParamDefResourceMap.Zoom, this.mContext);
+            this.mPageLayoutList = SPDUtility.GetViewContentList(ParamDefResourceMap.PageLayout, this.mContext);
             // Index 0 is "all pages" and index 1 is "specify range".
             // PrintPageRangeTextBox_Visibility and both PrintPageRangeSelectedID accessors depend
             // on this order.
@@ -69,7 +69,7 @@ namespace SyvaVel.ViewModel
                 new PrintPageRangeViewContent() { DisplayName = this.mContext.langMgr.LoadString(382) } ,
                 new PrintPageRangeViewContent() { DisplayName = this.mContext.langMgr.LoadString(383) }   
             };
-            this.mDuplexList = SPDUtility.GetViewContentList(ParamDefDefeterMap.Duplex, this.mContext);
+            this.mDuplexList = SPDUtility.GetViewContentList(ParamDefResourceMap.Duplex, this.mContext);
             Log.TRACE(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "END");
         }
 
@@ -220,7 +220,7 @@ namespace SyvaVel.ViewModel
                 // so the list is never empty in between. Example: 4 old items plus 4 new gives 8,
                 // the selection moves from 2 to 6, and after the 4 removals it is back at 2.
                 mIsUpdateList = true;
-                ObservableCollection<ViewContent> temp = SPDUtility.GetViewContentList(ParamDefDefeterMap.PageMode, mContext);
+                ObservableCollection<ViewContent> temp = SPDUtility.GetViewContentList(ParamDefResourceMap.PageMode, mContext);
                 int count = this.mPageModeList.Count; //今までのリストの数
                 SPDUtility.AddViewContentList(temp, ref this.mPageModeList);
                 // Moves the cached selection by the number of appended items so it still points at
@@ -533,7 +533,7 @@ namespace SyvaVel.ViewModel
             {
                 // Same in-place rebuild as PageModeContent.
                 mIsUpdateList = true;
-                ObservableCollection<ViewContent> temp = SPDUtility.GetViewContentList(ParamDefDefeterMap.Zoom, mContext);
+                ObservableCollection<ViewContent> temp = SPDUtility.GetViewContentList(ParamDefResourceMap.Zoom, mContext);
                 int count = this.mZoomList.Count; //今までのリストの数
                 SPDUtility.AddViewContentList(temp, ref this.mZoomList);
                 this.ZoomSelectedID = this.ZoomSelectedID + temp.Count();
@@ -625,7 +625,7 @@ namespace SyvaVel.ViewModel
             {
                 // Same in-place rebuild as PageModeContent.
                 mIsUpdateList = true;
-                ObservableCollection<ViewContent> temp = SPDUtility.GetViewContentList(ParamDefDefeterMap.PageLayout, mContext);
+                ObservableCollection<ViewContent> temp = SPDUtility.GetViewContentList(ParamDefResourceMap.PageLayout, mContext);
                 int count = this.mPageLayoutList.Count; //今までのリストの数
                 SPDUtility.AddViewContentList(temp, ref this.mPageLayoutList);
                 this.PageLayoutSelectedID = this.PageLayoutSelectedID + temp.Count();
@@ -1011,7 +1011,7 @@ namespace SyvaVel.ViewModel
             {
                 // Same in-place rebuild as PageModeContent.
                 this.mIsUpdateList = true;
-                ObservableCollection<ViewContent> temp = SPDUtility.GetViewContentList(ParamDefDefeterMap.Duplex, mContext);
+                ObservableCollection<ViewContent> temp = SPDUtility.GetViewContentList(ParamDefResourceMap.Duplex, mContext);
                 int count = this.mDuplexList.Count; //今までのリストの数
                 SPDUtility.AddViewContentList(temp, ref this.mDuplexList);
                 this.DuplexSelectedID = this.DuplexSelectedID + temp.Count();

@@ -20,7 +20,7 @@ namespace SyvaVel.ViewModel
     {
         #region メンバ変数
         /// <summary>
-        /// Values of WATERMARK_TYPE (ParamDefDefeterMap.WatermarkType): none, text, image, PDF.
+        /// Values of WATERMARK_TYPE (ParamDefResourceMap.WatermarkType): none, text, image, PDF.
         /// </summary>
         private const int WATERMARK_TYPE_TEXT = 1;
         private const int WATERMARK_TYPE_IMAGE = 2;
@@ -64,9 +64,9 @@ namespace SyvaVel.ViewModel
             // A new image can change the watermark size: the size boxes read the ticket again.
             mWatermarkImageView.OnEventChangedWatermarkImageSize += OnEventChangedWatermarkImageSizeReceiver;
 
-            mWatermarkTypeList = SPDUtility.GetViewContentList(ParamDefDefeterMap.WatermarkType, mContext);
-            mWatermarkForegroundList = SPDUtility.GetViewContentList(ParamDefDefeterMap.WatermarkForeground, mContext);
-            mWatermarkBasePositionList = SPDUtility.GetViewContentList(ParamDefDefeterMap.WatermarkBasePosition, mContext);
+            mWatermarkTypeList = SPDUtility.GetViewContentList(ParamDefResourceMap.WatermarkType, mContext);
+            mWatermarkForegroundList = SPDUtility.GetViewContentList(ParamDefResourceMap.WatermarkForeground, mContext);
+            mWatermarkBasePositionList = SPDUtility.GetViewContentList(ParamDefResourceMap.WatermarkBasePosition, mContext);
             Log.TRACE(GetType().Name, MethodBase.GetCurrentMethod().Name, "END");
         }
 
@@ -207,7 +207,7 @@ namespace SyvaVel.ViewModel
         #region ウォーターマーク種類・レイヤー・基準位置 Type, layer, base position
         public ObservableCollection<ViewContent> WatermarkTypeContent
         {
-            get { return UpdateList(ParamDefDefeterMap.WatermarkType, mWatermarkTypeList, "WatermarkTypeSelected"); }
+            get { return UpdateList(ParamDefResourceMap.WatermarkType, mWatermarkTypeList, "WatermarkTypeSelected"); }
         }
 
         /// <summary>
@@ -228,7 +228,7 @@ namespace SyvaVel.ViewModel
 
         public ObservableCollection<ViewContent> WatermarkForegroundContent
         {
-            get { return UpdateList(ParamDefDefeterMap.WatermarkForeground, mWatermarkForegroundList, "WatermarkForegroundSelected"); }
+            get { return UpdateList(ParamDefResourceMap.WatermarkForeground, mWatermarkForegroundList, "WatermarkForegroundSelected"); }
         }
 
         public int WatermarkForegroundSelected
@@ -243,7 +243,7 @@ namespace SyvaVel.ViewModel
 
         public ObservableCollection<ViewContent> WatermarkBasePositionContent
         {
-            get { return UpdateList(ParamDefDefeterMap.WatermarkBasePosition, mWatermarkBasePositionList, "WatermarkBasePositionSelected"); }
+            get { return UpdateList(ParamDefResourceMap.WatermarkBasePosition, mWatermarkBasePositionList, "WatermarkBasePositionSelected"); }
         }
 
         public int WatermarkBasePositionSelected

@@ -40,7 +40,7 @@ namespace SyvaVel.ViewModel
             mWatermarkTransparentView.Init(mContext);
 
             TextWmColorButtonContentCommand = new DelegateCommand(OnButtonColorSetting);
-            mTextWmStyleList = SPDUtility.GetViewContentList(ParamDefDefeterMap.TextWmFontStyle, mContext);
+            mTextWmStyleList = SPDUtility.GetViewContentList(ParamDefResourceMap.TextWmFontStyle, mContext);
             // The single placeholder keeps the font combo box non-empty until InitFontList
             // replaces it with the sorted system font names.
             mTextWmFontList = new ObservableCollection<FontComboBoxViewContent>() { new FontComboBoxViewContent() { FontName = "dmy" } };
@@ -560,7 +560,7 @@ namespace SyvaVel.ViewModel
             get
             {
                 mIsUpdateList = true;
-                var newList = SPDUtility.GetViewContentList(ParamDefDefeterMap.TextWmFontStyle, mContext);
+                var newList = SPDUtility.GetViewContentList(ParamDefResourceMap.TextWmFontStyle, mContext);
                 var count = mTextWmStyleList.Count;
                 SPDUtility.AddViewContentList(newList, ref mTextWmStyleList);
                 // Shifts the stored index by the number of new entries so it still points at the

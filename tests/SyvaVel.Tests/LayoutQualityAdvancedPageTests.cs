@@ -90,7 +90,7 @@ namespace SyvaVel.Tests
             // Text fields: the view's fallback when the ticket holds nothing is the capabilities' default.
             List<int> values = map == null
                 ? new List<int> { id == SettingIdentifier.IMAGECOMPRESSION_COLOR_COMPRESSION_QUALITY ? (int)DefaultValue.ColorCompressionQuality : (int)DefaultValue.DownsamplingDPI }
-                : ((List<ResourceMap>)typeof(ParamDefDefeterMap).GetField(map).GetValue(null)).Select(m => m.Value).ToList();
+                : ((List<ResourceMap>)typeof(ParamDefResourceMap).GetField(map).GetValue(null)).Select(m => m.Value).ToList();
             Assert.Equal(0, ticket.Get(id, ref value));
             Assert.Contains(value, values);
 

@@ -8,7 +8,7 @@ namespace SyvaVel.Model
 	/// value it stands for. List order is the order the entries are built in, and it need not
 	/// follow value order, so look entries up by value and not by position.
 	/// </summary>
-	public static class ParamDefDefeterMap
+	public static class ParamDefResourceMap
 	{
 		/// <summary>
 		/// The values run 0 to 5 with no gaps, so a value equals the entry's index in this list.
