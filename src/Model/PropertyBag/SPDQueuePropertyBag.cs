@@ -23,7 +23,7 @@ namespace SyvaVel.Model.PropertyBag
 
                 // This name must match the key other code reads and writes; renaming it points the
                 // accessor at a different stored value.
-                mPropName = "DriverLanguage";
+                mPropName = QueueProperties.DriverLanguage;
 
                 Log.TRACE(GetType().Name, MethodInfo.GetCurrentMethod().Name, "END");
             }
@@ -49,7 +49,7 @@ namespace SyvaVel.Model.PropertyBag
             {
                 Log.TRACE(GetType().Name, MethodInfo.GetCurrentMethod().Name, "START");
 
-                mPropName = "NotifyPrintResult";
+                mPropName = QueueProperties.NotifyPrintResult;
 
                 Log.TRACE(GetType().Name, MethodInfo.GetCurrentMethod().Name, "END");
             }
@@ -66,7 +66,7 @@ namespace SyvaVel.Model.PropertyBag
             {
                 Log.TRACE(GetType().Name, MethodInfo.GetCurrentMethod().Name, "START");
 
-                mPropName = "NotifyToUser";
+                mPropName = QueueProperties.NotifyToUser;
 
                 Log.TRACE(GetType().Name, MethodInfo.GetCurrentMethod().Name, "END");
             }
@@ -79,7 +79,7 @@ namespace SyvaVel.Model.PropertyBag
             {
                 Log.TRACE(GetType().Name, MethodInfo.GetCurrentMethod().Name, "START");
 
-                mPropName = "MessageTimeout";
+                mPropName = QueueProperties.MessageTimeout;
 
                 Log.TRACE(GetType().Name, MethodInfo.GetCurrentMethod().Name, "END");
             }
@@ -92,7 +92,7 @@ namespace SyvaVel.Model.PropertyBag
             {
                 Log.TRACE(GetType().Name, MethodInfo.GetCurrentMethod().Name, "START");
 
-                mPropName = "PrinterExtensionTimeout";
+                mPropName = QueueProperties.PrinterExtensionTimeout;
 
                 Log.TRACE(GetType().Name, MethodInfo.GetCurrentMethod().Name, "END");
             }
@@ -105,7 +105,7 @@ namespace SyvaVel.Model.PropertyBag
             {
                 Log.TRACE(GetType().Name, MethodInfo.GetCurrentMethod().Name, "START");
 
-                mPropName = "ManufactureFlag";
+                mPropName = QueueProperties.ManufactureFlag;
 
                 Log.TRACE(GetType().Name, MethodInfo.GetCurrentMethod().Name, "END");
             }
@@ -118,7 +118,7 @@ namespace SyvaVel.Model.PropertyBag
             {
                 Log.TRACE(GetType().Name, MethodInfo.GetCurrentMethod().Name, "START");
 
-                mPropName = "AdvancedUI";
+                mPropName = QueueProperties.AdvancedUI;
 
                 Log.TRACE(GetType().Name, MethodInfo.GetCurrentMethod().Name, "END");
             }
@@ -131,7 +131,7 @@ namespace SyvaVel.Model.PropertyBag
             {
                 Log.TRACE(GetType().Name, MethodInfo.GetCurrentMethod().Name, "START");
 
-                mPropName = "LogFlag";
+                mPropName = QueueProperties.LogFlag;
 
                 Log.TRACE(GetType().Name, MethodInfo.GetCurrentMethod().Name, "END");
             }
@@ -144,7 +144,7 @@ namespace SyvaVel.Model.PropertyBag
             {
                 Log.TRACE(GetType().Name, MethodInfo.GetCurrentMethod().Name, "START");
 
-                mPropName = "LogPath";
+                mPropName = QueueProperties.LogPath;
 
                 Log.TRACE(GetType().Name, MethodInfo.GetCurrentMethod().Name, "END");
             }
@@ -161,7 +161,7 @@ namespace SyvaVel.Model.PropertyBag
             {
                 Log.TRACE(GetType().Name, MethodInfo.GetCurrentMethod().Name, "START");
 
-                mPropName = "ImageMaxSize";
+                mPropName = QueueProperties.ImageMaxSize;
 
                 Log.TRACE(GetType().Name, MethodInfo.GetCurrentMethod().Name, "END");
             }
@@ -174,7 +174,7 @@ namespace SyvaVel.Model.PropertyBag
             {
                 Log.TRACE(GetType().Name, MethodInfo.GetCurrentMethod().Name, "START");
 
-                mPropName = "ProductInfo";
+                mPropName = QueueProperties.ProductInfo;
 
                 Log.TRACE(GetType().Name, MethodInfo.GetCurrentMethod().Name, "END");
             }
